@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; it only marks its GameObject.
+/// </summary>
+public class InGameButtonsSetup : MonoBehaviour {
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it has no behaviour of its own.
+/// </summary>
+public class SnakeHeadBigCollider : MonoBehaviour {
+
+		void Start () {
+
+		}
+
+		void Update () {
+
+		}
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it has no behaviour of its own.
+/// </summary>
+public class TouchInput : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+		
+	}
+}
