@@ -115,7 +115,7 @@ public class BillingManager : MonoBehaviour {
 			if(boughtMessageTime <= 0.0f)
 			{
 				boughtMessageTime = 0.0f;
-				gc.AnnounceMessage(boughtResultString);
+				gc.AnnounceMessage(boughtResultString, false);
 			}
 		}
 

@@ -4,36 +4,6 @@ using UnityEngine.Events;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
-public enum ButtonAnims
-{
-    None,
-    SlideIn,
-    Zoom,
-    ZoomPop,
-    Fade,
-    FadeZoom,
-    FadeZoomPop,
-    Spin,
-    SpinZoom,
-    SpinZoomPop,
-    SpinZoomFadePop,
-    Fall,
-    FallFade,
-    SpinFallFade,
-    SpinFall
-}
-
-public enum ButtonHoverAnims
-{
-    None,
-    Glow
-}
-
-public enum ButtonClickedAnims
-{
-    None,
-    Depress
-}
 
 
 public class ButtonAnimator : MonoBehaviour

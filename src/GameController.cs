@@ -878,7 +878,7 @@ public class GameController: MonoBehaviour
                 selectedButtonHighlighter.init(false);
 
 				int selection = PlayerPrefs.GetInt("MMScollSelection", 0);
-				selectedButtonHighlighter.SetSelectedScrollItem(selection);            
+				selectedButtonHighlighter.SetSelectedScrollItem(selection, false);            
                 SetMainMenuInfoText("");
 				SetMainMenuScores();
 
@@ -1678,11 +1678,23 @@ public class GameController: MonoBehaviour
 	public void EnableBillingButtons()
 	{
 
+		// The buttons that need the store (both menus' Shop and the shop's restore button) show at
+		// full colour while billing is available, and dimmed while it is not.
+		foreach (Transform button in new Transform[] {mainMenuGUI.transform.Find("Shop"), mainMenuGUIP.transform.Find("Shop"), shopGUI.transform.Find("RestorePurchasesButton")})
+		{
+			if (button != null)
+				EnableButton(button.gameObject, true);
+		}
 	}
 
 	public void DisableBillingButtons()
 	{
 
+		foreach (Transform button in new Transform[] {mainMenuGUI.transform.Find("Shop"), mainMenuGUIP.transform.Find("Shop"), shopGUI.transform.Find("RestorePurchasesButton")})
+		{
+			if (button != null)
+				EnableButton(button.gameObject, false);
+		}
 	}
 	
 	public GameObject GetManagedObject(ManagedObject goTag)

@@ -191,6 +191,17 @@ public class ScrollListView : MonoBehaviour
 
     public void updateLock(int itemNo, bool locked, string lockIconString, bool middleActionIconShow)
     {
+        // Sets the same children as AddItem: the lock with its dot count, the action icon, and
+        // the score labels hidden while the lock shows.
+        GameObject itemGO = buttonItems[itemNo].go;
+        itemGO.transform.FindChild("ActionIcon").gameObject.SetActive(middleActionIconShow);
+        GameObject lockedGO = itemGO.transform.FindChild("Locked").gameObject;
+        lockedGO.SetActive(locked);
+        lockedGO.transform.FindChild("DotsValue").GetComponent<Text>().text = lockIconString;
+        itemGO.transform.FindChild("score-LastTitle").gameObject.SetActive(!locked);
+        itemGO.transform.FindChild("score-Last").gameObject.SetActive(!locked);
+        itemGO.transform.FindChild("score-HighTitle").gameObject.SetActive(!locked);
+        itemGO.transform.FindChild("score-High").gameObject.SetActive(!locked);
     }
 
     public void AddShopItem(string icon, string keyName, string title, string description, string price, string owned, bool isOwned)

@@ -1155,6 +1155,11 @@ public class SnakeHead : MonoBehaviour
 	}
 
 	public void FinishDoorHit(GameObject doorGO) {
+		// Reaching the finish gate ends the level: Update sees the end flag and moves to the
+		// finished-level screen. A dead snake ends through its own restart countdown.
+		if (!snakeHealth.isDead) {
+			gc.SetEndGame();
+		}
 	}
 	
 	public void GrowSnakeSilently() {
@@ -1446,6 +1451,24 @@ public class SnakeHead : MonoBehaviour
 	}
 	
 	public void JetPackPowerCount(int valueAdd, bool bInit = false, bool playSound = false) {
+		
+		if (bInit) {
+			jetPackPowerCount = valueAdd;
+		} else {
+			if (playSound) {
+				// play big one if add/loose
+				if (valueAdd < 0) {
+					audioSource.PlayOneShot(loseTheTailClip, 1 * gc.soundVol);
+				} else {
+					audioSource.PlayOneShot(collectedPowerClip, 1 * gc.soundVol);
+				}
+			}
+			jetPackPowerCount += valueAdd;
+			UpdateButtons();
+		}
+		if (jetPackButtonAnimator != null) {
+			jetPackButtonAnimator.SetAmount(jetPackPowerCount);
+		}
 	}
 	
 	public void SpeedBoosterCount(int valueAdd, bool bInit = false, bool playSound = false) {

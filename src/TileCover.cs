@@ -7,6 +7,9 @@ public class TileCover : MonoBehaviour {
     private const int RotatingToHide = 2;
     private const int ShowingForm = 3;
 
+    // The states as TransitionSquares names them: Off is hidden, Coming the first showing state.
+    public enum TileCoverState { Off = Hidden, Coming = RotatingToShowForm }
+
     GameObject tilePrefab;
 
     float rotation = 180;

@@ -802,6 +802,14 @@ public class TutorialiOS : MonoBehaviour
     
     void ArrowsOff()
     {
+        // The arrows only mark where the finger moves; their positions are still read while they
+        // are hidden.
+        arrowDownGOPoint.SetActive(false);
+        arrowUpGOPoint.SetActive(false);
+        arrowLeftGOPoint.SetActive(false);
+        arrowRightGOPoint.SetActive(false);
+        arrowTopLeftGOPoint.SetActive(false);
+        arrowBottomRightGOPoint.SetActive(false);
     }
     
     protected virtual void OnDestroy()
