@@ -202,7 +202,8 @@ public class BillingManager : MonoBehaviour {
 
 	public void RestorePurchases()
 	{
-		ClearPurchaseData();
+		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+		AndroidInAppPurchaseManager.Instance.RetrieveProducDetails();
 	}
 
 

@@ -882,12 +882,12 @@ public class ButtonAnimator : MonoBehaviour
         }
         if (stickToBottom)
         {
-            temp.y = yPosTop + paddingBottom;
+            temp.y = yPosBottom + paddingBottom;
         }
         if (stickToTop)
         {
 
-            temp.y = yPosBottom - paddingTop;
+            temp.y = yPosTop - paddingTop;
 
         }
         // Offsets apply to one placement only and are reset after use.

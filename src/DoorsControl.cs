@@ -454,7 +454,7 @@ public class DoorsControl : MonoBehaviour {
 				}
 				else
 				{
-					doorLock.transform.localScale = new Vector3(DoorSlidingTime, DoorSlidingTime, DoorSlidingTime);
+					doorLock.transform.localScale = new Vector3(1 - DoorSlidingTime, 1 - DoorSlidingTime, 1 - DoorSlidingTime);
 				}
 			}
 		}

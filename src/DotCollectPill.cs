@@ -178,6 +178,7 @@ public class DotCollectPill : MonoBehaviour {
 		if (pillCollected == 0)
 		{
 			pillCollected++;
+			gc.scoreManager.extraWonDotPullingPower ++;
 			gc.snakeHead.DotCollectPowerCount(1, false, true);
 			collectedAnimation = true;
 		}

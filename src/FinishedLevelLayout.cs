@@ -67,6 +67,10 @@ public class FinishedLevelLayout : MonoBehaviour
     /// Textures in this list are unloaded in OnDestroy.
     /// </summary>
     List<Texture> madeTextures = new List<Texture> ();
+    /// <summary>
+    /// Buttons that were showing when PrepareForShareScreenShot hid them; only these come back.
+    /// </summary>
+    List<GameObject> hiddenForScreenShot = new List<GameObject> ();
 
     void Start ()
     {
@@ -237,7 +241,8 @@ public class FinishedLevelLayout : MonoBehaviour
         if (hasNetwork)
         {
             // Alternates the social and rate buttons between visits: turn 0 shows social, 1 shows
-            // rate, and values above 1 wrap to 0. The turn advances even when neither is shown.
+            // rate, and values above 1 wrap to 0. SetupFinishedLevel moves the turn once a visit,
+            // even when neither is shown, so every layout pass of a visit shows the same one.
             int buttonTurn = PlayerPrefs.GetInt ("finishedbuttonsTurn", 0);
 
             if (buttonTurn > 1)
@@ -256,9 +261,6 @@ public class FinishedLevelLayout : MonoBehaviour
 
 
             gc.ShowPlusButton ();
-
-            buttonTurn++;
-            PlayerPrefs.SetInt ("finishedbuttonsTurn", buttonTurn);
 
             facebookButton.transform.localPosition = new Vector3 (-61.5f, y + bannerDy, z);
             rateButton.transform.localPosition = new Vector3 (-61.5f, y + bannerDy, z);
@@ -280,6 +282,7 @@ public class FinishedLevelLayout : MonoBehaviour
     /// </summary>
     public void SetupFinishedLevel (GameController.rewardTypes rewardType, bool noReward)
     {
+        PlayerPrefs.SetInt ("finishedbuttonsTurn", (PlayerPrefs.GetInt ("finishedbuttonsTurn", -1) + 1) % 2);
         InitButtons ();
 
         gc.ChangeImage (LevelPlayedImageGO, gc.GetLevelsIconName ());
@@ -294,6 +297,10 @@ public class FinishedLevelLayout : MonoBehaviour
         if (noReward)
         {
             WatchVideoButton.SetActive (false);
+        }
+        else if (!WatchVideoButton.activeSelf)
+        {
+            WatchVideoButton.GetComponent<ButtonAnimator>().Show ();
         }
         // With the ad button hidden, the continue button becomes the selected one.
         if (!WatchVideoButton.activeSelf)
@@ -355,7 +362,7 @@ public class FinishedLevelLayout : MonoBehaviour
                         btnPos.x += w;
                         WatchVideoButtonPowerItem4b.transform.localPosition = btnPos;
                         btnPos.x += w;
-                        WatchVideoButtonPowerItem4c.transform.localPosition = btnPos;
+                        WatchVideoButtonPowerItem4d.transform.localPosition = btnPos;
                     }
                 }
                 break;
@@ -460,12 +467,10 @@ public class FinishedLevelLayout : MonoBehaviour
         }
 
         Text txt;
-        // The score is read before the -1 check, so lastScoreValues is indexed even when
-        // levelNumPlaying is -1.
-        int score = (int)gc.scoreManager.lastScoreValues [gc.levelNumPlaying];
         txt = transform.Find ("score").gameObject.GetComponent<Text> ();
         if (gc.levelNumPlaying != -1)
         {
+            int score = (int)gc.scoreManager.lastScoreValues [gc.levelNumPlaying];
             txt.text = "" + score;
         }
 
@@ -502,6 +507,7 @@ public class FinishedLevelLayout : MonoBehaviour
 
         animTime = 0f;
         animState = 0;
+        timeBetweenCounts = 0.15f;
 
         gc.menusPlayerInfo.SetDots (dotsCountFrom, dotsCountTo - dotsCountFrom);
     }
@@ -523,22 +529,25 @@ public class FinishedLevelLayout : MonoBehaviour
 
         if (!restoreButtons)
         {
-            WatchVideoButton.GetComponent<ButtonAnimator>().Hide ();
-            continueButton.GetComponent<ButtonAnimator>().Hide();
-            shareButton.GetComponent<ButtonAnimator>().Hide();
-            rateButton.GetComponent<ButtonAnimator>().Hide();
-            facebookButton.GetComponent<ButtonAnimator>().Hide();
+            foreach (GameObject b in new GameObject[] { WatchVideoButton, continueButton, shareButton, rateButton, facebookButton })
+            {
+                if (b.activeSelf)
+                {
+                    b.GetComponent<ButtonAnimator>().Hide ();
+                    hiddenForScreenShot.Add (b);
+                }
+            }
 
             gc.menusPlayerInfo.ShowHideButtons (true);
 
         }
         else
         {
-            WatchVideoButton.GetComponent<ButtonAnimator>().Show ();
-            continueButton.GetComponent<ButtonAnimator>().Show();
-            shareButton.GetComponent<ButtonAnimator>().Show();
-            rateButton.GetComponent<ButtonAnimator>().Show();
-            facebookButton.GetComponent<ButtonAnimator>().Show();
+            foreach (GameObject b in hiddenForScreenShot)
+            {
+                b.GetComponent<ButtonAnimator>().Show ();
+            }
+            hiddenForScreenShot.Clear ();
 
             gc.menusPlayerInfo.ShowHideButtons (false);
 

@@ -762,7 +762,6 @@ public class GameController: MonoBehaviour
 				playerInfoMenuGUI.SetActive(true);
 
 				mainCamera.enabled = true;
-				scoreManager.init(false);
 
 				// The reward is picked before UpdatePowers and the layout setup, because the
 				// layout shows rewardTypeCounter and whether a reward can be given at all.
@@ -771,6 +770,7 @@ public class GameController: MonoBehaviour
 				UpdatePowers();
 
 				finishedLevelLayout.SetupFinishedLevel(rewardTypeCounter, applayed);
+				scoreManager.init(false);
 				
 				scoreManager = persistant.transform.GetComponent<ScoreManager>();
 					scoreManager.CheckAchievementPops();
@@ -977,12 +977,10 @@ public class GameController: MonoBehaviour
 			break;
 
 		case GameState.paused:
-			if  (gameState != state)
+			if  (gameState != state || bForceUpdate)
 			{
 		
-				// state is always paused in this case, so this test never passes and pausedGame is
-				// set by the assignment below.
-				if (state == GameState.inGame)
+				if (gameState == GameState.inGame)
 				{
                     mainCamera.MoveToPositionMode(CameraFollow.modes.PAUSED_MENU);
 
@@ -1022,7 +1020,7 @@ public class GameController: MonoBehaviour
 			if  (gameState != state)
 			{
 
-				if (state == GameState.inGame)
+				if (gameState == GameState.inGame || gameState == GameState.paused)
 				{
                     mainCamera.MoveToPositionMode(CameraFollow.modes.PAUSED_MENU);
 
@@ -1386,18 +1384,12 @@ public class GameController: MonoBehaviour
 				iAdvertShowCount++;
 			}
 		
-			// In menu-like states the tilt-shift timer is reset to 3 s every frame, so the fps
-			// check runs in the else branch above only when the timer gets the chance to run down.
-			checkTiltShiftFPS = 3.0f;
-
 			break;
 
 		case GameState.finishedLevel:
 			if (CheckForInternetConnection() != lastInternetCheckState)
 				UpdateInternetStateMessage();
 			
-			checkTiltShiftFPS = 3.0f;
-
 			break;
 
 		case GameState.specialOffer:
@@ -1501,7 +1493,7 @@ public class GameController: MonoBehaviour
 					break;
 				}
 			}
-			else if (gmtinput.GetMenu() || Input.GetKey(KeyCode.Escape))
+			else if (gmtinput.GetMenu() || Input.GetKeyDown(KeyCode.Escape))
 			{
 				switch (GetState())
 				{
@@ -3162,7 +3154,7 @@ public class GameController: MonoBehaviour
 	{
 		inGameGUI.SetActive(true);
 		showingAdvertButton = adsManager.RewardAdvertIsReady();
-		showingAdvertButtonState = AdStates.AD_READY;
+		showingAdvertButtonState = showingAdvertButton ? AdStates.AD_READY : (CheckForInternetConnection() ? AdStates.AD_NOT_READY : AdStates.NO_INTERNET);
 		
 		switch (showingAdvertButtonState)
 		{
@@ -3470,6 +3462,9 @@ public class GameController: MonoBehaviour
 			case 2:
 				audioSource3.PlayOneShot(clip, vol);
 				break;
+			case 3:
+				audioSource4.PlayOneShot(clip, vol);
+				break;
 			}
 			iPlayingSource++;
 			if (iPlayingSource > 2)
@@ -3577,8 +3572,8 @@ public class GameController: MonoBehaviour
     
     private void NotLoggedIn()
 	{
-		SetCurrentMenuInfoMessage("Please login to your Google Play account in the Play Games App");
 		SetState(GameState.leaderboardAchievements);
+		SetCurrentMenuInfoMessage("Please login to your Google Play account in the Play Games App");
 		onlineServicesManager.UpdateInterface();
 	}
 
@@ -3973,8 +3968,8 @@ public class GameController: MonoBehaviour
 		do
 		{
 			restart = false;
-		// The loop does not redraw a random value, so it cannot land on a different reward after a
-		// rejection. Only the repeat count ends it.
+		// A rejected reward is redrawn at the end of the pass, so the next pass can land on a
+		// different reward. Only an accepted draw or the repeat count ends it.
 		switch (rewardTypeCounter)
 		{
 		case rewardTypes.SLOW_DOWN_AND_SHORT_TAIL_AND_DOT_COLLECT_AND_SPEEDBOOSTER:
@@ -4014,6 +4009,8 @@ public class GameController: MonoBehaviour
 			break;
 		}
 		repeatCounter++;
+		if (restart)
+			rewardTypeCounter = (rewardTypes)(int)UnityEngine.Random.Range(0.0f, 10.0f);
 		} while (restart && repeatCounter<=10);
 
 		// END tells RewardAdvertSuccess to grant nothing and tells SetupFinishedLevel (through the

@@ -133,9 +133,9 @@ public class InputsListerSnaky : MonoBehaviour
                     Input.GetAxis(tempStr + " DPad Down");
             }
 
-            // The remote branch is chosen by the suffix left in tempSubString above, so with two
-            // controllers both passes test controller 2's name.
-            if (string.Compare(tempSubString, "Remote") ==0)
+            // The remote branch is chosen by controller i's own name, not by tempSubString, which
+            // the readouts above have left holding controller 1's or 2's suffix.
+            if (controllers[i].EndsWith("Remote"))
             {
                 debugStr5.text = "Found Remote";
                 tempName = tempStr + " Horizontal Left Stick";

@@ -57,6 +57,7 @@ public class JetPackBox : MonoBehaviour {
 		acceleration = 0.1f;
 		animTime = 0;
 		animInScale = 0.01f;
+		regenTimer = 0;
 	}
 
 	void ControllerSetParameters(float rTime) {
@@ -141,8 +142,6 @@ public class JetPackBox : MonoBehaviour {
 					animTime = -99f;
 					Destroy (gameObject,0.1f);
 				} else {
-					// regenTimer is never cleared in ResetVariables, so after the first
-					// regeneration later ones come back at once.
 					regenTimer = regenTimer + Time.deltaTime;
 					if(regenTimer >= regenerateTime) {
 						ResetVariables();

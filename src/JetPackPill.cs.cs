@@ -61,6 +61,7 @@ public class JetPackPill : MonoBehaviour {
 		acceleration = 0.1f;
 		animTime = 0;
 		animInScale = 0.01f;
+		regenTimer = 0;
 	}
 
 	void ControllerSetParameters(float rTime) {
@@ -141,8 +142,6 @@ public class JetPackPill : MonoBehaviour {
 					animTime = -99f;
 					Destroy (gameObject,0.1f);
 				} else {
-					// regenTimer is not reset in ResetVariables, so only the first regeneration
-					// waits the full time.
 					regenTimer = regenTimer + Time.deltaTime;
 					if(regenTimer >= regenerateTime) {
 						ResetVariables();

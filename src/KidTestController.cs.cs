@@ -55,6 +55,7 @@ public class KidTestController : MonoBehaviour {
 			qText.text = string.Empty;
 			closeTimer = 3f;
 		} else {
+			transform.Find("NumberButtons").gameObject.SetActive(true);
 
 			// The stored index is used without a range check, so it must stay below the pair
 			// count.

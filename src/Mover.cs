@@ -237,7 +237,7 @@ public class Mover : MonoBehaviour {
 	{
 		if (bOpen)
 		{	if ((doorState == DoorState.closed) || (doorState == DoorState.closing))
-			{	gc.PlayOneShot(doorOpenClip, gc.soundVol);
+			{	gc.PlayOneShot(doorOpenClip, 1);
 				doorState = DoorState.opening;
 				DoorRotatingTime = 0;
 			}
@@ -245,7 +245,7 @@ public class Mover : MonoBehaviour {
 		else
 		{
 			if ((doorState == DoorState.open) || (doorState == DoorState.opening))
-			{	gc.PlayOneShot(doorCloseClip, gc.soundVol);
+			{	gc.PlayOneShot(doorCloseClip, 1);
 				doorState = DoorState.closing;
 				DoorRotatingTime = 0;
 			}
@@ -261,12 +261,12 @@ public class Mover : MonoBehaviour {
 	{	pauseMovement = true;
 	}
 	public void ReverseDirectionHitAnotherWall()
-	{	gc.PlayOneShot(wallHitWallClip, gc.soundVol);
+	{	gc.PlayOneShot(wallHitWallClip, 1);
 		ReverseDirection();
 	}
 	public void ReverseDirectionHitTail()
 	{	if (wallHitTailClip != null)
-		{	gc.PlayOneShot(wallHitTailClip, gc.soundVol);
+		{	gc.PlayOneShot(wallHitTailClip, 1);
 		}
 		ReverseDirection();
 	}

@@ -60,8 +60,8 @@ public class PathAnimate : MonoBehaviour
 			for (int t=0; t<WAVES; t++)
 			{
 				position[t]--;
-				// Wraps before reaching 0, so child 0 only gets a bump on the first step.
-				if (position[t] == 0)
+				// Wraps once it passes child 0, so every child, child 0 included, gets the bump in turn.
+				if (position[t] < 0)
 				{
 					position[t] = transform.childCount-1;
 				}

@@ -11,6 +11,7 @@ public class Persist : MonoBehaviour
 	
 	float time;
 	
+	public string internetCheckURL = "https://www.google.com";
 	public bool isConnectedToInternet = true;
 	private bool firstCheck = true;
 	float reCheckInternet = 0.1f;
@@ -60,7 +61,7 @@ public class Persist : MonoBehaviour
 	IEnumerator checkInternetConnection()
 	{
 		bChecking = true;
-		WWW www = new WWW("https://www.google.com");
+		WWW www = new WWW(internetCheckURL);
 		yield return www;
 		if (www.error != null)
 		{

@@ -106,7 +106,6 @@ public class PlusOne : MonoBehaviour
 					gameObject.transform.localScale = new Vector3(animInScale, animInScale, animInScale);
 					
 					gc.snakeHead.PlusOneGone(gameObject);
-					ResetVariables();
 					Destroy(gameObject, 0.1f);
 				}
 				else

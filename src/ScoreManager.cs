@@ -169,8 +169,11 @@ public class ScoreManager : MonoBehaviour {
 		totalSecondsInGameMode = ObscuredPrefs.GetInt(totalSecondsInAppStr);
 		totalGamesPlayed = ObscuredPrefs.GetInt(totalGamesPlayedStr);
 		numberDisplay = gc.inGameGUI.transform.Find("ScoreNumber").GetComponent<NumberDisplay>();		
-		// After the first full init, only a forced reload gets past this point.
+		// After the first full init, init(false) only resets the per-game values; only a forced
+		// reload gets past this point.
 		if (bForceReload == false && scoreManagerInit == true) {
+			announceHighScore = true;
+			StartingNewLevel();
 			return;
 		}
 		

@@ -447,6 +447,8 @@ public class ScrollListView : MonoBehaviour
                     else
                     {
                         displayState = DisplayState.READY;
+                        nextButtonGO.SetActive(true);
+                        previousButtonGO.SetActive(true);
                         SelectItem(wantedItem, false);
                     }
                 }
@@ -477,7 +479,7 @@ public class ScrollListView : MonoBehaviour
             wantedItem = item;
             if (wantedItem != selectedItem)
             {
-                // Arrow buttons are hidden while moving; nothing in this class shows them again.
+                // Arrow buttons are hidden while moving and shown again when the move ends.
                 nextButtonGO.SetActive(false);
                 previousButtonGO.SetActive(false);
                 scrollTime = 0f;

@@ -6,7 +6,7 @@ public class SettingsOnline : MonoBehaviour {
 
 	private GameController gc;
 	private float currentVersion = 1.0f;
-	private string url = "https://www.settings-host.example/snakysquares/online-settings-android.txt";
+	public string url = "https://www.settings-host.example/snakysquares/online-settings-android.txt";
 	[HideInInspector]
 	public static bool menuTextSetFromSettingsURL = false;
 

@@ -216,8 +216,8 @@ public class SetupMainMenuListAndButtons : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Refreshes lock state for list items 1-3 against the ScoreManager thresholds (0, 0, 500).
-	/// List item 4 is not refreshed here.
+	/// Refreshes lock state for list items 1-4 against the ScoreManager thresholds (0, 500, 1500,
+	/// 3000).
 	/// </summary>
 	public void SetScrollListLocks () {		// levels to unlock are configured in ScoreManager to save duplicating code
 		
@@ -260,6 +260,9 @@ public class SetupMainMenuListAndButtons : MonoBehaviour {
 		scrollListView.updateLock(count, bLocked, unlocked.ToString(), bLocked == false);
 
 		count++;
+		unlocked = (long)gc.scoreManager.GetNumDotsToUnlockLevel(count);
+		bLocked = dotCount < unlocked;
+		scrollListView.updateLock(count, bLocked, unlocked.ToString(), bLocked == false);
 	}
 	
 	/// <summary>

@@ -170,13 +170,13 @@ public class ShowAndHidePlayArea : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This only asks the level controller to clear pills; the state is not changed to
-	/// GOING_TO_SLEEP here.
+	/// Starts the area going to sleep and asks the level controller to clear its pills.
 	/// </summary>
 	public void SendAreaToSleep()
 	{
 		if (state == states.AWAKE)
 		{
+			state = states.GOING_TO_SLEEP;
 			totalMoveTime = 0.0f;
 			gc.GetLevelController().AnimateRemovePillAreasPills(gameObject);
 			gc.GetLevelController().ResetPillArea(gameObject);
@@ -186,7 +186,7 @@ public class ShowAndHidePlayArea : MonoBehaviour
 
 	/// <summary>
 	/// Moves every piece by the same progress; lists are indexed in playArea order, matching the
-	/// order AddPlayArea stored them.
+	/// order AddPlayArea stored them. Pieces AddPlayArea has not stored yet are left alone.
 	/// </summary>
 	void AnimateArea(bool noMovementOrScale=false)
 	{
@@ -231,6 +231,7 @@ public class ShowAndHidePlayArea : MonoBehaviour
 		float progress = totalMoveTime / moveTime;
 		foreach (GameObject go in playArea)
 		{
+			if (count >= activeLocations.Count) break;
 			switch (state)
 			{
 				case states.WAKING_UP:
@@ -274,6 +275,7 @@ public class ShowAndHidePlayArea : MonoBehaviour
 					}
 					break;
 			}
+			count++;
 		}
 		
 	}

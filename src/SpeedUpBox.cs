@@ -78,6 +78,7 @@ public class SpeedUpBox : MonoBehaviour
 		acceleration = 0.1f;
 		animTime = 0.0f;
 		animInScale = 0.01f;
+		regenTimer = 0.0f;
 	}
 	
 	//----------------------------------------------------------------------

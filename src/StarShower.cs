@@ -96,6 +96,7 @@ public class StarShower : MonoBehaviour {
 		
 		// Animate Falling Down From Top
 		v.y -= Time.deltaTime*fallSpeed;
+		transform.localPosition = v;
 		
 		// Added once per frame, not scaled by deltaTime, so the fall speeds up faster at higher
 		// frame rates.

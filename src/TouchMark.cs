@@ -89,7 +89,6 @@ public class TouchMark : MonoBehaviour {
 					gameObject.transform.localScale = new Vector3(animInScale, animInScale, animInScale);
 					
 					gc.snakeHead.TouchMarkGone(gameObject);
-					ResetVariables();
 					Destroy(gameObject, 0.1f);
 				}
 				else{

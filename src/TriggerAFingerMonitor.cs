@@ -24,7 +24,7 @@ public class TriggerAFingerMonitor : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("Player");
         snakeHead = player.GetComponent<SnakeHead>();
 
-        Quaternion cr = fingerGO.transform.rotation;
+        fingerRotation = fingerGO.transform.rotation;
 
         this.gameObject.GetComponent<Renderer>().enabled = false;
     }

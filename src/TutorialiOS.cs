@@ -779,7 +779,7 @@ public class TutorialiOS : MonoBehaviour
         }
         case 2:
         {
-            tutTrans.Find("label-Message1").gameObject.SetActive(true);
+            tutTrans.Find("label-Message3").gameObject.SetActive(true);
             
             fingerGO.SetActive(true);
             ArrowsOff();

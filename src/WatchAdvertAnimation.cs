@@ -76,11 +76,12 @@ public class WatchAdvertAnimation : MonoBehaviour {
 
 		case 1:
 			// totalTime starts at 1 and serves as the hold timer, so the sign stays up about 7.5
-			// s.
+			// s; it goes back to 1 on leaving, so the exit slide takes as long as the entry.
 			totalTime += Time.deltaTime;
 			if (totalTime > 8.5f) {
 				state++;
 				moveTime=0;
+				totalTime = 1.0f;
 			}
 			break;
 
