@@ -8,7 +8,7 @@ using System.IO;
 /// </summary>
 public class AndroidNativeSocialShare : MonoBehaviour {
 
-	private const string shareFileName = "SnakySquaresShare.png";
+	private const string shareFileName = "ShareImage.png";
 
 	public void ShareScreenShot (string title, string message) {
 		StartCoroutine(ShareScreenShotCR(title, message));

@@ -189,7 +189,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	/// </summary>
 	public static class ObscuredPrefs
 	{
-		const string Pad = "Snaky^Squares#Prefs";
+		const string Pad = "Obscured^Prefs#Pad";
 
 		public static void SetInt(string key, int value) { Write(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static int GetInt(string key, int defaultValue = 0)

@@ -46,6 +46,28 @@ namespace UnityEngine
 			return (Object)map[original];
 		}
 
+		// As the engine's serializer does for a component: a serialized field (public or [SerializeField]) holding a
+		// string, an array, a list or a serializable class is never null.
+		internal static void FillSerialized(object o, int depth = 0)
+		{
+			for (Type t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || depth > 7) continue;
+					bool plain = ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft);
+					if (f.GetValue(o) == null)
+					{
+						if (ft == typeof(string)) f.SetValue(o, "");
+						else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+						else if (plain) f.SetValue(o, Activator.CreateInstance(ft, true));
+					}
+					if (plain && f.GetValue(o) != null) FillSerialized(f.GetValue(o), depth + 1);
+					if (f.GetValue(o) is Array a) foreach (object e in a) if (e != null && !(e is Object) && !e.GetType().IsValueType && !(e is string)) FillSerialized(e, depth + 1);
+				}
+		}
+
 		static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
 		{
 			GameObject g = new GameObject(src.name, true) { tag = src.tag, layer = src.layer };

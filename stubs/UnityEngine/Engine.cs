@@ -214,7 +214,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started && b.isActiveAndEnabled).ToList())
 			{
 				mb.started = true;
-				if (!mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Start");
+				if (!mb.destroyed && mb.isActiveAndEnabled && Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e, "Start");
 			}
 			fixedTime += Time.deltaTime;
 			float frameDelta = Time.deltaTime;

@@ -34,6 +34,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.go = this;
 			if (c is Transform tr && transform == null) transform = tr;
+			Cloner.FillSerialized(c);
 			components.Add(c);
 			return c;
 		}

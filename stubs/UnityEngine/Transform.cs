@@ -30,11 +30,7 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if (p != null && p.IsChildOf(this))
-			{
-				Debug.LogError("Cannot make " + name + " a child of itself or of its own descendant");
-				return;
-			}
+			if (p != null && p.IsChildOf(this)) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			Engine.ChangeActivity(gameObject, () =>
