@@ -286,6 +286,12 @@ public class DORBENOInput : MonoBehaviour {
 		//---------------------------------
 		xAxis = 0;
 		yAxis = 0;
+		// In the menus the arrow keys move the selection and the joypad's first button fires.
+		if (inMenus)
+		{	xAxis = (Input.GetKey(KeyCode.RightArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+			yAxis = (Input.GetKey(KeyCode.UpArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.DownArrow) ? 1f : 0f);
+			fireButton |= Input.GetKeyDown(KeyCode.JoystickButton0);
+		}
 
 		// A new press only registers while its released flag is set; holding keeps it false until
 		// the axis returns to zero or the repeat timer rearms it.

@@ -879,7 +879,7 @@ public class GameController: MonoBehaviour
 
 				int selection = PlayerPrefs.GetInt("MMScollSelection", 0);
 				selectedButtonHighlighter.SetSelectedScrollItem(selection, false);            
-                SetMainMenuInfoText("");
+                if (!SettingsOnline.menuTextSetFromSettingsURL) SetMainMenuInfoText("");
 				SetMainMenuScores();
 
 				checkTiltShiftFPS = 3.0f;
@@ -1300,7 +1300,7 @@ public class GameController: MonoBehaviour
 				startMainMenuInTime = 0.0f;
 				mainCamera.StartAnimation();
 				SetState(startState);
-				SetCurrentMenuInfoMessage("");
+				if (!SettingsOnline.menuTextSetFromSettingsURL) SetCurrentMenuInfoMessage("");
 				// Update returns right after the first menu state is entered, so no input is read
 				// in that frame.
 				return;
