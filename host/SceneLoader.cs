@@ -71,8 +71,9 @@ public static class SceneLoader
 		GameObject titles = Scr(gc, "Canvas-titlesGarmeVia", typeof(titlesControler));
 		Ats(titles, Of(Txt, BA), "InfoMessageText1", "InfoMessageText2", "InfoMessageText3", "InfoMessageText4");
 		Ats(titles, Of(BA), "GarmeViaLogo", "Panel", "UnityLogo");
-		Scr(gc, "Canvas-Title");
+		At(Scr(gc, "Canvas-Title"), "GameName", Txt, typeof(LocalisedName));
 		gc.debugInfoGUI = Scr(gc, "Canvas-DebugInfo");
+		DebugInfo debugInfo = gc.debugInfoGUI.AddComponent<DebugInfo>(); debugInfo.FPS = At(gc.debugInfoGUI, "FPS", Txt).GetComponent<Text>(); debugInfo.resolution = At(gc.debugInfoGUI, "Resolution", Txt).GetComponent<Text>();
 
 		GameObject info = gc.playerInfoMenuGUI = Scr(gc, "Canvas-PlayerInfo", typeof(MenusPlayerInfo));
 		At(info, "InfoDotsCollected", BA2); Ats(info, Of(Txt), "InfoDotsCollected/DotsText", "InfoDotsCollected/DotsTextFinishedLevelToAdd", "InfoPlayer/InfoMessageText-Player");
@@ -99,6 +100,7 @@ public static class SceneLoader
 			At(item, "MapIcon", Img); At(item, "ActionIcon"); Ats(item, Of(Txt), "Title", "Locked/DotsValue", "score-LastTitle", "score-Last", "score-HighTitle", "score-High");
 			Ats(menu, Of(), "NextButton", "PreviousButton"); At(menu, "Shop/Image", Img);
 			Buttons(menu, "ScrollViewItems/ScrollViewBaseItem", "Leaderboards", "Achievements", "Shop", "Share", "Settings", "InfoButton", "Watch-Video-Ad");
+			ButtonSelectionInfo[] sel = menu.GetComponent<SelectedButtonHighlighter>().buttonsSelectionInfo; sel[0].down = sel[0].right; sel[0].right = null; sel[1].up = sel[0].buttonsGO;	// left/right on the level list scroll it; down goes to the buttons
 			At(menu, "InfoMessage/InfoMessageText", Txt); At(menu, "KickStarterPanel");
 			GameObject paused = Scr(gc, portrait ? "Canvas-Paused-P" : "Canvas-Paused", typeof(SelectedButtonHighlighter), typeof(SetupPauseMenuButtons));
 			if (portrait) gc.pausedGUIP = paused; else gc.pausedGUI = paused;
@@ -145,6 +147,7 @@ public static class SceneLoader
 		GameObject infoScreen = Scr(gc, "Canvas-Info", typeof(InfoGUISetup), typeof(SelectedButtonHighlighter));
 		Ats(infoScreen, Of(Txt), "RateTheApp/label", "Facebook/label", "YouTube/label2", "ElneliaWebpage/InfoMessageText", "MusicWebpage/InfoMessageText");
 		Buttons(infoScreen, "BackButton", "RateTheApp", "Facebook", "YouTube", "Buttons/Fish");
+		At(infoScreen, "Credits/Text", typeof(RectTransform), Txt); At(infoScreen, "Credits", typeof(RectTransform), Img, typeof(ScrollRect), typeof(autoscroll));
 
 		Scr(gc, "Canvas-Tutorial-tvOS-Remote");
 		GameObject tutorial = Scr(gc, "Canvas-Tutorial-iOS-Touch", typeof(SelectedButtonHighlighter));
@@ -157,6 +160,8 @@ public static class SceneLoader
 		// Levels: GO names from ScoreManager.GetLevelGOName, each with its LevelController.
 		GameObject levels = Tag("Levels", Obj(null, "Levels"));
 		foreach (string name in new[] { "01-TheSquare", "02-Stepping Stones", "03-Happy Chappy", "04-Arrow Jump" }) Level(levels, name, 7);
+		SteppingStones(levels.transform.Find("02-Stepping Stones").gameObject);
+		At(levels, "01-TheSquare/ShopPill", typeof(ShopPill), Box).transform.localPosition = new Vector3(-5f, 0.45f, -5f);	// opens the in-game shop
 		GameObject tut = Level(levels, "Level_Tutorial_tvOS_iOS", 3);
 		At(tut, "Tutorial_tvOS"); At(tut, "Tutorial_iOS", typeof(TutorialiOS));
 
@@ -172,6 +177,43 @@ public static class SceneLoader
 		At(head, "Heads/SnakeHeadTop"); At(head, "SnakeHeadDotCollectorArea", Box);
 		gc.SnakeHeadPrefab = head;
 		gc.snakeHead = head.GetComponent<SnakeHead>();
+	}
+
+	// Stepping Stones, as made in the editor: its first area rises at the start and drops when the door closes behind the snake (the
+	// door's close pad is past it); three dots there open the door, whose lock counts them down, and wake the two stones behind it. The
+	// first area also holds a moving wall, a border, the power pick-ups (the jet-pack ones and the speed box come back 2 s after they are taken), a
+	// teleport onto the stones and a jump arrow.
+	static void SteppingStones(GameObject level)
+	{
+		GameObject first = At(level, "PlayArea", typeof(ShowAndHidePlayArea)), behind = At(level, "PlayArea2", typeof(ShowAndHidePlayArea)), marker = At(behind, "PillAreaMarker");
+		first.GetComponent<ShowAndHidePlayArea>().startAwake = true;
+		ShowAndHidePlayArea stones = behind.GetComponent<ShowAndHidePlayArea>();
+		stones.startAsleep = true;
+		stones.playArea = new[] { At(behind, "Stone1"), At(behind, "Stone2") };
+		stones.playArea[0].transform.localPosition = new Vector3(10f, 0f, -2f); stones.playArea[1].transform.localPosition = new Vector3(10f, 0f, 2f);
+		marker.transform.localPosition = new Vector3(10f, 0f, 0f); marker.transform.localScale = new Vector3(1f, 1f, 5f);
+		DoorsControl door = At(level, "Door", typeof(DoorsControl)).GetComponent<DoorsControl>();
+		door.transform.localPosition = new Vector3(7f, 0f, 0f);
+		Ats(door.gameObject, Of(typeof(DoorHitter), Box), "Door-Left-TOP", "Door-Right-TOP");
+		Ats(door.gameObject, Of(MR), "DoorLock/pb-Digit1", "DoorLock/pb-Digit2"); At(door.gameObject, "DoorLock", typeof(NumberDisplay));
+		door.doorClosePadGO = new[] { At(door.gameObject, "ClosePad", typeof(ActivationArea), MR, Box) };
+		door.doorClosePadGO[0].transform.localPosition = new Vector3(2f, 0f, 0f);
+		door.playAreaToRemoveOnClose = first;
+		door.SlidingSpeed = door.RotatingSpeed = 1f;
+		PillArea dots = level.GetComponent<LevelController>().pillAreas[0];
+		dots.doorGOToActivate = door.gameObject; dots.playAreaGOToActivate = behind; dots.activatedCount = 3;
+		level.GetComponent<LevelController>().pillAreas = new[] { dots, new PillArea { LevelAreaGO = behind, PillAreaMarker = marker, activatedCount = 0 } };
+		Mover wall = At(first, "MovingWall", typeof(Mover), typeof(MovingPathWall), Box).GetComponent<Mover>();
+		wall.transform.localPosition = new Vector3(-4f, 0.5f, 4f); wall.move = new Vector3(0f, 0f, -2f); wall.SlidingSpeed = 0.5f;
+		wall.doorOpenClip = wall.doorCloseClip = Resources.Load<AudioClip>("Audio/blockSlide");
+		At(first, "Border", typeof(boarderCollision), Box).transform.localPosition = new Vector3(0f, 0f, -8f);
+		Type[] pickUps = { typeof(SlowDownPill), typeof(ShortenTailPill), typeof(DotCollectPill), typeof(JetPackPill), typeof(SpeedUpBox), typeof(DotCollectBox), typeof(JetPackBox) };
+		for (int i = 0; i < pickUps.Length; i++) At(first, pickUps[i].Name, pickUps[i], Box).transform.localPosition = new Vector3(-5f, 0.5f, 2 * i - 6);
+		first.transform.Find("JetPackPill").GetComponent<JetPackPill>().regenerateTime = first.transform.Find("JetPackBox").GetComponent<JetPackBox>().regenerateTime = first.transform.Find("SpeedUpBox").GetComponent<SpeedUpBox>().regenerateTime = 2f;
+		TeleportFinish teleport = At(first, "Teleport", typeof(TeleportFinish), Box).GetComponent<TeleportFinish>();
+		teleport.transform.localPosition = new Vector3(4f, 0.5f, -4f);
+		teleport.teleportDestinationObject = At(behind, "TeleportEnd"); teleport.teleportDestinationObject.transform.localPosition = new Vector3(10f, 0.45f, 0f);
+		At(first, "JumpArrows/JumpArrowMarker").transform.localPosition = new Vector3(4f, 0.5f, 4f); At(first, "JumpArrows", typeof(MarkerItemsController));
 	}
 
 	// A square level: a play area with the dot area marker in the middle and walls around it (h from the centre), and the spawn point.

@@ -127,8 +127,8 @@ public class GTOnlineServicesManager : MonoBehaviour {
 		playerID = id;
 
 		// Scores that are already loaded belong to the last player, so they are read again under
-		// the new ID. Before the first load there is nothing to read again.
-		if (GetScoreManager().lastScoreValues != null) {
+		// the new ID. Before the first load (numLevels is set by it) there is nothing to read again.
+		if (GetScoreManager().numLevels > 0) {
 			scoreManager.PlayerChanged();
 		}
 	}

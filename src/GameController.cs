@@ -747,6 +747,10 @@ public class GameController: MonoBehaviour
 				
 				// hide power buttons, etc
 				UpdatePowers();
+				// The in-game shop fills its list as the menu's shop does.
+				scrollListView = shopGUI.GetComponent<ScrollListView>();
+				scrollListView.Init();
+				setupShopAndItems.initTexts();
 			}
 			break;
 		case GameState.finishedLevel:
@@ -1107,7 +1111,7 @@ public class GameController: MonoBehaviour
 	{
 		lastInternetCheckState = CheckForInternetConnection();
 		if (lastInternetCheckState)
-			SetMainMenuInfoText("");
+			{ if (!SettingsOnline.menuTextSetFromSettingsURL) SetMainMenuInfoText(""); }
 		else
 			SetMainMenuInfoText("No leaderboards/achievements - No internet connection");
 	}

@@ -155,7 +155,7 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 		public void UnPause() { isPlaying = clip != null; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { StandIn.OneShots.Add(new System.Collections.Generic.KeyValuePair<AudioSource, AudioClip>(this, clip)); StandIn.OneShotVolumes.Add(volumeScale); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
 	}
 }

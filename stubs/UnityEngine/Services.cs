@@ -125,7 +125,7 @@ namespace UnityEngine
 		}
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
 		{
-			return Engine.objects.SelectMany(g => g.components).OfType<T>().Concat(loaded.Values.OfType<T>()).ToArray();
+			return Engine.objects.OfType<T>().Concat(Engine.objects.SelectMany(g => g.components).OfType<T>()).Concat(loaded.Values.OfType<T>()).ToArray();
 		}
 		public static Object[] FindObjectsOfTypeAll(Type type) { return FindObjectsOfTypeAll<Object>().Where(type.IsInstanceOfType).ToArray(); }
 		public static void UnloadAsset(Object asset) { }

@@ -11,6 +11,10 @@ namespace UnityEngine
 		/// <summary>Every line logged through Debug since the last Reset.</summary>
 		public static readonly List<string> Log = new List<string>();
 		public static bool Quiet { get; set; }
+		/// <summary>Every AudioSource.PlayOneShot since the last Reset (source and clip), as audio is not played.</summary>
+		public static readonly List<KeyValuePair<AudioSource, AudioClip>> OneShots = new List<KeyValuePair<AudioSource, AudioClip>>();
+		/// <summary>The volume scale of each of OneShots, in the same order.</summary>
+		public static readonly List<float> OneShotVolumes = new List<float>();
 
 		internal static void Write(string prefix, object message)
 		{
@@ -27,11 +31,14 @@ namespace UnityEngine
 			for (float t = 0f; t < seconds; t += deltaTime) Engine.Step(deltaTime);
 		}
 
-		/// <summary>Destroys every object, clears time and input, and reads the player prefs again from their file.</summary>
+		/// <summary>Destroys every object, clears time and input (the screen back to 1280 x 720), and reads the player prefs again from their file.</summary>
 		public static void Reset()
 		{
 			Engine.Reset();
 			Log.Clear();
+			OneShots.Clear();
+			SetScreen(1280, 720);
+			OneShotVolumes.Clear();
 			Social.player = new SocialPlatforms.LocalPlayer();
 			Application.quitRequested = false;
 		}

@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using State = GameController.GameState;
+
+public class InfoTests : GameTest
+{
+	// A tap on a button once the last screen change's click delay has run out.
+	void Tap(GameObject screen, string button)
+	{
+		Frames(30);
+		gc.ActOnTouchMouseButtonClick(screen.transform.Find(button).gameObject, new Vector2(Screen.width / 2, Screen.height / 2));
+	}
+
+	static string Shown(GameObject screen, string path) { return screen.transform.Find(path).GetComponent<Text>().text; }
+	static string[] Opened() { return StandIn.Log.Where(l => l.StartsWith("OpenURL: ")).ToArray(); }
+
+	[Fact]
+	public void InfoScreenShowsItsTextsAndOpensALinkOnlyAfterYes()
+	{
+		ToMainMenu();
+		GameObject info = gc.infoGUI;
+		info.transform.Find("Credits/Text").GetComponent<Text>().text = string.Join("\n", Enumerable.Repeat("Music, code and art by the GarmeVia team", 20));
+		Tap(gc.mainMenuGUI, "InfoButton");
+		Assert.Equal(State.info, gc.GetState());
+		Assert.Equal("Rate the app", Shown(info, "RateTheApp/label"));
+		Assert.Equal("Watch us on YouTube", Shown(info, "YouTube/label2"));
+		Assert.Equal("Visit our website for more games.", Shown(info, "ElneliaWebpage/InfoMessageText"));
+
+		ScrollRect credits = info.transform.Find("Credits").GetComponent<ScrollRect>();
+		float top = credits.normalizedPosition.y;
+		Frames(60);
+		Assert.True(credits.normalizedPosition.y < top && top <= 1f);
+
+		Tap(info, "Facebook");
+		Assert.Equal(State.confirmAction, gc.GetState());
+		Assert.Equal("Open the website?", Shown(gc.confirmActionGUI, "InfoMessageText"));
+		Tap(gc.confirmActionGUI, "NO");
+		Assert.Equal(State.info, gc.GetState());
+		Assert.Empty(Opened());
+
+		Tap(info, "Facebook");
+		Tap(gc.confirmActionGUI, "YES");
+		Assert.Equal(new[] { "OpenURL: https://www.facebook.com/GarmeVia" }, Opened());
+		Assert.Equal(State.info, gc.GetState());
+
+		Tap(info, "Buttons/Fish");
+		Assert.True(gc.fishOn);
+		Assert.False(info.transform.Find("Buttons/Fish").gameObject.activeSelf);
+		Tap(info, "BackButton");
+		Assert.Equal(State.mainMenu, gc.GetState());
+		Assert.Empty(Errors());
+	}
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using Xunit;
+using State = GameController.GameState;
+
+/// <summary>Job 7: pause, resume and quit a level (pause button, keys, losing focus).</summary>
+public class PauseTests : GameTest
+{
+	Transform Head { get { return gc.snakeHead.transform; } }
+	static void Press(KeyCode key) { StandIn.PressKey(key); Frames(1); StandIn.ReleaseKey(key); Frames(1); }
+	void Tap(GameObject button) { Frames(30); gc.ActOnTouchMouseButtonClick(button, Vector2.zero); Frames(1); }
+	bool Moves() { Vector3 at = Head.position; return RunUntil(() => Head.position != at, 6f); }
+
+	// From the menu: the level list to Square, fire to play it, and on until the snake moves.
+	void PlaySquare()
+	{
+		ToMainMenu();
+		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
+		Assert.True(RunUntil(list.Ready));
+		Press(KeyCode.RightArrow);
+		Assert.True(RunUntil(list.Ready));
+		Press(KeyCode.JoystickButton0);
+		Assert.Equal(State.inGame, gc.GetState());
+		Assert.True(Moves());
+	}
+
+	[Fact]
+	public void PauseButtonEscapeAndFocusLossPause_ResumeGoesOn_QuitEndsTheLevel()
+	{
+		PlaySquare();
+		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
+		Assert.Equal(State.paused, gc.GetState());
+		Assert.True(gc.pausedGUI.activeSelf);
+		Assert.False(Moves());
+		Tap(gc.pausedGUI.transform.Find("ResumeButton").gameObject);
+		Assert.Equal(State.inGame, gc.GetState());
+		Assert.True(Moves());
+
+		Press(KeyCode.Escape);
+		Assert.Equal(State.paused, gc.GetState());
+		StandIn.Run(1f);
+		Press(KeyCode.Escape);
+		Assert.Equal(State.inGame, gc.GetState());
+
+		gc.SendMessage("OnApplicationFocus", false);
+		Assert.Equal(State.paused, gc.GetState());
+		Tap(gc.pausedGUI.transform.Find("QuitButton").gameObject);
+		Assert.True(RunUntil(() => gc.GetState() == State.finishedLevel, 2f));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void SettingsFromThePauseMenuKeepTheSnakeStill()
+	{
+		PlaySquare();
+		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
+		Tap(gc.pausedGUI.transform.Find("Settings").gameObject);
+		Assert.Equal(State.settings, gc.GetState());
+		Assert.True(gc.pausedGame);
+		Assert.False(Moves());
+		Tap(gc.settingsGUI.transform.Find("BackButton").gameObject);
+		Assert.Equal(State.paused, gc.GetState());
+		Assert.True(gc.pausedGUI.activeSelf);
+	}
+
+	[Fact]
+	public void TurningTheScreenWhilePausedShowsThePauseScreenOfTheNewOrientation()
+	{
+		PlaySquare();
+		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
+		StandIn.SetScreen(Screen.height, Screen.width);
+		Frames(2);
+		Assert.Equal(State.paused, gc.GetState());
+		Assert.True(gc.pausedGUIP.activeSelf);
+		Assert.False(gc.pausedGUI.activeSelf);
+	}
+}

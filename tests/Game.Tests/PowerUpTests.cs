@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PowerUpTests : LevelTest
+{
+	Component PickUp(string name) { return LevelObject("PlayArea/" + name).GetComponents<MonoBehaviour>().First(); }
+
+	[Fact]
+	public void APickedUpSlowDownShowsOnItsButtonAndATapSlowsTheSnake()
+	{
+		PlayLevel("Stepping Stones");
+		Assert.Equal(0, Shown("SlowSnake"));
+		Meet(PickUp("SlowDownPill"));
+		Meet(PickUp("SlowDownPill"));
+		Frames(1);
+		Assert.Equal(1, Shown("SlowSnake"));
+
+		Tap(Button("SlowSnake"));
+		Assert.Equal(Level.slowDownSpeed, Speed(), 4);
+		Assert.Equal(0, Shown("SlowSnake"));
+		Assert.Equal(0, (int)Scores.extraWonSlowPower);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void ShortTailDropsAllButTwoPartsForAPointEach()
+	{
+		PlayLevel("Stepping Stones");
+		EatDots(3);
+		Fixed(80);
+		Meet(PickUp("ShortenTailPill"));
+		Meet(PickUp("ShortenTailPill"));
+		Frames(1);
+		Assert.Equal(1, Shown("LoseTail"));
+		int score = Scores.score, dots = (int)(long)Scores.totalDotsCollected;
+
+		Tap(Button("LoseTail"));
+		Assert.True(RunUntil(() => Tail.Count == 2, 3f));
+		Assert.Equal(score + 3, (int)Scores.score);
+		Assert.Equal(dots + 3, (int)(long)Scores.totalDotsCollected);
+		Assert.Equal(0, Shown("LoseTail"));
+	}
+
+	[Fact]
+	public void DotPullingDrawsTheDotsNearTheHeadToItForFiveSeconds()
+	{
+		PlayLevel("Stepping Stones");
+		Meet(PickUp("DotCollectPill"));
+		Frames(1);
+		Assert.Equal(1, Shown("DotPulling"));
+		Component dot = Dots.First();
+		Vector3 at = dot.transform.position;
+		Collider collector = gc.snakeHeadDotCollectorAreaGO.GetComponent<Collider>();
+		dot.SendMessage("OnTriggerStay", collector);
+		Assert.Equal(at, dot.transform.position);
+
+		Tap(Button("DotPulling"));
+		float used = Time.time;
+		Assert.Equal(0, Shown("DotPulling"));
+		dot.SendMessage("OnTriggerStay", collector);
+		Assert.True(Vector3.Distance(dot.transform.position, Head.transform.position) < Vector3.Distance(at, Head.transform.position));
+		Assert.True(RunUntil(() => Head.dotPullPowerTime == 0, 6f));
+		Assert.True(Time.time - used > 4.9f);
+		at = dot.transform.position;
+		dot.SendMessage("OnTriggerStay", collector);
+		Assert.Equal(at, dot.transform.position);
+	}
+
+	[Fact]
+	public void ABoughtSpeedBoosterSpeedsTheSnakeForThreeSecondsAndBoxesSpeedItUpAStep()
+	{
+		AndroidInAppPurchaseManager.MarkPurchasedForTest(BillingManager.SPEED_BOOSTER);
+		try
+		{
+			Restart();
+			PlayLevel("Stepping Stones");
+			float speed = Speed();
+			Tap(Button("SpeedBooster"));
+			Assert.Equal(speed + 3 * Level.speedUpAmount, Speed(), 4);
+			Frames(170);
+			Assert.Equal(speed + 3 * Level.speedUpAmount, Speed(), 4);
+			Frames(20);
+			Assert.Equal(speed, Speed(), 4);
+
+			Meet(PickUp("SpeedUpBox"));
+			Meet(PickUp("SpeedUpBox"));
+			Assert.Equal(speed + Level.speedUpAmount, Speed(), 4);
+		}
+		finally { AndroidInAppPurchaseManager.MarkPurchasedForTest(BillingManager.SPEED_BOOSTER, false); }
+	}
+
+	[Fact]
+	public void AnUnusedDotPullingPickUpIsKeptForTheNextGame()
+	{
+		PlayLevel("Stepping Stones");
+		Meet(PickUp("DotCollectPill"));
+		Frames(1);
+		Assert.Equal(1, Shown("DotPulling"));
+		RunIntoWall();
+		Continue();
+		PlayLevel("Stepping Stones");
+		Assert.Equal(1, Shown("DotPulling"));
+	}
+
+	[Fact]
+	public void PickUpsComeBackEachTimeOnlyAfterTheirRegenerateTime()
+	{
+		PlayLevel("Stepping Stones");
+		foreach (string name in new[] { "JetPackPill", "JetPackBox", "SpeedUpBox" })
+		{
+			Component pickUp = PickUp(name);
+			Vector3 at = pickUp.transform.localPosition;
+			for (int time = 1; time <= 2; time++)
+			{
+				Meet(pickUp);
+				Frames(1);
+				float taken = Time.time;
+				Assert.True(RunUntil(() => pickUp.transform.localPosition == at, 4f));
+				Assert.True(Time.time - taken > 1.9f, name + " back after " + (Time.time - taken) + " s, time " + time);
+			}
+		}
+	}
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class QualityTests : GameTest
+{
+	QualityController2 Quality { get { return GameObject.FindWithTag("Persistant").GetComponentInChildren<QualityController2>(); } }
+
+	// Frames at the given frame rate until done, for at most the given seconds.
+	static bool RunAt(int fps, Func<bool> done, float seconds = 25f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 1f / fps) StandIn.Step(1f / fps);
+		return done();
+	}
+
+	// From the main menu: "Square" is tapped in the level list, one step right of the tutorial (or in front already when
+	// it was the last level picked), and its 3-2-1 countdown waited out.
+	void PlaySquare()
+	{
+		ToMainMenu();
+		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
+		Assert.True(RunUntil(list.Ready));
+		if (list.selectedItem == 0)
+		{
+			StandIn.PressKey(KeyCode.RightArrow); StandIn.Step(); StandIn.ReleaseKey(KeyCode.RightArrow);
+			Assert.True(RunUntil(() => list.Ready() && list.selectedItem == 1));
+		}
+		Frames(30);
+		GameObject square = gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().Select(t => t.gameObject).First(g => g.activeSelf && list.GetKeyName(g) == "Square");
+		gc.ActOnTouchMouseButtonClick(square, Vector2.zero);
+		Assert.True(RunUntil(() => gc.snakeHead.GetComponent<Rigidbody>().useGravity, 5f));
+	}
+
+	[Fact]
+	public void LowFrameRateInPlayStepsTheQualityDownAndAHighOneStepsItBackUpWithTheFpsShown()
+	{
+		PlaySquare();
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Assert.True(RunAt(20, () => Quality.qualityLevel == 1));
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
+		Assert.Equal(1, PlayerPrefs.GetInt("QualityController-Mode4"));
+		Text fps = gc.debugInfoGUI.transform.Find("FPS").GetComponent<Text>();
+		Assert.Equal(string.Format("{0:F2} FPS", 24f), fps.text);
+		Assert.Equal(Color.yellow, fps.color);
+
+		Assert.True(RunAt(60, () => Quality.qualityLevel == 2));
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void AtTheLowestQualityALowFrameRateSwapsTheListedMaterialsForCheaperOnes()
+	{
+		PlayerPrefs.SetInt("QualityController-Mode4", 0);
+		PlayerPrefs.Save();
+		StandIn.Reset();
+		StandIn.PrefsPath = prefsFile;
+		Start();
+		Quality.materialChanges = new[] { new QualityController2.MaterialChanger {
+			materialToFind = new Material { name = "CheqFloor" }, materialToChangeTo = new Material { name = "CheqFloor-Cheap" }, frameRateLowerThan = 30 } };
+		GameObject floor = new GameObject("Floor");
+		floor.transform.SetParent(gc.levelsParentGO.transform.Find("01-TheSquare/PlayArea"), false);
+		floor.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "CheqFloor" };
+
+		PlaySquare();
+		Assert.Equal("CheqFloor", floor.GetComponent<MeshRenderer>().sharedMaterial.name);
+		Assert.True(RunAt(20, () => PlayerPrefs.GetInt("needsShaderChange") == 1));
+		Assert.StartsWith("CheqFloor-Cheap", floor.GetComponent<MeshRenderer>().sharedMaterial.name);
+		Assert.Equal(0, Quality.qualityLevel);
+	}
+
+	[Fact]
+	public void ObjectsMarkedForLowFrameRatesTurnOffWhileItIsLowAndBackOnWhenItIsHigh()
+	{
+		ToMainMenu();
+		GameObject marked = new GameObject("TurnOffOnLowFPS");
+		GameObject decoration = new GameObject("Decoration");
+		decoration.transform.SetParent(marked.transform, false);
+		marked.AddComponent<TurnOffOnLowFPS>();
+
+		Assert.True(RunAt(10, () => !decoration.activeSelf));
+		Assert.True(Quality.fpsTen < 24f);
+		Assert.True(RunAt(60, () => decoration.activeSelf));
+		Assert.True(Quality.fpsTen > 45f);
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using State = GameController.GameState;
+
+public class RemoteSettingsTests : GameTest, IDisposable
+{
+	readonly string settingsFile = Path.Combine(Path.GetTempPath(), "snake-settings-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	// SettingsOnline keeps the fetched lines and what they set in statics, once per run of the app: each test is a
+	// run of its own, so they start and end as at a launch.
+	public RemoteSettingsTests() { AsAtLaunch(); }
+	void IDisposable.Dispose() { AsAtLaunch(); File.Delete(settingsFile); Dispose(); }
+	static void AsAtLaunch()
+	{
+		typeof(SettingsOnline).GetField("stringlist", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		SettingsOnline.menuTextSetFromSettingsURL = SettingsOnline.settingsReady = false;
+		SettingsOnline.disableBannerAds = SettingsOnline.adOrder = 0;
+	}
+
+	// The server's settings file, given before the first frame (when SettingsOnline.Start fetches it).
+	void ServerSends(params string[] lines)
+	{
+		File.WriteAllText(settingsFile, string.Join("\n", lines));
+		GameObject.FindWithTag("Persistant").transform.Find("Settings").GetComponent<SettingsOnline>().url = new Uri(settingsFile).AbsoluteUri;
+	}
+
+	string MenuMessage(GameObject menu) { return menu.transform.Find("InfoMessage/InfoMessageText").GetComponent<Text>().text; }
+
+	void Tap(GameObject screen, string button)
+	{
+		Frames(30);
+		gc.ActOnTouchMouseButtonClick(screen.transform.Find(button).gameObject, new Vector2(Screen.width / 2, Screen.height / 2));
+	}
+
+	[Fact]
+	public void TheServersMainMenuMessageShowsOnTheMainMenu()
+	{
+		ToMainMenu();
+		Frames(60);
+		Assert.True(SettingsOnline.settingsReady);
+		Assert.Equal("Welcome back", MenuMessage(gc.mainMenuGUI));
+		Assert.Equal("Welcome back", MenuMessage(gc.mainMenuGUIP));
+		Assert.False(Application.quitRequested);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void SettingsKeysBanBannersOpenTheKickstarterPanelPromptAnUpdateAndKillThisVersion()
+	{
+		ServerSends("BanBanners", "1", "Adorder", "7", "Kicks", "https://kickstarter.example/snaky",
+			"Version Update Prompt", "1.0", "https://store.example/snaky", "Kill A Version", "1.0", "This version is no longer supported");
+		ToMainMenu();
+		Assert.Equal(1, SettingsOnline.disableBannerAds);
+		Assert.Equal(0, SettingsOnline.adOrder);
+		Assert.True(gc.mainMenuGUI.transform.Find("KickStarterPanel").gameObject.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("KilledVersion"));
+		Assert.True(Application.quitRequested);
+
+		Frames(2);
+		Assert.Equal(State.confirmAction, gc.GetState());
+		Tap(gc.confirmActionGUI, "YES");
+		Assert.Equal("OpenURL: https://store.example/snaky", StandIn.Log.Single(l => l.StartsWith("OpenURL")));
+		Assert.Equal(State.mainMenu, gc.GetState());
+	}
+}
