@@ -59,7 +59,7 @@ public static class SceneLoader
 		// Cameras.
 		GameObject cam = Tag("MainCamera", Obj(null, "Main Camera", typeof(Camera), typeof(CameraFollow), typeof(TiltShift), typeof(CameraShake)));
 		GameObject music = Obj(cam.transform, "MusicManager", typeof(AudioSource), typeof(MusicManager));
-		GameObject guiCam = Tag("GUICamera", Obj(null, "GUICamera", typeof(Camera)));
+		GameObject guiCam = Tag("GUICamera", Obj(null, "GUICamera", typeof(Camera), typeof(GUICameraShake)));
 
 		// GameController and its screens.
 		GameObject gcGO = Tag("GameController", Obj(null, "GameController", typeof(GameController), typeof(AndroidNativeSocialShare)));
@@ -111,6 +111,7 @@ public static class SceneLoader
 		foreach (string s in new[] { "MusicSlider", "SoundEffectsSlider" }) { At(settings, s + "/SliderKnob"); At(settings, s + "/label", Txt); At(settings, s, MR, typeof(SliderController)); }
 		Ats(settings, Of(Txt), "Language/label", "Language/labelTitle");
 		Buttons(settings, "BackButton", "MusicSlider", "SoundEffectsSlider", "Language");
+		At(settings, "ControlsSlider", typeof(Slider), typeof(SetControlsSlider));	// the input controls mode
 
 		gc.othersGUI = Scr(gc, "Canvas-Others", typeof(CanvasScaler));
 		GameObject confirm = gc.confirmActionGUI = Scr(gc, "Canvas-ConfirmAction", typeof(SelectedButtonHighlighter));
@@ -161,6 +162,9 @@ public static class SceneLoader
 		GameObject levels = Tag("Levels", Obj(null, "Levels"));
 		foreach (string name in new[] { "01-TheSquare", "02-Stepping Stones", "03-Happy Chappy", "04-Arrow Jump" }) Level(levels, name, 7);
 		SteppingStones(levels.transform.Find("02-Stepping Stones").gameObject);
+		GameObject finish = At(levels, "02-Stepping Stones/PlayArea2/Finish", typeof(FinishedLevelArea));	// the finish past the stones: its pad lights the spotlight, its gate ends the level
+		finish.GetComponent<FinishedLevelArea>().activationAreaGO = At(finish, "Pad", typeof(ActivationArea), MR, Box); At(finish, "Spotlight").SetActive(false);
+		FinshBoard gate = At(finish, "Gate", typeof(FinshBoard), typeof(AudioSource), Box).GetComponent<FinshBoard>(); gate.hitObjectsSound = Resources.Load<AudioClip>("Audio/blockHitBlock"); gate.transform.localPosition = new Vector3(12f, 0.5f, 0f);
 		At(levels, "01-TheSquare/ShopPill", typeof(ShopPill), Box).transform.localPosition = new Vector3(-5f, 0.45f, -5f);	// opens the in-game shop
 		GameObject tut = Level(levels, "Level_Tutorial_tvOS_iOS", 3);
 		At(tut, "Tutorial_tvOS"); At(tut, "Tutorial_iOS", typeof(TutorialiOS));
@@ -174,7 +178,7 @@ public static class SceneLoader
 		GameObject prefabs = Obj(null, "Prefabs");
 		prefabs.SetActive(false);
 		GameObject head = Tag("Player", Obj(prefabs.transform, "SnakeHead", typeof(Rigidbody), Box, typeof(AudioSource), typeof(TrailRenderer), typeof(SnakeHead), typeof(SnakeHealth)));
-		At(head, "Heads/SnakeHeadTop"); At(head, "SnakeHeadDotCollectorArea", Box);
+		At(head, "Heads/SnakeHeadTop", Box); At(head, "SnakeHeadDotCollectorArea", Box);
 		gc.SnakeHeadPrefab = head;
 		gc.snakeHead = head.GetComponent<SnakeHead>();
 	}
@@ -182,7 +186,8 @@ public static class SceneLoader
 	// Stepping Stones, as made in the editor: its first area rises at the start and drops when the door closes behind the snake (the
 	// door's close pad is past it); three dots there open the door, whose lock counts them down, and wake the two stones behind it. The
 	// first area also holds a moving wall, a border, the power pick-ups (the jet-pack ones and the speed box come back 2 s after they are taken), a
-	// teleport onto the stones and a jump arrow.
+	// teleport onto the stones and a jump arrow. Also: a pad that holds the door open, bumpers on the moving wall, a sliding wall, a trigger box
+	// that shows a bridge (the box comes back after 2 s); the stones are floor (hidden while asleep), one with a wall on it.
 	static void SteppingStones(GameObject level)
 	{
 		GameObject first = At(level, "PlayArea", typeof(ShowAndHidePlayArea)), behind = At(level, "PlayArea2", typeof(ShowAndHidePlayArea)), marker = At(behind, "PillAreaMarker");
@@ -191,6 +196,8 @@ public static class SceneLoader
 		stones.startAsleep = true;
 		stones.playArea = new[] { At(behind, "Stone1"), At(behind, "Stone2") };
 		stones.playArea[0].transform.localPosition = new Vector3(10f, 0f, -2f); stones.playArea[1].transform.localPosition = new Vector3(10f, 0f, 2f);
+		foreach (GameObject stone in stones.playArea) { stone.AddComponent<Floor>(); stone.AddComponent<BoxCollider>(); stone.SetActive(false); }	// floor pieces, hidden while their area sleeps
+		At(behind, "Stone2/Wall", typeof(WallHitter), Box);	// a wall standing on a stone
 		marker.transform.localPosition = new Vector3(10f, 0f, 0f); marker.transform.localScale = new Vector3(1f, 1f, 5f);
 		DoorsControl door = At(level, "Door", typeof(DoorsControl)).GetComponent<DoorsControl>();
 		door.transform.localPosition = new Vector3(7f, 0f, 0f);
@@ -198,6 +205,7 @@ public static class SceneLoader
 		Ats(door.gameObject, Of(MR), "DoorLock/pb-Digit1", "DoorLock/pb-Digit2"); At(door.gameObject, "DoorLock", typeof(NumberDisplay));
 		door.doorClosePadGO = new[] { At(door.gameObject, "ClosePad", typeof(ActivationArea), MR, Box) };
 		door.doorClosePadGO[0].transform.localPosition = new Vector3(2f, 0f, 0f);
+		At(door.gameObject, "OpenPad", typeof(DoorPadControl), Box).transform.localPosition = new Vector3(-2f, 0f, 3f);	// holds the door open while the head is on it
 		door.playAreaToRemoveOnClose = first;
 		door.SlidingSpeed = door.RotatingSpeed = 1f;
 		PillArea dots = level.GetComponent<LevelController>().pillAreas[0];
@@ -206,6 +214,10 @@ public static class SceneLoader
 		Mover wall = At(first, "MovingWall", typeof(Mover), typeof(MovingPathWall), Box).GetComponent<Mover>();
 		wall.transform.localPosition = new Vector3(-4f, 0.5f, 4f); wall.move = new Vector3(0f, 0f, -2f); wall.SlidingSpeed = 0.5f;
 		wall.doorOpenClip = wall.doorCloseClip = Resources.Load<AudioClip>("Audio/blockSlide");
+		wall.tag = "MovingWall";	// moving walls turn back off each other's bumpers
+		At(wall.gameObject, "Bumper1", typeof(MovingPathWallBumper), Box).GetComponent<MovingPathWallBumper>().isFront = true;	// the end that leads as the wall slides back
+		At(wall.gameObject, "Bumper2", typeof(MovingPathWallBumper), Box);	// the end that leads as it slides out
+		Tag("MovingWall", At(first, "SlidingWall", typeof(MovingWall), Box)).transform.localPosition = new Vector3(2f, 0.5f, -6f);	// slides on along z while the game runs
 		At(first, "Border", typeof(boarderCollision), Box).transform.localPosition = new Vector3(0f, 0f, -8f);
 		Type[] pickUps = { typeof(SlowDownPill), typeof(ShortenTailPill), typeof(DotCollectPill), typeof(JetPackPill), typeof(SpeedUpBox), typeof(DotCollectBox), typeof(JetPackBox) };
 		for (int i = 0; i < pickUps.Length; i++) At(first, pickUps[i].Name, pickUps[i], Box).transform.localPosition = new Vector3(-5f, 0.5f, 2 * i - 6);
@@ -214,6 +226,8 @@ public static class SceneLoader
 		teleport.transform.localPosition = new Vector3(4f, 0.5f, -4f);
 		teleport.teleportDestinationObject = At(behind, "TeleportEnd"); teleport.teleportDestinationObject.transform.localPosition = new Vector3(10f, 0.45f, 0f);
 		At(first, "JumpArrows/JumpArrowMarker").transform.localPosition = new Vector3(4f, 0.5f, 4f); At(first, "JumpArrows", typeof(MarkerItemsController));
+		TriggerBoxPill box = At(first, "TriggerBoxPill", typeof(TriggerBoxPill), Box).GetComponent<TriggerBoxPill>(); box.transform.localPosition = new Vector3(5f, 0.5f, -2f); box.regenerateTime = 2f;
+		box.triggerObjects = new[] { At(first, "Bridge", Box) };	// what the box shows when it is taken
 	}
 
 	// A square level: a play area with the dot area marker in the middle and walls around it (h from the centre), and the spawn point.

@@ -120,6 +120,7 @@ public class ButtonAnimator2 : MonoBehaviour
 			playedTimedClip = true;
 		}
 		
+		renderer = GetComponent<MeshRenderer>();
 		// Running one frame here applies the start scale and position before the first render.
 		Update();
         UpdateResizeScales();
@@ -142,8 +143,6 @@ public class ButtonAnimator2 : MonoBehaviour
        scaleEndVectorOrig = scaleEndVector;
        scaleStartVectorPOrig = scaleStartVectorP;
        scaleEndVectorPOrig = scaleEndVectorP;
-       
-       renderer = GetComponent<MeshRenderer>();
 	}
 	
     MeshRenderer renderer;

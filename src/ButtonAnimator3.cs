@@ -158,11 +158,12 @@ public class ButtonAnimator3 : MonoBehaviour
     }
     
 	/// <summary>
-	/// Places the object at viewport (0.1, 0.9) while keeping its depth; cameraGUI is set only in
-	/// UpdateResizeScales, and nothing here calls that, so this needs it assigned first.
+	/// Places the object at viewport (0.1, 0.9) while keeping its depth, through the GameController's
+	/// GUI camera.
 	/// </summary>
 	void Update()
 	{
+        if (cameraGUI == null) cameraGUI = gc.cameraGUI;
         Vector3 point = transform.position;
         point.x = 0.1f;
         point.y = 0.9f;

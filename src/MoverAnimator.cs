@@ -70,9 +70,9 @@ public class MoverAnimator : MonoBehaviour {
 
 	void Update () {
 		if (stopMoving) return;
-		// Movement runs when place-to-place is on without waiting for scale, or when it waits for
-		// scale and either scaling is off or the scale animation has reached exactly 1.
-		if ((moveFromPlaceToPlace && !moveAfterScale) || (moveAfterScale && !animateWithScale) || (moveAfterScale && animateWithScale && animateScale == 1.0f) ) {
+		// Movement runs when place-to-place is on (Awake turns it off for too few waypoints): at once,
+		// or when it waits for scale, once scaling is off or the scale animation has reached exactly 1.
+		if ((moveFromPlaceToPlace && !moveAfterScale) || (moveFromPlaceToPlace && moveAfterScale && !animateWithScale) || (moveFromPlaceToPlace && moveAfterScale && animateWithScale && animateScale == 1.0f) ) {
 			if (moveState == 0) { // starting point
 				// moveFrom starts at -1 and moveTo at 0, so the first leg goes from waypoint 0 to
 				// waypoint 1, and the last leg wraps back to waypoint 0.

@@ -162,6 +162,7 @@ public class QualityController : MonoBehaviour {
 		if (iQualityMode < minimumQuality) iQualityMode = minimumQuality;
 		// The stored default of 1 leaves the project's current quality level untouched.
 		if (iQualityMode != 1) QualitySettings.SetQualityLevel(iQualityMode);
+		disableNormalsDone |= lastDisableNormalsDone; shaderChangerDone |= lastShaderChangerDone;	// the saved choices are applied again
 		if (disableNormalsDone) DisableNormals ();
 		if (shaderChangerDone) ShaderChanger ();
 		lastState = gc.GetState ();

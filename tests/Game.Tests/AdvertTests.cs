@@ -9,6 +9,44 @@ using static FinishedLevelTests;
 public class AdvertTests : GameTest
 {
 	public AdvertTests() { PlayerPrefs.SetInt("MMScollSelection", 1); }
+	int SkippableAdvertsShown() { return StandIn.Log.Count(l => l.Contains("showing video,")); }
+
+	[Fact]
+	public void MainMenuShowsASkippableAdvertOnceThreeMoreGamesArePlayedWhenOneIsReadyButNeverToAnOwner()
+	{
+		SaveGamesPlayed(5);	// a player who has played before: no advert greets them on opening
+		ToMainMenu();
+		ScoreManager s = gc.scoreManager;
+		Frames(2);
+		Assert.Equal(5, (int)s.totalGamesPlayed);
+		s.totalGamesPlayed += 2;
+		Frames(2);
+		Assert.Equal(0, SkippableAdvertsShown());
+		s.totalGamesPlayed += 1;
+		Frames(5);
+		Assert.Equal(1, SkippableAdvertsShown());
+
+		s.totalGamesPlayed += 3;
+		Advertisement.isInitialized = false;	// none ready
+		try { Frames(5); Assert.Equal(1, SkippableAdvertsShown()); }
+		finally { Advertisement.isInitialized = true; }
+		Frames(5);
+		Assert.Equal(2, SkippableAdvertsShown());
+
+		AndroidInAppPurchaseManager.MarkPurchasedForTest(BillingManager.SLOW_DOWN);
+		try
+		{
+			StandIn.Reset(); StandIn.Quiet = true; StandIn.PrefsPath = prefsFile; Start();	// the app run again; the store tells it what is owned
+			ToMainMenu();
+			Assert.True(gc.scoreManager.unlockedNoAds);
+			Frames(2);
+			gc.scoreManager.totalGamesPlayed += 3;
+			Frames(5);
+			Assert.Equal(0, SkippableAdvertsShown());
+		}
+		finally { AndroidInAppPurchaseManager.MarkPurchasedForTest(BillingManager.SLOW_DOWN, false); }
+	}
+
 
 	GameObject AdvertButton { get { return gc.finishedLevelGUI.transform.Find("Watch-Video-Ad").gameObject; } }
 	int[] Won { get { ScoreManager s = gc.scoreManager; return new int[] { s.extraWonSlowPower, s.extraWonShortTailPower, s.extraWonDotPullingPower, s.extraWonSpeedBooster }; } }

@@ -106,4 +106,118 @@ public class EffectsTests : GameTest
 		Assert.True(RunUntil(() => sign.transform.localScale != Vector3.one, 14f));
 		Assert.True(RunUntil(() => !sign.activeSelf, 1.1f));
 	}
+
+	// A scene object with the part on it, woken once its inspector fields are set.
+	static T Woken<T>(string name, System.Action<T> set) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T part = go.AddComponent<T>();
+		set(part);
+		go.SetActive(true);
+		return part;
+	}
+
+	[Fact]
+	public void TabsStartOffToTheLeftAndSlideIntoTheirPlacesEachInItsOwnTime()
+	{
+		GameObject bar = new GameObject("Tabs");
+		Vector3[] places = { new Vector3(100f, 300f, 0f), new Vector3(100f, 200f, 0f) };
+		TabButtonData[] tabs = places.Select((p, i) => { GameObject t = Child(bar, "Tab" + i); t.AddComponent<RectTransform>().position = p; return new TabButtonData { tbGameObject = t, moveTime = i + 1 }; }).ToArray();
+		bar.AddComponent<TabButton>().buttons = tabs;
+		StandIn.Step();
+		Assert.All(tabs, t => Assert.InRange(t.tbGameObject.transform.position.x, 100f - 34f - 0.01f, 99.9f));
+		StandIn.Run(1f);
+		Assert.Equal(places[0], tabs[0].tbGameObject.transform.position);
+		Assert.Equal(AnimState.OPEN, tabs[0].state);
+		Assert.True(tabs[1].tbGameObject.transform.position.x < 100f);
+		StandIn.Run(1f);
+		Assert.Equal(places[1], tabs[1].tbGameObject.transform.position);
+		tabs[0].StartClosing();
+		StandIn.Run(1.05f);
+		Assert.Equal(places[0] - new Vector3(34f, 0f, 0f), tabs[0].tbGameObject.transform.position);
+		Assert.Equal(AnimState.CLOSED, tabs[0].state);
+	}
+
+	[Fact]
+	public void AMoverGrowsThenGoesRoundItsWaypointsPausingAtEachUntilAPauseOfMinusOne_OneWithTooFewOnlyGrows()
+	{
+		Vector3 a = Vector3.zero, b = new Vector3(2f, 0f, 0f), c = new Vector3(2f, 0f, 2f);
+		// Grows for 1 s, then legs of 1, 0.5 and 1 s with pauses of 0.5 s at b, 0.2 s at c, and for good back at a.
+		MoverAnimator mover = Woken<MoverAnimator>("Mover", m => { m.moveFromPlaceToPlace = m.moveAfterScale = true;
+			m.movementList = new[] { a, b, c }; m.SpeedAndPause = new[] { new Vector2(1f, -1f), new Vector2(0.5f, 0.5f), new Vector2(1f, 0.2f) }; });
+		MoverAnimator single = Woken<MoverAnimator>("Single", m => { m.moveFromPlaceToPlace = m.moveAfterScale = true; m.movementList = new[] { c }; m.SpeedAndPause = new Vector2[0]; });
+		Transform t = mover.transform;
+		StandIn.Run(0.5f);
+		Assert.InRange(t.localScale.x, 0.4f, 0.6f);
+		Assert.True(t.localPosition == a);
+		StandIn.Run(1f);		// 1.5 s
+		Assert.InRange(t.localPosition.x, 0.8f, 1.2f);
+		StandIn.Run(0.75f);		// 2.25 s
+		Assert.True(t.localPosition == b);
+		StandIn.Run(0.85f);		// 3.1 s
+		Assert.True(t.localPosition == c);
+		StandIn.Run(1.4f);		// 4.5 s
+		Assert.True(t.localPosition == a);
+		StandIn.Run(1.5f);
+		Assert.True(t.localPosition == a);
+		Assert.Equal(Vector3.one, single.transform.localScale);
+		Assert.Equal(Vector3.zero, single.transform.localPosition);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void AMoverLinkedToAnAreaStaysHiddenUntilTheSnakeIsInItGrowsThenShrinksAwayWhenItLeaves()
+	{
+		ToMainMenu();		// level 0 behind the menu, with the snake
+		ActivationArea area = Woken<ActivationArea>("Area", a => a.gameObject.AddComponent<MeshRenderer>());
+		GameObject decoration = null;
+		MoverAnimator mover = Woken<MoverAnimator>("Mover", m => {
+			m.gameObject.AddComponent<MeshRenderer>();
+			decoration = Child(m.gameObject, "Decoration");
+			m.activationAreaGO = area.gameObject; m.movementList = new Vector3[0]; m.SpeedAndPause = new Vector2[0]; });
+		Renderer shown = mover.GetComponent<Renderer>();
+		StandIn.Run(0.5f);
+		Assert.Equal(Vector3.zero, mover.transform.localScale);
+		Assert.False(shown.enabled || decoration.activeSelf);
+
+		Collider head = gc.snakeHeadGO.GetComponent<Collider>();
+		area.SendMessage("OnTriggerEnter", head);
+		StandIn.Run(0.5f);
+		Assert.True(shown.enabled && decoration.activeSelf);
+		Assert.InRange(mover.transform.localScale.x, 0.4f, 0.6f);
+		StandIn.Run(0.6f);
+		Assert.Equal(Vector3.one, mover.transform.localScale);
+
+		area.SendMessage("OnTriggerExit", head);
+		StandIn.Run(0.5f);
+		Assert.InRange(mover.transform.localScale.x, 0.4f, 0.6f);
+		StandIn.Run(0.6f);
+		Assert.False(shown.enabled || decoration.activeSelf);
+	}
+
+	[Fact]
+	public void TheGuiCameraShakesSideToSideLessEachFlipThenAnywhereWithinItsSizeAndComesBackToRest()
+	{
+		Frames(1);
+		Transform cam = GameObject.FindWithTag("GUICamera").transform;
+		Vector3 rest = new Vector3(0f, 0f, -10f);
+		cam.localPosition = rest;
+		// 0.2 wide, 10 flips a second for one second: a flip each 0.1 s, each 0.04 less than the last.
+		GUICameraShake.Instance.ShakeFixed(0, 1f, 0.2f, 10f);
+		var flips = new System.Collections.Generic.List<float>();
+		for (float t = 0f; t < 1.05f; t += 1f / 60f)
+		{
+			StandIn.Step();
+			if (t < 0.55f && (flips.Count == 0 || flips.Last() != cam.localPosition.x)) flips.Add(cam.localPosition.x);
+		}
+		Assert.Equal(new[] { 0.2, -0.16, 0.12, -0.08, 0.04, 0 }, flips.Select(x => System.Math.Round(x, 4)));
+		Assert.Equal(rest, cam.localPosition);
+
+		GUICameraShake.Instance.ShakeFixed(2, 0.3f, 0.2f, 10f);
+		StandIn.Step();
+		Assert.InRange(Vector3.Distance(cam.localPosition, rest), 0.0001f, 0.2f);
+		StandIn.Run(0.35f);
+		Assert.Equal(rest, cam.localPosition);
+	}
 }

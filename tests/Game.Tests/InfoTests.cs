@@ -52,4 +52,36 @@ public class InfoTests : GameTest
 		Assert.Equal(State.mainMenu, gc.GetState());
 		Assert.Empty(Errors());
 	}
+
+	[Fact]
+	public void AFishPlaysItsHitSoundOnceAtTheSoundVolumeThenShrinksAwayAfter15SecondsAndIsGone()
+	{
+		ToMainMenu();
+		Tap(gc.mainMenuGUI, "InfoButton");
+		// Nothing in the game's code puts fish on the screen (fishOn is never read): one is dropped there as the scene would.
+		GameObject fish = new GameObject("Fish", typeof(AudioSource), typeof(BoxCollider));
+		fish.SetActive(false);
+		fish.transform.SetParent(gc.infoGUI.transform, false);
+		fish.transform.localScale = new Vector3(2f, 2f, 2f);
+		AudioSource hit = fish.GetComponent<AudioSource>();
+		hit.clip = Resources.Load<AudioClip>("Audio/fishHit");
+		fish.AddComponent<Fish>();
+		fish.SetActive(true);
+		Collider other = new GameObject("OtherFish", typeof(BoxCollider)).GetComponent<Collider>();
+
+		fish.SendMessage("OnTriggerEnter", other);
+		Assert.True(hit.isPlaying);
+		Assert.Equal(gc.soundVol, hit.volume);
+		hit.Stop();
+		fish.SendMessage("OnTriggerEnter", other);
+		Assert.False(hit.isPlaying);
+
+		StandIn.Run(14.9f);
+		Assert.Equal(new Vector3(2f, 2f, 2f), fish.transform.localScale);
+		StandIn.Run(0.6f);
+		Assert.InRange(fish.transform.localScale.x, 0.9f, 1.1f);
+		StandIn.Run(0.6f);
+		Assert.True(fish == null);
+		Assert.Empty(Errors());
+	}
 }

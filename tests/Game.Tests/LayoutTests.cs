@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -72,5 +73,87 @@ public class LayoutTests : GameTest, IDisposable
 		bottom.SetOffsets(0f, 0f);
 		Assert.Equal(720f - top.paddingTop, top.transform.position.y);
 		Assert.Equal(0f + bottom.paddingBottom, bottom.transform.position.y);
+	}
+
+	// A scene object with the part on it, woken once its inspector fields are set.
+	static T Part<T>(string name, Action<T> set) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name, typeof(MeshRenderer));
+		go.SetActive(false);
+		T part = go.AddComponent<T>();
+		set(part);
+		go.SetActive(true);
+		return part;
+	}
+
+	[Fact]
+	public void ButtonsForOneOrientationOnlyAreShownOnlyInItFromTheStart()
+	{
+		ToMainMenu();
+		MeshRenderer portraitOnly = Part<ButtonAnimator2>("PortraitOnly", b => b.bPortraitOnly = true).GetComponent<MeshRenderer>();
+		MeshRenderer landscapeOnly = Part<ButtonAnimator2>("LandscapeOnly", b => b.bLandscapeOnly = true).GetComponent<MeshRenderer>();
+		Frames(1);
+		Assert.False(portraitOnly.enabled);
+		Assert.True(landscapeOnly.enabled);
+		Rotate(720, 1280);
+		Assert.True(portraitOnly.enabled);
+		Assert.False(landscapeOnly.enabled);
+	}
+
+	[Fact]
+	public void PowerButtonsPinnedToTheBottomSlideInWhileThereArePowersAndOutOnceTheyAreUsed()
+	{
+		ToMainMenu();
+		gc.scoreManager.extraWonSlowPower = 1;
+		Transform slow = gc.inGameGUI.transform.Find("SlowSnake");
+		ButtonAnimator2 pinned = slow.GetComponent<ButtonAnimator2>();
+		pinned.lockToEdge = pinned.lockToBottom = pinned.animateInFromBottom = true;
+		pinned.lockYOffset = 0.5f;
+		// "Square" is tapped in the level list, one step right of the tutorial, and its countdown waited out.
+		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
+		Assert.True(RunUntil(list.Ready));
+		StandIn.PressKey(KeyCode.RightArrow); StandIn.Step(); StandIn.ReleaseKey(KeyCode.RightArrow);
+		Assert.True(RunUntil(() => list.Ready() && list.selectedItem == 1));
+		Frames(30);
+		gc.ActOnTouchMouseButtonClick(gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().First(t => t.gameObject.activeSelf && list.GetKeyName(t.gameObject) == "Square").gameObject, Vector2.zero);
+		Assert.True(RunUntil(() => gc.snakeHead.GetComponent<Rigidbody>().useGravity, 5f));
+
+		// Bottom middle of the screen through the GUI camera, 2 past its near plane; hidden 1.7 lower, 3.4 s to slide.
+		Vector3 shown = new Vector3(640f, 0.5f, 2.3f), hidden = shown - new Vector3(0f, 1.7f, 0f);
+		Assert.True(RunUntil(() => slow.position == shown, 3.5f));
+		Frames(30);
+		gc.ActOnTouchMouseButtonClick(slow.gameObject, Vector2.zero);
+		Assert.Equal(0, (int)gc.scoreManager.extraWonSlowPower);
+		StandIn.Run(1f);
+		Assert.InRange(slow.position.y, hidden.y + 0.1f, shown.y - 0.1f);
+		Assert.True(RunUntil(() => slow.position == hidden, 3f));
+	}
+
+	[Fact]
+	public void ButtonAnimator3KeepsItsButtonAtTheTopLeftOfTheScreenAsItTurns()
+	{
+		ToMainMenu();
+		Transform corner = Part<ButtonAnimator3>("CornerButton", b => b.transform.position = new Vector3(0f, 0f, 5f)).transform;
+		Frames(1);
+		Assert.Equal(new Vector3(128f, 648f, 5f), corner.position);
+		Rotate(720, 1280);
+		Assert.Equal(new Vector3(72f, 1152f, 5f), corner.position);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void HighScoreLayoutShowsItsLeaderboardsAchievementsContinueAndShareButtonsInOneRow()
+	{
+		string[] row = { "Leaderboards", "Achievements", "Continue", "Share" };
+		HighScoreLayot layout = Part<HighScoreLayot>("HighScore", l => {
+			foreach (string name in row.Concat(new[] { "FacebookLikeButton" })) new GameObject(name).transform.SetParent(l.transform, false);
+			l.transform.Find("Leaderboards").gameObject.SetActive(false);
+			l.transform.Find("Share").gameObject.SetActive(false);
+		});
+		Frames(1);
+		Transform[] buttons = row.Select(n => layout.transform.Find(n)).ToArray();
+		Assert.All(buttons, b => Assert.True(b.gameObject.activeSelf));
+		Assert.All(buttons, b => Assert.Equal(-176.3f, b.localPosition.y));
+		Assert.Equal(new[] { -96.5f, -32.4f, 31.7f, 95.7f }, buttons.Select(b => b.localPosition.x));
 	}
 }

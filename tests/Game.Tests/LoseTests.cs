@@ -7,6 +7,24 @@ using State = GameController.GameState;
 public class LoseTests : LevelTest
 {
 	[Fact]
+	public void AWallOnTheStonesKillsTheHeadOrTheTopOfItsHeadButNotTheTail()
+	{
+		foreach (bool top in new[] { true, false })
+		{
+			PlayLevel("Stepping Stones");
+			EatDots(3);
+			Frames(150);
+			Component wall = LevelObject("PlayArea2/Stone2/Wall").GetComponent<WallHitter>();
+			wall.SendMessage("OnTriggerEnter", Tail[0].GetComponent<Collider>());
+			Assert.False(Head.isDead());
+			wall.SendMessage("OnTriggerEnter", (top ? Head.transform.Find("Heads/SnakeHeadTop") : Head.transform).GetComponent<Collider>());
+			Assert.True(Head.isDead(), top ? "by the top of the head" : "by the head");
+			Continue();
+		}
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void HittingAWallKillsTheSnakeShakesTheCameraThenShowsTheFinishedLevelScreen()
 	{
 		PlayLevel();

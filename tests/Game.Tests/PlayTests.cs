@@ -152,6 +152,137 @@ public abstract class LevelTest : GameTest
 public class PlayTests : LevelTest
 {
 	[Fact]
+	public void TheFinishPadLightsItsSpotlightForGoodAndTheHeadReachingTheGateEndsTheLevelAtOnce()
+	{
+		PlayLevel("Stepping Stones");
+		EatDots(2);
+		Transform finish = LevelObject("PlayArea2/Finish");
+		GameObject spotlight = finish.Find("Spotlight").gameObject;
+		Component pad = finish.Find("Pad").GetComponent<ActivationArea>(), gate = finish.Find("Gate").GetComponent<FinshBoard>();
+		Assert.False(spotlight.activeSelf);
+		Meet(pad);
+		Frames(1);
+		Leave(pad);
+		Frames(1);
+		Assert.True(spotlight.activeSelf);
+
+		Fixed(80);
+		gate.SendMessage("OnTriggerEnter", Tail[0].GetComponent<Collider>());	// a tail part knocks the gate
+		AudioSource knock = gate.GetComponent<AudioSource>();
+		Assert.True(knock.isPlaying);
+		Assert.Equal(gate.GetComponent<FinshBoard>().hitObjectsSound, knock.clip);
+		Frames(30);
+		Assert.Equal(State.inGame, gc.GetState());
+
+		Meet(gate);
+		Frames(2);
+		Assert.Equal(State.finishedLevel, gc.GetState());
+		Assert.False(Head.isDead());
+		Assert.Equal(2, (int)Scores.lastScoreValues[1]);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void ADoorPadHoldsTheDoorOpenOnlyWhileTheHeadIsOnIt()
+	{
+		PlayLevel("Stepping Stones");
+		Transform leaf = LevelObject("Door/Door-Left-TOP");
+		Component pad = LevelObject("Door/OpenPad").GetComponent<DoorPadControl>();
+		pad.SendMessage("OnTriggerEnter", Dots.First().GetComponent<Collider>());
+		Frames(90);
+		Assert.Equal(Vector3.zero, leaf.localPosition);
+
+		Meet(pad);
+		Frames(90);
+		Assert.Equal(new Vector3(0f, 1f, 1.5f), leaf.localPosition);
+		Leave(pad);
+		Frames(90);
+		Assert.Equal(Vector3.zero, leaf.localPosition);
+	}
+
+	[Fact]
+	public void AMovingWallTurnsBackOffAnotherWallOrTheTailStopsBetweenTwoPartsAndGoesOnHalfASecondAfterBothLeave()
+	{
+		PlayLevel("Stepping Stones");
+		EatDots(2);
+		Fixed(80);
+		Transform wall = LevelObject("PlayArea/MovingWall");
+		Component front = wall.Find("Bumper1").GetComponent<MovingPathWallBumper>(), back = wall.Find("Bumper2").GetComponent<MovingPathWallBumper>();
+		Collider own = wall.GetComponent<Collider>(), other = LevelObject("PlayArea/SlidingWall").GetComponent<Collider>();
+		Collider part1 = Tail[0].GetComponent<Collider>(), part2 = Tail[1].GetComponent<Collider>();
+		Func<float> moves = () => { float z = wall.localPosition.z; Frames(3); return wall.localPosition.z - z; };
+		Assert.True(RunUntil(() => moves() < 0 && wall.localPosition.z < 3.8f && wall.localPosition.z > 3.2f, 10f));	// sliding out, half way
+
+		back.SendMessage("OnTriggerEnter", own);
+		Assert.True(moves() < 0);
+		back.SendMessage("OnTriggerEnter", other);
+		Assert.True(moves() > 0);
+		front.SendMessage("OnTriggerEnter", other);
+		Assert.True(moves() < 0);
+		back.SendMessage("OnTriggerEnter", part1);
+		Assert.True(moves() > 0);
+		Assert.True(StandIn.OneShots.Any(s => s.Value == ((MovingPathWallBumper)back).clipHitSnakeBody));
+
+		front.SendMessage("OnTriggerEnter", part2);
+		Assert.Equal(0f, moves());
+		back.SendMessage("OnTriggerExit", part1);
+		Frames(40);
+		Assert.Equal(0f, moves());
+		front.SendMessage("OnTriggerExit", part2);
+		Frames(20);
+		Assert.Equal(0f, moves());
+		Frames(20);
+		Assert.NotEqual(0f, moves());
+	}
+
+	[Fact]
+	public void ASlidingWallMovesAUnitASecondOnlyWhileTheGameRunsAndOnlyTheHeadDiesOnIt()
+	{
+		PlayLevel("Stepping Stones");
+		Transform wall = LevelObject("PlayArea/SlidingWall");
+		float z = wall.position.z;
+		Frames(60);
+		Assert.Equal(z + 1f, wall.position.z, 3);
+		Tap(Button("PauseButton"));
+		z = wall.position.z;
+		Frames(60);
+		Assert.Equal(z, wall.position.z);
+
+		Tap((gc.bPortrait ? gc.pausedGUIP : gc.pausedGUI).transform.Find("ResumeButton").gameObject);
+		Assert.True(RunUntil(() => wall.position.z != z, 5f));
+		EatDots(1);
+		Fixed(80);
+		wall.SendMessage("OnTriggerEnter", Tail[0].GetComponent<Collider>());
+		Assert.False(Head.isDead());
+		Meet(wall);
+		Assert.True(Head.isDead());
+	}
+
+	[Fact]
+	public void AStoneThudsUnderTheHeadOnlyAfterAJumpAndOnceUnderEachTailPartAndItsTopHittingAStoneKills()
+	{
+		PlayLevel("Stepping Stones");
+		EatDots(3);
+		Frames(150);
+		Component stone = LevelObject("PlayArea2/Stone1").GetComponent<Floor>();
+		Func<float[]> thuds = () => Enumerable.Range(0, StandIn.OneShots.Count).Where(i => StandIn.OneShots[i].Value == Head.landClip).Select(i => StandIn.OneShotVolumes[i]).ToArray();
+		Meet(stone);
+		Assert.Empty(thuds());
+
+		Meet(LevelObject("PlayArea/JumpArrows").GetComponentInChildren<JumpUpArrow>());
+		Meet(stone);
+		Meet(stone);
+		List<SnakeBody> tail = Tail;
+		foreach (SnakeBody part in tail.Concat(tail)) stone.SendMessage("OnTriggerEnter", part.GetComponent<Collider>());
+		Assert.Equal(new[] { 0.7f * gc.soundVol }.Concat(tail.Select(p => 0.4f * gc.soundVol)), thuds());
+		Assert.False(Head.isDead());
+
+		stone.SendMessage("OnTriggerEnter", Head.transform.Find("Heads/SnakeHeadTop").GetComponent<Collider>());
+		Assert.True(Head.isDead());
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void AfterTheCountdownArrowKeysSteerTheSnakeToADotThatItEatsToGrowAndScore()
 	{
 		PickLevel("Square");

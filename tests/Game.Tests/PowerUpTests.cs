@@ -7,6 +7,42 @@ public class PowerUpTests : LevelTest
 	Component PickUp(string name) { return LevelObject("PlayArea/" + name).GetComponents<MonoBehaviour>().First(); }
 
 	[Fact]
+	public void ATriggerBoxShowsWhatItHidesOnlyWhenTheHeadTakesIt()
+	{
+		PlayLevel("Stepping Stones");
+		Component box = PickUp("TriggerBoxPill");
+		GameObject bridge = LevelObject("PlayArea/Bridge").gameObject;
+		Assert.False(bridge.activeSelf);
+		Fixed(80);
+		box.SendMessage("OnTriggerEnter", Tail[0].GetComponent<Collider>());
+		Frames(30);
+		Assert.False(bridge.activeSelf);
+		Vector3 at = box.transform.localPosition;
+
+		Meet(box);
+		Assert.True(bridge.activeSelf);
+		Frames(30);
+		Assert.True(box.transform.localPosition.y < at.y);
+		Assert.True(box.transform.localScale.x < 0.5f);
+	}
+
+	[Fact]
+	public void AJetPackPickedUpAloneBringsUpThePowerButtonsAndKeepsThemUpWhenThePowersAreUpdated()
+	{
+		PlayLevel("Stepping Stones");
+		ButtonAnimator2 slowDown = Button("SlowSnake").GetComponent<ButtonAnimator2>();
+		Assert.True(slowDown.bHide);
+		Meet(PickUp("JetPackPill"));
+		Frames(1);
+		Assert.False(slowDown.bHide);
+		Assert.True(StandIn.OneShots.Any(s => s.Key == Head.GetComponent<AudioSource>() && s.Value == Head.collectedPowerClip));
+
+		Tap(Button("SlowSnake"));	// none held: the powers are only updated
+		Frames(1);
+		Assert.False(slowDown.bHide);
+	}
+
+	[Fact]
 	public void APickedUpSlowDownShowsOnItsButtonAndATapSlowsTheSnake()
 	{
 		PlayLevel("Stepping Stones");
@@ -107,7 +143,7 @@ public class PowerUpTests : LevelTest
 	public void PickUpsComeBackEachTimeOnlyAfterTheirRegenerateTime()
 	{
 		PlayLevel("Stepping Stones");
-		foreach (string name in new[] { "JetPackPill", "JetPackBox", "SpeedUpBox" })
+		foreach (string name in new[] { "JetPackPill", "JetPackBox", "SpeedUpBox", "TriggerBoxPill" })
 		{
 			Component pickUp = PickUp(name);
 			Vector3 at = pickUp.transform.localPosition;

@@ -85,4 +85,50 @@ public class QualityTests : GameTest
 		Assert.True(RunAt(60, () => decoration.activeSelf));
 		Assert.True(Quality.fpsTen > 45f);
 	}
+
+	[Fact]
+	public void TheOlderQualityControllerStartsFromItsSavedChoicesStepsDownAfterTwoLowReadingsInPlayAndSavesThem()
+	{
+		PlayerPrefs.SetInt("QualityController-Mode", 4);
+		PlayerPrefs.SetInt("QualityController-ShaderChanger", 1);
+		PlaySquare();
+		Transform area = gc.levelsParentGO.transform.Find("01-TheSquare/PlayArea");
+		MeshRenderer floor = new GameObject("Floor", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		floor.transform.SetParent(area, false);
+		floor.sharedMaterial = new Material { name = "CheqFloor" };
+		GameObject holder = new GameObject("QualityController-Old");
+		holder.SetActive(false);
+		QualityController quality = holder.AddComponent<QualityController>();
+		quality.shaderChanger = new[] { new ShaderChanger { ParentObject = area.gameObject, shaderToChage = new Material { name = "CheqFloor" },
+			changeToShader = new Material { name = "CheqFloor-Cheap" }, mobileOnly = false } };
+		holder.SetActive(true);
+		StandIn.Step();
+		Assert.Equal(4, QualitySettings.GetQualityLevel());
+		Assert.StartsWith("CheqFloor-Cheap", floor.sharedMaterial.name);
+
+		// 0.2 s warm-up, a first reading after 0.5 s, the next 1.5 s later.
+		Assert.True(RunAt(20, () => quality.iQualityMode == 3, 2.5f));
+		UnityEngine.Object.Destroy(holder);
+		StandIn.Step();
+		Assert.Equal(3, PlayerPrefs.GetInt("QualityController-Mode"));
+		Assert.Equal(1, PlayerPrefs.GetInt("QualityController-ShaderChanger"));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void FpsCountersShowTheMeanRateOfEachHalfSecondInItsColourAndTurnOffWithoutAText()
+	{
+		Text hud = new GameObject("HUDFPS", typeof(Text), typeof(HUDFPS)).GetComponent<Text>();
+		Text display = new GameObject("FPSDisplay", typeof(Text), typeof(FPSDisplay)).GetComponent<Text>();
+		Behaviour[] textless = { new GameObject("HUDFPS").AddComponent<HUDFPS>(), new GameObject("FPSDisplay").AddComponent<FPSDisplay>() };
+		foreach (var rate in new[] { new { fps = 60, colour = Color.green }, new { fps = 20, colour = Color.yellow }, new { fps = 8, colour = Color.red } })
+		{
+			string shown = string.Format("{0:F2} FPS", (float)rate.fps);
+			Assert.True(RunAt(rate.fps, () => hud.text == shown && display.text == shown, 1.2f));
+			Assert.Equal(rate.colour, hud.color);
+			Assert.Equal(rate.colour, display.color);
+		}
+		Assert.All(textless, counter => Assert.False(counter.enabled));
+		Assert.Empty(Errors());
+	}
 }

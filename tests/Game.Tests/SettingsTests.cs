@@ -75,4 +75,19 @@ public class SettingsTests : GameTest
 		Assert.Equal(State.mainMenu, gc.GetState());
 		Assert.False(Application.quitRequested);
 	}
+
+	[Fact]
+	public void ControlsModePickedOnItsSliderIsCutToAWholeModeKeptAndShownOnTheSliderNextRun()
+	{
+		OpenSettings();
+		Assert.Equal(1f, Settings.Find("ControlsSlider").GetComponent<Slider>().value);	// mode 1 until one is picked
+		gc.InputControlsPosition(2.6f);		// the slider's value-changed event, as the engine sends it
+		Assert.Equal(2, gc.inputControlsMode);
+		StandIn.Run(2.5f);		// saved 2 s after the change
+
+		NextRun();
+		Assert.Equal(2, gc.inputControlsMode);
+		OpenSettings();
+		Assert.Equal(2f, Settings.Find("ControlsSlider").GetComponent<Slider>().value);
+	}
 }

@@ -101,6 +101,24 @@ public class ShopTests : GameTest
 		Assert.Empty(Errors());
 	}
 
+	[Fact]
+	public void StoreButtonsAreDimmedWhileBillingIsUnavailableAndFullAgainOnceItIs()
+	{
+		ToMainMenu();
+		UnityEngine.UI.Image[] images = new[] { gc.mainMenuGUI.transform.Find("Shop/Image"), gc.mainMenuGUIP.transform.Find("Shop/Image"), gc.shopGUI.transform.Find("RestorePurchasesButton/Image") }
+			.Select(t => t.GetComponent<UnityEngine.UI.Image>()).ToArray();
+		System.Reflection.FieldInfo billingReady = typeof(BillingManager).GetField("billingReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		billingReady.SetValue(null, false);	// the store's service is not connected
+		try
+		{
+			Frames(70);
+			foreach (UnityEngine.UI.Image i in images) Assert.Equal(0.25f, i.color.a);
+		}
+		finally { billingReady.SetValue(null, true); }
+		Frames(70);
+		foreach (UnityEngine.UI.Image i in images) Assert.Equal(1f, i.color.a);
+	}
+
 	void TapShop() { Tap(gc, (gc.bPortrait ? gc.mainMenuGUIP : gc.mainMenuGUI).transform.Find("Shop").gameObject); }
 
 	// The question reads "a x b = ?" or "a - b = ?"; the number buttons are named 1 to 12.

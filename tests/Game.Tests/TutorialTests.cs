@@ -78,4 +78,66 @@ public class TutorialTests : GameTest
 		Assert.True(hint.activeSelf);
 		Assert.Equal(45f, hint.transform.rotation.eulerAngles.z, 3);
 	}
+
+	[Fact]
+	public void TheTutorialHidesItsArrowsWhileItsFingerSlidesFromOneArrowsPlaceToTheNext()
+	{
+		Transform tutorial = gc.tutorialGUI.transform;
+		tutorial.Find("Arrow-up").localPosition = new Vector3(0f, 100f, 0f);
+		tutorial.Find("Arrow-right").localPosition = new Vector3(100f, 0f, 0f);
+		StartTutorial();
+		Assert.All(new[] { "Arrow-down", "Arrow-up", "Arrow-left", "Arrow-right", "Arrow-topLeft", "Arrow-bottomRight" },
+			arrow => Assert.False(tutorial.Find(arrow).gameObject.activeSelf));
+		// The finger points 40 right, 10 below and 1 in front of an arrow: from the up arrow to the right one in a second.
+		Transform finger = tutorial.Find("pb-Finger");
+		StandIn.Step();
+		Assert.True(Vector3.Distance(finger.localPosition, new Vector3(40f, 90f, -1f)) < 0.5f);
+		Assert.True(RunUntil(() => finger.localPosition == new Vector3(140f, -10f, -1f), 1.1f));
+	}
+
+	// A waypoint of the tutorial animator: a marker with its finger hint, off until the animator heads for it.
+	static GameObject Waypoint(GameObject path, Vector3 at, GameObject finger)
+	{
+		GameObject point = new GameObject("Waypoint", typeof(MeshRenderer));
+		point.transform.SetParent(path.transform, false);
+		point.transform.localPosition = at;
+		TriggerAFingerMonitor hint = point.AddComponent<TriggerAFingerMonitor>();
+		hint.enabled = false;
+		hint.fingerGO = finger;
+		hint.fingerPositionText = new GameObject("FingerPosition").AddComponent<Text>();
+		return point;
+	}
+
+	[Fact]
+	public void TheTutorialAnimatorSteersTheSnakeRoundItsWaypointsAndBackToTheFirstWithAFingerHintForEach()
+	{
+		StartTutorial();
+		gc.levelTutorial.GetComponentInChildren<TutorialiOS>().enabled = false;	// the animator steers instead of the finger animation
+		GameObject finger = new GameObject("Finger");
+		finger.SetActive(false);
+		GameObject path = new GameObject("TutorialPath");
+		path.SetActive(false);
+		path.transform.SetParent(gc.levelTutorial.transform, false);
+		Vector3[] corners = { new Vector3(0f, 0.45f, 0f), new Vector3(0f, 0.45f, 2f), new Vector3(2f, 0.45f, 2f), new Vector3(2f, 0.45f, 0f) };
+		TutorialAnimator animator = path.AddComponent<TutorialAnimator>();
+		animator.snakeHead = gc.snakeHead;
+		animator.snakeHeadingPositions = corners.Select(c => Waypoint(path, c, finger)).ToArray();
+		path.SetActive(true);
+		StandIn.Step();
+		Assert.Equal(corners[0], gc.snakeHead.transform.position);
+		// Its first step (ResetLevelData) leaves the snake waiting for a start countdown that the tutorial does not run
+		// (reported); the tutorial's own start is repeated.
+		gc.snakeHead.SetTutorialMode(0);
+
+		var reached = new System.Collections.Generic.List<int>();
+		for (int frame = 0; frame < 60 * 6 && reached.Count < 6; frame++)
+		{
+			StandIn.Step();
+			int at = System.Array.FindIndex(corners, c => Vector3.Distance(c, gc.snakeHead.transform.position) < 0.1f);
+			if (at >= 0 && (reached.Count == 0 || reached.Last() != at)) reached.Add(at);
+		}
+		Assert.Equal(new[] { 0, 1, 2, 3, 0, 1 }, reached);
+		Assert.Equal(6, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Finger(Clone)"));
+		Assert.Empty(Errors());
+	}
 }
