@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class BoxCollider : Collider
@@ -19,13 +18,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 	}
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
-		public bool isKinematic { get; set; }
 	}
 
 	public struct RaycastHit
@@ -61,7 +58,6 @@ namespace UnityEngine
 		Color[] pixels = new Color[1];
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
@@ -128,8 +124,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { GameObject g = GameObject.FindGameObjectWithTag("MainCamera"); return g ? g.GetComponent<Camera>() : null; } }
-		public float fieldOfView { get; set; } = 60f;
-		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		// No rendering: conversions pass screen and world coordinates through unchanged.
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -149,12 +143,10 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { StandIn.OneShots.Add(new System.Collections.Generic.KeyValuePair<AudioSource, AudioClip>(this, clip)); StandIn.OneShotVolumes.Add(volumeScale); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
 	}

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	internal static class Engine
 	{
-		internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+		internal class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -228,7 +228,7 @@ namespace UnityEngine
 			Each("Update", b => b.started);
 			foreach (Invocation i in invokes.Where(x => x.at <= Time.time).ToList())
 			{
-				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (i.owner) Call(i.owner, i.method, null, true);
 			}
 			foreach (KeyValuePair<float, Action> t in timed.Where(x => x.Key <= Time.time).ToList())
@@ -262,7 +262,6 @@ namespace UnityEngine
 			}
 			foreach (GameObject g in objects.Where(x => x.transform.parent == null && !x.keptOnLoad).ToList()) DestroyNow(g);
 			activeScene = name;
-			Time.levelLoadTime = Time.time;
 			deferred = new List<Component>();
 			try { loader(); }
 			finally

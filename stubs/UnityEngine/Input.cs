@@ -9,24 +9,19 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
-		internal static float levelLoadTime;
 		internal static void Advance(float dt)
 		{
 			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			frameCount++;
 		}
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f;
+			deltaTime = unscaledDeltaTime = time = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
@@ -92,14 +87,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
-
 	public static class Screen
 	{
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
-		public static float dpi { get; internal set; } = 160f;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static void SetResolution(int w, int h, bool fullscreen, int preferredRefreshRate = 0) { width = w; height = h; }
 	}
 }

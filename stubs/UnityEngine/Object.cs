@@ -61,7 +61,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go != null ? go.name : ""; } set { if (go != null) go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public Component GetComponent(string t) { return go.GetComponent(t); }
@@ -105,15 +104,11 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Engine.coroutines.RemoveAll(c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.owner == this && c.Holds(routine)); }
 		public void StopCoroutine(string methodName) { Engine.coroutines.RemoveAll(c => c.owner == this && c.method == methodName); }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Any(i => i.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -7,8 +7,8 @@ using Xunit;
 using State = GameController.GameState;
 
 /// <summary>
-/// Job 8, the finished-level screen. Its static helpers (play the level "Square", quit to the screen, tap
-/// Continue, steer the head to a dot, a wall or a pill) also serve AdvertTests, ShopTests and ShareTests.
+/// Job 8, the finished-level screen. Its static helpers (quit to the screen, tap Continue, steer the head to a
+/// dot, a wall or a pill) also serve AdvertTests, ShopTests and ShareTests; playing "Square" and the taps are GameTest's.
 /// </summary>
 public class FinishedLevelTests : GameTest
 {
@@ -125,32 +125,6 @@ public class FinishedLevelTests : GameTest
 	internal static void SaveGamesPlayed(int games) { ObscuredPrefs.SetInt("cfjeidfgg492", games); }
 
 	internal static string Label(Transform screen, string path) { return screen.Find(path).GetComponent<Text>().text; }
-
-	/// <summary>A tap on a button once the last tap's click delay is over; returns the GameController, new if the scene was loaded again.</summary>
-	internal static GameController Tap(GameController gc, GameObject button, Action before = null)
-	{
-		Frames(30);
-		if (before != null) before();
-		gc.ActOnTouchMouseButtonClick(button, new Vector2(Screen.width / 2, Screen.height / 2));
-		return GameObject.FindWithTag("GameController").GetComponent<GameController>();
-	}
-
-	internal static GameObject ListItem(GameController gc, string key)
-	{
-		GameObject menu = gc.bPortrait ? gc.mainMenuGUIP : gc.mainMenuGUI;
-		ScrollListView list = menu.GetComponent<ScrollListView>();
-		Assert.True(RunUntil(() => list.Ready()));
-		return menu.transform.Find("ScrollViewItems").Cast<Transform>().Select(t => t.gameObject).First(g => g.activeSelf && list.GetKeyName(g) == key);
-	}
-
-	/// <summary>From the main menu (reached first), taps the level "Square"; arrange runs in the menu before the tap.</summary>
-	internal static void PlaySquare(GameController gc, Action arrange = null)
-	{
-		Assert.True(RunUntil(() => gc.GetState() == State.mainMenu));
-		if (arrange != null) arrange();
-		Tap(gc, ListItem(gc, "Square"));
-		Assert.Equal(State.inGame, gc.GetState());
-	}
 
 	/// <summary>Pause, then Quit; with a seed the reward is drawn from it (nothing else draws in the frame that brings the screen).</summary>
 	internal static void QuitToFinishedLevel(GameController gc, int seed = -1)

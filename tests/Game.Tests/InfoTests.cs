@@ -6,13 +6,6 @@ using State = GameController.GameState;
 
 public class InfoTests : GameTest
 {
-	// A tap on a button once the last screen change's click delay has run out.
-	void Tap(GameObject screen, string button)
-	{
-		Frames(30);
-		gc.ActOnTouchMouseButtonClick(screen.transform.Find(button).gameObject, new Vector2(Screen.width / 2, Screen.height / 2));
-	}
-
 	static string Shown(GameObject screen, string path) { return screen.transform.Find(path).GetComponent<Text>().text; }
 	static string[] Opened() { return StandIn.Log.Where(l => l.StartsWith("OpenURL: ")).ToArray(); }
 

@@ -109,14 +109,7 @@ public class LayoutTests : GameTest, IDisposable
 		ButtonAnimator2 pinned = slow.GetComponent<ButtonAnimator2>();
 		pinned.lockToEdge = pinned.lockToBottom = pinned.animateInFromBottom = true;
 		pinned.lockYOffset = 0.5f;
-		// "Square" is tapped in the level list, one step right of the tutorial, and its countdown waited out.
-		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
-		Assert.True(RunUntil(list.Ready));
-		StandIn.PressKey(KeyCode.RightArrow); StandIn.Step(); StandIn.ReleaseKey(KeyCode.RightArrow);
-		Assert.True(RunUntil(() => list.Ready() && list.selectedItem == 1));
-		Frames(30);
-		gc.ActOnTouchMouseButtonClick(gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().First(t => t.gameObject.activeSelf && list.GetKeyName(t.gameObject) == "Square").gameObject, Vector2.zero);
-		Assert.True(RunUntil(() => gc.snakeHead.GetComponent<Rigidbody>().useGravity, 5f));
+		PlaySquare();
 
 		// Bottom middle of the screen through the GUI camera, 2 past its near plane; hidden 1.7 lower, 3.4 s to slide.
 		Vector3 shown = new Vector3(640f, 0.5f, 2.3f), hidden = shown - new Vector3(0f, 1.7f, 0f);

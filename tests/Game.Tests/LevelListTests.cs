@@ -12,8 +12,6 @@ public class LevelListTests : GameTest
 	// The list entry (a copy of the template) that shows the level with this key.
 	Transform Item(string key) { return gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().First(t => t.gameObject.activeSelf && List.GetKeyName(t.gameObject) == key); }
 	string Text(string key, string child) { return Item(key).Find(child).GetComponent<Text>().text; }
-	static void Press(KeyCode key) { StandIn.PressKey(key); Frames(1); StandIn.ReleaseKey(key); Frames(1); }
-	void Tap(GameObject button) { Frames(30); gc.ActOnTouchMouseButtonClick(button, Vector2.zero); Frames(1); }
 	void ToMenuWithListReady() { ToMainMenu(); Assert.True(RunUntil(List.Ready)); }
 
 	[Fact]

@@ -7,8 +7,6 @@ using State = GameController.GameState;
 public class MusicTests : GameTest
 {
 	AudioSource Music { get { return gc.musicAudioSource; } }
-	static void Press(KeyCode key) { StandIn.PressKey(key); Frames(1); StandIn.ReleaseKey(key); Frames(1); }
-	void Tap(GameObject button) { Frames(30); gc.ActOnTouchMouseButtonClick(button, Vector2.zero); Frames(1); }
 
 	[Fact]
 	public void MenuAndPlayHaveTheirTracks_FocusStopsAndResumesMusic_EffectsTakeFourChannelsInTurn()

@@ -8,12 +8,6 @@ public class OnlineTests : GameTest
 {
 	GameObject Lead { get { return gc.leadAchieveGUI; } }
 
-	// A tap on a button once the last screen change's click delay has run out.
-	void Tap(GameObject screen, string button)
-	{
-		Frames(30);
-		gc.ActOnTouchMouseButtonClick(screen.transform.Find(button).gameObject, new Vector2(Screen.width / 2, Screen.height / 2));
-	}
 	static string Shown(GameObject screen, string path) { return screen.transform.Find(path).GetComponent<Text>().text; }
 	string PlayerNameInMenus { get { return Shown(gc.playerInfoMenuGUI, "InfoPlayer/InfoMessageText-Player"); } }
 	static string[] Posted() { return StandIn.Log.Where(l => l.StartsWith("Social: score") || l.StartsWith("Social: achievement ")).ToArray(); }
@@ -27,22 +21,10 @@ public class OnlineTests : GameTest
 		Tap(Lead, "BackButton");
 	}
 
-	// From the main menu: "Square" is tapped in the level list, one step right of the tutorial (or in front already when
-	// it was the last level picked), and its 3-2-1 countdown waited out; then n dots are eaten and the head runs into a wall.
+	// PlaySquare, then n dots are eaten and the head runs into a wall.
 	void PlaySquare(int dots)
 	{
-		ToMainMenu();
-		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
-		Assert.True(RunUntil(list.Ready));
-		if (list.selectedItem == 0)
-		{
-			StandIn.PressKey(KeyCode.RightArrow); StandIn.Step(); StandIn.ReleaseKey(KeyCode.RightArrow);
-			Assert.True(RunUntil(() => list.Ready() && list.selectedItem == 1));
-		}
-		Frames(30);
-		GameObject square = gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().Select(t => t.gameObject).First(g => g.activeSelf && list.GetKeyName(g) == "Square");
-		gc.ActOnTouchMouseButtonClick(square, Vector2.zero);
-		Assert.True(RunUntil(() => gc.snakeHead.GetComponent<Rigidbody>().useGravity, 5f));
+		PlaySquare();
 		Collider head = gc.snakeHead.GetComponent<Collider>();
 		for (int i = 0; i < dots; i++)
 		{

@@ -6,12 +6,10 @@ using State = GameController.GameState;
 public class PauseTests : GameTest
 {
 	Transform Head { get { return gc.snakeHead.transform; } }
-	static void Press(KeyCode key) { StandIn.PressKey(key); Frames(1); StandIn.ReleaseKey(key); Frames(1); }
-	void Tap(GameObject button) { Frames(30); gc.ActOnTouchMouseButtonClick(button, Vector2.zero); Frames(1); }
 	bool Moves() { Vector3 at = Head.position; return RunUntil(() => Head.position != at, 6f); }
 
-	// From the menu: the level list to Square, fire to play it, and on until the snake moves.
-	void PlaySquare()
+	// From the menu with keys (not a tap as PlaySquare): the level list to Square, fire to play it, and on until the snake moves.
+	void PlaySquareWithKeys()
 	{
 		ToMainMenu();
 		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
@@ -26,7 +24,7 @@ public class PauseTests : GameTest
 	[Fact]
 	public void PauseButtonEscapeAndFocusLossPause_ResumeGoesOn_QuitEndsTheLevel()
 	{
-		PlaySquare();
+		PlaySquareWithKeys();
 		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
 		Assert.Equal(State.paused, gc.GetState());
 		Assert.True(gc.pausedGUI.activeSelf);
@@ -51,7 +49,7 @@ public class PauseTests : GameTest
 	[Fact]
 	public void SettingsFromThePauseMenuKeepTheSnakeStill()
 	{
-		PlaySquare();
+		PlaySquareWithKeys();
 		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
 		Tap(gc.pausedGUI.transform.Find("Settings").gameObject);
 		Assert.Equal(State.settings, gc.GetState());
@@ -65,7 +63,7 @@ public class PauseTests : GameTest
 	[Fact]
 	public void TurningTheScreenWhilePausedShowsThePauseScreenOfTheNewOrientation()
 	{
-		PlaySquare();
+		PlaySquareWithKeys();
 		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
 		StandIn.SetScreen(Screen.height, Screen.width);
 		Frames(2);

@@ -59,13 +59,14 @@ public abstract class LevelTest : GameTest
 		Assert.True(RunUntil(() => Head.GetComponent<Rigidbody>().useGravity, 5f));
 	}
 
-	protected void Tap(GameObject button) { gc.ActOnTouchMouseButtonClick(button, new Vector2(Screen.width / 2, Screen.height / 2)); }
+	// A tap at once, with no wait for the click delay (the callers wait their own).
+	protected new void Tap(GameObject button) { gc.ActOnTouchMouseButtonClick(button, new Vector2(Screen.width / 2, Screen.height / 2)); }
 	protected GameObject Button(string name) { return gc.inGameGUI.transform.Find(name).gameObject; }
 	// The count that a power button shows (its image is named after it).
 	protected int Shown(string button) { return int.Parse(new string(Button(button).GetComponent<UnityEngine.UI.Image>().sprite.name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray())); }
 
 	// One press of an arrow key; waits until the snake turns (on the next grid line).
-	protected void Press(KeyCode key)
+	protected new void Press(KeyCode key)
 	{
 		Dir was = Head.getDirection();
 		StandIn.PressKey(key); StandIn.Step(); StandIn.ReleaseKey(key);

@@ -15,24 +15,6 @@ public class QualityTests : GameTest
 		return done();
 	}
 
-	// From the main menu: "Square" is tapped in the level list, one step right of the tutorial (or in front already when
-	// it was the last level picked), and its 3-2-1 countdown waited out.
-	void PlaySquare()
-	{
-		ToMainMenu();
-		ScrollListView list = gc.mainMenuGUI.GetComponent<ScrollListView>();
-		Assert.True(RunUntil(list.Ready));
-		if (list.selectedItem == 0)
-		{
-			StandIn.PressKey(KeyCode.RightArrow); StandIn.Step(); StandIn.ReleaseKey(KeyCode.RightArrow);
-			Assert.True(RunUntil(() => list.Ready() && list.selectedItem == 1));
-		}
-		Frames(30);
-		GameObject square = gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().Select(t => t.gameObject).First(g => g.activeSelf && list.GetKeyName(g) == "Square");
-		gc.ActOnTouchMouseButtonClick(square, Vector2.zero);
-		Assert.True(RunUntil(() => gc.snakeHead.GetComponent<Rigidbody>().useGravity, 5f));
-	}
-
 	[Fact]
 	public void LowFrameRateInPlayStepsTheQualityDownAndAHighOneStepsItBackUpWithTheFpsShown()
 	{

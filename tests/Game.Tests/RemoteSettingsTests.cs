@@ -31,12 +31,6 @@ public class RemoteSettingsTests : GameTest, IDisposable
 
 	string MenuMessage(GameObject menu) { return menu.transform.Find("InfoMessage/InfoMessageText").GetComponent<Text>().text; }
 
-	void Tap(GameObject screen, string button)
-	{
-		Frames(30);
-		gc.ActOnTouchMouseButtonClick(screen.transform.Find(button).gameObject, new Vector2(Screen.width / 2, Screen.height / 2));
-	}
-
 	[Fact]
 	public void TheServersMainMenuMessageShowsOnTheMainMenu()
 	{

@@ -9,7 +9,6 @@ public class SettingsTests : GameTest
 {
 	Transform Settings { get { return gc.settingsGUI.transform; } }
 	SliderController Slider(string name) { return Settings.Find(name).GetComponent<SliderController>(); }
-	void Tap(GameObject button) { Frames(30); gc.ActOnTouchMouseButtonClick(button, Vector2.zero); Frames(1); }
 	void OpenSettings() { ToMainMenu(); Tap(gc.mainMenuGUI.transform.Find("Settings").gameObject); Assert.Equal(State.settings, gc.GetState()); }
 
 	// A later run of the program: everything is made again and reads the saved prefs.

@@ -7,13 +7,6 @@ using Dir = CameraFollow.Directions;
 
 public class TutorialTests : GameTest
 {
-	// A tap on a button once the last screen change's click delay has run out.
-	void Tap(GameObject button)
-	{
-		Frames(30);
-		gc.ActOnTouchMouseButtonClick(button, new Vector2(Screen.width / 2, Screen.height / 2));
-	}
-
 	string[] MessagesShown()
 	{
 		return gc.tutorialGUI.transform.Cast<Transform>().Where(t => t.name.StartsWith("label-") && t.gameObject.activeSelf).Select(t => t.GetComponent<Text>().text).ToArray();
@@ -24,7 +17,7 @@ public class TutorialTests : GameTest
 	{
 		ToMainMenu();
 		Assert.True(RunUntil(gc.mainMenuGUI.GetComponent<ScrollListView>().Ready));
-		Tap(gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().First(t => t.gameObject.activeSelf).gameObject);
+		Tap(gc, gc.mainMenuGUI.transform.Find("ScrollViewItems").Cast<Transform>().First(t => t.gameObject.activeSelf).gameObject);
 		Assert.Equal(State.tutorial, gc.GetState());
 	}
 
@@ -38,14 +31,14 @@ public class TutorialTests : GameTest
 		Assert.True(RunUntil(() => gc.snakeHead.getDirection() != Dir.Z_INC, 3f));
 
 		GameObject ok = gc.tutorialGUI.transform.Find("OKButton").gameObject;
-		Tap(ok);
+		Tap(gc, ok);
 		Assert.Equal(new[] { "Eat the dots to grow and score." }, MessagesShown());
-		Tap(ok);
+		Tap(gc, ok);
 		Assert.Equal(new[] { "Don't hit the walls or your own tail." }, MessagesShown());
-		Tap(ok);
+		Tap(gc, ok);
 		Assert.Equal(new[] { "Tap OK to start." }, MessagesShown());
 		Assert.False(gc.tutorialGUI.transform.Find("pb-Finger").gameObject.activeSelf);
-		Tap(ok);
+		Tap(gc, ok);
 		Assert.Equal(State.inGame, gc.GetState());
 		Assert.Equal(0, gc.GetLevel());
 		Assert.False(gc.tutorialGUI.activeSelf);
