@@ -1674,22 +1674,23 @@ public class GameController: MonoBehaviour
 	public void EnableBillingButtons()
 	{
 
-		// The buttons that need the store (both menus' Shop and the shop's restore button) show at
-		// full colour while billing is available, and dimmed while it is not.
-		foreach (Transform button in new Transform[] {mainMenuGUI.transform.Find("Shop"), mainMenuGUIP.transform.Find("Shop"), shopGUI.transform.Find("RestorePurchasesButton")})
-		{
-			if (button != null)
-				EnableButton(button.gameObject, true);
-		}
+		SetBillingButtons(true);
 	}
 
 	public void DisableBillingButtons()
 	{
 
+		SetBillingButtons(false);
+	}
+
+	// The buttons that need the store (both menus' Shop and the shop's restore button) show at full
+	// colour while billing is available, and dimmed while it is not.
+	private void SetBillingButtons(bool enable)
+	{
 		foreach (Transform button in new Transform[] {mainMenuGUI.transform.Find("Shop"), mainMenuGUIP.transform.Find("Shop"), shopGUI.transform.Find("RestorePurchasesButton")})
 		{
 			if (button != null)
-				EnableButton(button.gameObject, false);
+				EnableButton(button.gameObject, enable);
 		}
 	}
 	

@@ -89,17 +89,6 @@ public class EffectsTests : GameTest
 		Assert.True(RunUntil(() => !sign.activeSelf, 1.1f));
 	}
 
-	// A scene object with the part on it, woken once its inspector fields are set.
-	static T Woken<T>(string name, System.Action<T> set) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T part = go.AddComponent<T>();
-		set(part);
-		go.SetActive(true);
-		return part;
-	}
-
 	[Fact]
 	public void TabsStartOffToTheLeftAndSlideIntoTheirPlacesEachInItsOwnTime()
 	{

@@ -35,6 +35,17 @@ public abstract class GameTest : IDisposable
 
 	protected static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
+	// A scene object with the part (and the other components) on it, woken once its inspector fields are set.
+	protected static T Woken<T>(string name, Action<T> set, params Type[] others) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name, others);
+		go.SetActive(false);
+		T part = go.AddComponent<T>();
+		set(part);
+		go.SetActive(true);
+		return part;
+	}
+
 	protected static void Frames(int n) { for (int i = 0; i < n; i++) StandIn.Step(); }
 
 	protected static bool RunUntil(Func<bool> done, float seconds = 20f)

@@ -75,23 +75,12 @@ public class LayoutTests : GameTest, IDisposable
 		Assert.Equal(0f + bottom.paddingBottom, bottom.transform.position.y);
 	}
 
-	// A scene object with the part on it, woken once its inspector fields are set.
-	static T Part<T>(string name, Action<T> set) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name, typeof(MeshRenderer));
-		go.SetActive(false);
-		T part = go.AddComponent<T>();
-		set(part);
-		go.SetActive(true);
-		return part;
-	}
-
 	[Fact]
 	public void ButtonsForOneOrientationOnlyAreShownOnlyInItFromTheStart()
 	{
 		ToMainMenu();
-		MeshRenderer portraitOnly = Part<ButtonAnimator2>("PortraitOnly", b => b.bPortraitOnly = true).GetComponent<MeshRenderer>();
-		MeshRenderer landscapeOnly = Part<ButtonAnimator2>("LandscapeOnly", b => b.bLandscapeOnly = true).GetComponent<MeshRenderer>();
+		MeshRenderer portraitOnly = Woken<ButtonAnimator2>("PortraitOnly", b => b.bPortraitOnly = true, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		MeshRenderer landscapeOnly = Woken<ButtonAnimator2>("LandscapeOnly", b => b.bLandscapeOnly = true, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
 		Frames(1);
 		Assert.False(portraitOnly.enabled);
 		Assert.True(landscapeOnly.enabled);
@@ -126,7 +115,7 @@ public class LayoutTests : GameTest, IDisposable
 	public void ButtonAnimator3KeepsItsButtonAtTheTopLeftOfTheScreenAsItTurns()
 	{
 		ToMainMenu();
-		Transform corner = Part<ButtonAnimator3>("CornerButton", b => b.transform.position = new Vector3(0f, 0f, 5f)).transform;
+		Transform corner = Woken<ButtonAnimator3>("CornerButton", b => b.transform.position = new Vector3(0f, 0f, 5f), typeof(MeshRenderer)).transform;
 		Frames(1);
 		Assert.Equal(new Vector3(128f, 648f, 5f), corner.position);
 		Rotate(720, 1280);
@@ -138,11 +127,11 @@ public class LayoutTests : GameTest, IDisposable
 	public void HighScoreLayoutShowsItsLeaderboardsAchievementsContinueAndShareButtonsInOneRow()
 	{
 		string[] row = { "Leaderboards", "Achievements", "Continue", "Share" };
-		HighScoreLayot layout = Part<HighScoreLayot>("HighScore", l => {
+		HighScoreLayot layout = Woken<HighScoreLayot>("HighScore", l => {
 			foreach (string name in row.Concat(new[] { "FacebookLikeButton" })) new GameObject(name).transform.SetParent(l.transform, false);
 			l.transform.Find("Leaderboards").gameObject.SetActive(false);
 			l.transform.Find("Share").gameObject.SetActive(false);
-		});
+		}, typeof(MeshRenderer));
 		Frames(1);
 		Transform[] buttons = row.Select(n => layout.transform.Find(n)).ToArray();
 		Assert.All(buttons, b => Assert.True(b.gameObject.activeSelf));
