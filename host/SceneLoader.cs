@@ -84,7 +84,7 @@ public static class SceneLoader
 		foreach (string p in new[] { "InfoMessageHighScore", "InfoNewPlatformMessage", "InfoMessageSpeedUp", "StartTimer" }) { At(root, p + "/TimerText", typeof(RectTransform), Txt); At(root, p, typeof(AudioSource), typeof(TextAnimator)); }
 		GameObject inGame = Scr(gc, "Canvas-InGame", typeof(SelectedButtonHighlighter));
 		At(inGame, "PauseButton", typeof(RectTransform));
-		Ats(inGame, Of(Img, BA, BA2), "SlowSnake", "LoseTail", "DotPulling", "SpeedBooster");
+		Ats(inGame, Of(Img, BA, BA2), "SlowSnake", "LoseTail", "DotPulling", "SpeedBooster", "JetPack");
 		Buttons(inGame, "PauseButton", "SlowSnake", "LoseTail", "DotPulling", "SpeedBooster");
 		Ats(inGame, Of(MR), "ScoreNumber/pb-Digit1", "ScoreNumber/pb-Digit2"); At(inGame, "ScoreNumber", typeof(NumberDisplay));
 
@@ -148,6 +148,7 @@ public static class SceneLoader
 		GameObject infoScreen = Scr(gc, "Canvas-Info", typeof(InfoGUISetup), typeof(SelectedButtonHighlighter));
 		Ats(infoScreen, Of(Txt), "RateTheApp/label", "Facebook/label", "YouTube/label2", "ElneliaWebpage/InfoMessageText", "MusicWebpage/InfoMessageText");
 		Buttons(infoScreen, "BackButton", "RateTheApp", "Facebook", "YouTube", "Buttons/Fish");
+		GameObject fish = At(infoScreen, "Fish", typeof(AudioSource), Box, typeof(Fish)); fish.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/fishHit"); fish.SetActive(false);	// shown by the fish button
 		At(infoScreen, "Credits/Text", typeof(RectTransform), Txt); At(infoScreen, "Credits", typeof(RectTransform), Img, typeof(ScrollRect), typeof(autoscroll));
 
 		Scr(gc, "Canvas-Tutorial-tvOS-Remote");

@@ -385,6 +385,7 @@ public class ButtonAnimator2 : MonoBehaviour
                 if(!bDidCameraShakeOnAnimEnd && playedTimedClip)
                 {
                     bDidCameraShakeOnAnimEnd = true;
+                    GUICameraShake.Instance.ShakeFixed(0, 0.8f, 0.3f, 10f);		// the GUI camera stays put; the death shake's duration, size and frequency
                 }
 			}
 		}

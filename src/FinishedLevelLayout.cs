@@ -214,9 +214,9 @@ public class FinishedLevelLayout : MonoBehaviour
         }
 
         // Raises the bottom row by 38 units when the banner ad is shown, so the buttons stay clear
-        // of it; players who unlocked no-ads get zero.
+        // of it; players who unlocked no-ads, or whose banners the online settings ban, get zero.
         float bannerDy = 0;
-        if (!gc.scoreManager.unlockedNoAds)
+        if (!gc.scoreManager.unlockedNoAds && SettingsOnline.disableBannerAds == 0)
         {
             bannerDy = 38f;
             gc.adMobBanner.ShowBanner ();
@@ -400,15 +400,15 @@ public class FinishedLevelLayout : MonoBehaviour
                         WatchVideoButtonPowerItem3c.transform.localPosition = btnPos;
                     } else
                     {
-                        WatchVideoButtonPowerItem4a.SetActive (true);
                         WatchVideoButtonPowerItem4b.SetActive (true);
                         WatchVideoButtonPowerItem4c.SetActive (true);
+                        WatchVideoButtonPowerItem4d.SetActive (true);
                         btnPos.x = w3;
-                        WatchVideoButtonPowerItem4a.transform.localPosition = btnPos;
-                        btnPos.x += w;
                         WatchVideoButtonPowerItem4b.transform.localPosition = btnPos;
                         btnPos.x += w;
                         WatchVideoButtonPowerItem4c.transform.localPosition = btnPos;
+                        btnPos.x += w;
+                        WatchVideoButtonPowerItem4d.transform.localPosition = btnPos;
                     }
                 }
                 break;
@@ -515,6 +515,7 @@ public class FinishedLevelLayout : MonoBehaviour
     public void RemoveAdvertButton ()
     {
         WatchVideoButton.SetActive (false);
+        transform.gameObject.GetComponent<SelectedButtonHighlighter> ().SelectButton (continueButton);
     }
 
     /// <summary>

@@ -195,7 +195,8 @@ public class GTOnlineServicesManager : MonoBehaviour {
 	/// <summary>
 	/// Posts each level's high score, and the total dots, that beat what was last posted. The
 	/// last-posted values are raised when the platform accepts a score, and ScoreManager saves
-	/// them. Nothing is posted while signed out; it is posted at a later save.
+	/// them. Nothing is posted while signed out; scores won then are saved under the signed-out
+	/// player's ID, so they stay with that player and are never sent.
 	/// </summary>
 	public void PostScoresToLeaderboards () {
 		if (!connectedAndAuthenticated) {
@@ -227,8 +228,9 @@ public class GTOnlineServicesManager : MonoBehaviour {
 
 	/// <summary>
 	/// Reads which achievements the current player has unlocked. ScoreManager calls this whenever
-	/// it loads a player's scores, after it has set numLevels. When signed in, the unlocked ones
-	/// are reported again, so those unlocked while signed out reach the platform.
+	/// it loads a player's scores, after it has set numLevels. When signed in, the player's unlocked
+	/// ones are reported again; those unlocked while signed out are saved under the signed-out
+	/// player's ID, so they are never sent.
 	/// </summary>
 	public void LoadAchievementPlayerPrefs () {
 		ScoreManager sm = GetScoreManager();

@@ -301,7 +301,8 @@ public class GameController: MonoBehaviour
 	
 	Persist				persist;
 	
-	bool				lastInternetCheckState = false;
+	bool				lastInternetCheckState = true;	// as Persist's state before its first check
+	static string		settingsMenuText = "";			// the online settings' main-menu message, shown again when the connection is back
 	
 	[SerializeField] public bool		fishOn = false;
 
@@ -1111,7 +1112,7 @@ public class GameController: MonoBehaviour
 	{
 		lastInternetCheckState = CheckForInternetConnection();
 		if (lastInternetCheckState)
-			{ if (!SettingsOnline.menuTextSetFromSettingsURL) SetMainMenuInfoText(""); }
+			SetMainMenuInfoText(SettingsOnline.menuTextSetFromSettingsURL ? settingsMenuText : "");
 		else
 			SetMainMenuInfoText("No leaderboards/achievements - No internet connection");
 	}
@@ -1145,6 +1146,7 @@ public class GameController: MonoBehaviour
 		snakeHead.SetLoseTailButton(loseTailItemButton);
 		snakeHead.SetSpeedBoosterButton(speedBoosterButton);
 		snakeHead.SetDotPullingButton(dotPullingButton);
+		snakeHead.SetJetPackButton(inGameGUI.transform.Find("JetPack").gameObject);
 		
 		UpdatePowers();
 	}
@@ -1538,10 +1540,8 @@ public class GameController: MonoBehaviour
 			
 			switch (GetState())
 			{
-			case GameState.mainMenu:
-			case GameState.shop:
-				// The keyboard power keys work only in the main menu and shop, where they use
-				// stock items before play.
+			case GameState.inGame:
+				// The keyboard power keys work only in play, where they use stock items.
 				if (Input.GetKeyDown(KeyCode.Alpha1)||Input.GetKeyDown(KeyCode.K)) 
 				{
 					snakeHead.UseSlowDown();
@@ -1961,6 +1961,7 @@ public class GameController: MonoBehaviour
 		{
 		case Items.MainMenuInfoMessage:
 			SetMainMenuInfoText(str1);
+			settingsMenuText = str1;
 			break;
 		
 		case Items.KickStarterState:
@@ -2895,6 +2896,7 @@ public class GameController: MonoBehaviour
 				setState = 1;
 				break;
 			
+			case "ElneliaWebpage":			// the info screen's name for the game's website button
 			case "SnakySquaresWebpage":
 				websiteURL = "https://www.garmevia.com/snaky-squares";
 				SetConfirmGUIMessageText(LanguageManager.Instance.GetTextValue("Online_OpenWebsite"));
@@ -2923,6 +2925,7 @@ public class GameController: MonoBehaviour
 				fishOn = true;
 				GameObject fishGO = infoGUI.gameObject.transform.FindChild("Buttons/Fish").gameObject;
 				fishGO.SetActive(false);
+				infoGUI.gameObject.transform.FindChild("Fish").gameObject.SetActive(true);
 				setState = 1;
 				break;
 
@@ -3472,7 +3475,7 @@ public class GameController: MonoBehaviour
 				break;
 			}
 			iPlayingSource++;
-			if (iPlayingSource > 2)
+			if (iPlayingSource > 3)
 				iPlayingSource = 0;
 		}
 	}

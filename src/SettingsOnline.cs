@@ -94,6 +94,7 @@ public class SettingsOnline : MonoBehaviour {
 						if (i < stringlist.Length) {
 							if (version > currentVersion ) {
 								gc.SetItem(GameController.Items.MainMenuInfoMessage, stringlist[i], string.Empty, string.Empty);
+								menuTextSetFromSettingsURL = true;
 							}
 						}
 						i++;

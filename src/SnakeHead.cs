@@ -1028,6 +1028,7 @@ public class SnakeHead : MonoBehaviour
 			// see if start/reject current game
 			int level = gc.GetLevel();
 			if (level != -1 && gc.GetState() == GameController.GameState.inGame) {
+				scoreManager.EndOfGame(level);		// every way a level ends (death, quit, the finish gate) records its score
 				gc.SetState(GameController.GameState.finishedLevel, false);
 			}
 			
@@ -1569,7 +1570,9 @@ public class SnakeHead : MonoBehaviour
 			return false;
 		}
 		
+		useJetPackPowerDelay = 2f;
 		SnakeJump();
+		JetPackPowerCount(-1);
 		if (gc.scoreManager.extraWonJetPackPower > 0) {
 			gc.scoreManager.extraWonJetPackPower--;
 		}

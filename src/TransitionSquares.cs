@@ -50,8 +50,8 @@ public class TransitionSquares : MonoBehaviour
         }
 
         // TransitionStart covers only tiles with x below tileAtX and y below tileAtY.
-        tileAtX = 1;
-        tileAtY = 1;
+        tileAtX = tilesAccross;
+        tileAtY = tilesHigh;
 
         TransitionStart();
         timeToNextRow = stepTime;

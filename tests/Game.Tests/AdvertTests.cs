@@ -61,9 +61,14 @@ public class AdvertTests : GameTest
 		Assert.Equal(new[] { "ImagePower4a", "ImagePower4b", "ImagePower4d" }, AdvertButton.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name.StartsWith("ImagePower")).Select(t => t.name));
 		Assert.Equal(new[] { -0.22f, 0f, 0.22f }, ShownIconsX, new FloatNear());
 
-		Tap(gc, AdvertButton);
+		Frames(30);
+		Press(KeyCode.JoystickButton0);		// the joypad's fire on the highlighted advert button
 		Assert.Equal(new[] { 1, 1, 0, 1 }, Won);
 		Assert.False(AdvertButton.activeSelf);
+		Frames(30);
+		Press(KeyCode.JoystickButton0);		// the highlight is on Continue now: no second advert
+		Assert.Equal(new[] { 1, 1, 0, 1 }, Won);
+		Assert.True(gc == null);	// Continue: a new game, the scene loaded again
 		Assert.Empty(Errors());
 	}
 
@@ -73,6 +78,7 @@ public class AdvertTests : GameTest
 		PlaySquare(gc, () => gc.scoreManager.extraWonSlowPower = 6);
 		QuitToFinishedLevel(gc, seed: 1);	// draws three rewards with slow-down, then short-tail and dot-pulling
 		Assert.True(AdvertButton.activeSelf);
+		Assert.Equal(new[] { "ImagePower4b", "ImagePower4c", "ImagePower4d" }, AdvertButton.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name.StartsWith("ImagePower")).Select(t => t.name));
 		Tap(gc, AdvertButton);
 		Assert.Equal(new[] { 6, 1, 1, 1 }, Won);
 
@@ -138,6 +144,9 @@ public class AdvertTests : GameTest
 		try
 		{
 			ReenterMainMenu();
+			Assert.False(banner.showing);
+			PlaySquare(gc);
+			QuitToFinishedLevel(gc);
 			Assert.False(banner.showing);
 		}
 		finally { SettingsOnline.disableBannerAds = 0; }

@@ -17,19 +17,22 @@ public class EffectsTests : GameTest
 	static GameObject Child(GameObject parent, string name) { GameObject c = new GameObject(name); c.transform.SetParent(parent.transform, false); return c; }
 
 	[Fact]
-	public void TransitionSquaresComeInRowByRowFromOneCornerUntilTheScreenIsCovered()
+	public void TransitionSquaresAllSetOffAtOnceAndGlideToTheirPlacesUntilTheScreenIsCovered()
 	{
 		Transform transition = gc.transform.Find("Canvas-Transition");
-		System.Func<int> shown = () => transition.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-		StandIn.Step();
-		Assert.Equal(1, shown());
-		StandIn.Run(0.25f);
-		Assert.Equal(4, shown());
+		Frames(2);
+		TileCover[] tiles = transition.GetComponentsInChildren<TileCover>().Where(t => t.gameObject.activeSelf).ToArray();
 		// 1280 x 720: squares 90 high, 20 across and 12 high with the margins.
-		Assert.True(RunUntil(() => shown() == 20 * 12, 5f));
-		Vector3 bottomLeft = new Vector3(-1280 * 1.3f / 2, -720 * 1.3f / 2, 150);
-		TileCover corner = transition.GetComponentsInChildren<TileCover>().Single(t => t.tileEndPosition == bottomLeft);
-		Assert.True(RunUntil(() => Vector3.Distance(corner.transform.localPosition, bottomLeft) < 0.01f, 5f));
+		Assert.Equal(20 * 12, tiles.Length);
+		float jump = 0f;
+		for (float t = 0f; t < 4f; t += 1f / 60f)
+		{
+			Vector3[] was = tiles.Select(c => c.transform.localPosition).ToArray();
+			StandIn.Step();
+			jump = Mathf.Max(jump, tiles.Select((c, n) => Vector3.Distance(was[n], c.transform.localPosition)).Max());
+		}
+		Assert.True(jump < 50f, jump + " px in one frame");
+		Assert.All(tiles, c => Assert.True(Vector3.Distance(c.transform.localPosition, c.tileEndPosition) < 0.01f));
 		Assert.Empty(Errors());
 	}
 
@@ -168,7 +171,7 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
-	public void TheGuiCameraShakesSideToSideLessEachFlipThenAnywhereWithinItsSizeAndComesBackToRest()
+	public void TheGuiCameraShakesSideToSideLessEachFlipThenAnywhereWithinItsSizeAndComesBackToRest_AGuiAnimationCanEndInAShake()
 	{
 		Frames(1);
 		Transform cam = GameObject.FindWithTag("GUICamera").transform;
@@ -183,6 +186,13 @@ public class EffectsTests : GameTest
 			if (t < 0.55f && (flips.Count == 0 || flips.Last() != cam.localPosition.x)) flips.Add(cam.localPosition.x);
 		}
 		Assert.Equal(new[] { 0.2, -0.16, 0.12, -0.08, 0.04, 0 }, flips.Select(x => System.Math.Round(x, 4)));
+		Assert.Equal(rest, cam.localPosition);
+
+		Woken<ButtonAnimator2>("Stamp", b => { b.playCameraOnAnimEnd = b.Scale = true; b.scaleTime = 0.5f; });	// a GUI animation that ends in a shake
+		StandIn.Run(0.45f);
+		Assert.Equal(rest, cam.localPosition);
+		Assert.True(RunUntil(() => cam.localPosition.x == 0.3f, 0.2f));
+		StandIn.Run(1f);
 		Assert.Equal(rest, cam.localPosition);
 
 		GUICameraShake.Instance.ShakeFixed(2, 0.3f, 0.2f, 10f);

@@ -38,28 +38,25 @@ public class InfoTests : GameTest
 		Assert.Equal(new[] { "OpenURL: https://www.facebook.com/GarmeVia" }, Opened());
 		Assert.Equal(State.info, gc.GetState());
 
-		Tap(info, "Buttons/Fish");
-		Assert.True(gc.fishOn);
-		Assert.False(info.transform.Find("Buttons/Fish").gameObject.activeSelf);
+		Tap(info, "ElneliaWebpage");
+		Tap(gc.confirmActionGUI, "YES");
+		Assert.Equal("OpenURL: https://www.garmevia.com/snaky-squares", Opened().Last());
 		Tap(info, "BackButton");
 		Assert.Equal(State.mainMenu, gc.GetState());
 		Assert.Empty(Errors());
 	}
 
 	[Fact]
-	public void AFishPlaysItsHitSoundOnceAtTheSoundVolumeThenShrinksAwayAfter15SecondsAndIsGone()
+	public void TheFishButtonBringsAFishThatPlaysItsHitSoundOnceAtTheSoundVolumeThenShrinksAwayAfter15SecondsAndIsGone()
 	{
 		ToMainMenu();
 		Tap(gc.mainMenuGUI, "InfoButton");
-		// Nothing in the game's code puts fish on the screen (fishOn is never read): one is dropped there as the scene would.
-		GameObject fish = new GameObject("Fish", typeof(AudioSource), typeof(BoxCollider));
-		fish.SetActive(false);
-		fish.transform.SetParent(gc.infoGUI.transform, false);
-		fish.transform.localScale = new Vector3(2f, 2f, 2f);
+		Tap(gc.infoGUI, "Buttons/Fish");
+		Assert.True(gc.fishOn);
+		Assert.False(gc.infoGUI.transform.Find("Buttons/Fish").gameObject.activeSelf);
+		GameObject fish = Object.FindObjectOfType<Fish>().gameObject;
+		Assert.Same(gc.infoGUI.transform, fish.transform.parent);
 		AudioSource hit = fish.GetComponent<AudioSource>();
-		hit.clip = Resources.Load<AudioClip>("Audio/fishHit");
-		fish.AddComponent<Fish>();
-		fish.SetActive(true);
 		Collider other = new GameObject("OtherFish", typeof(BoxCollider)).GetComponent<Collider>();
 
 		fish.SendMessage("OnTriggerEnter", other);
@@ -69,10 +66,10 @@ public class InfoTests : GameTest
 		fish.SendMessage("OnTriggerEnter", other);
 		Assert.False(hit.isPlaying);
 
-		StandIn.Run(14.9f);
-		Assert.Equal(new Vector3(2f, 2f, 2f), fish.transform.localScale);
-		StandIn.Run(0.6f);
-		Assert.InRange(fish.transform.localScale.x, 0.9f, 1.1f);
+		StandIn.Run(14.8f);
+		Assert.Equal(Vector3.one, fish.transform.localScale);
+		StandIn.Run(0.7f);
+		Assert.InRange(fish.transform.localScale.x, 0.45f, 0.55f);
 		StandIn.Run(0.6f);
 		Assert.True(fish == null);
 		Assert.Empty(Errors());

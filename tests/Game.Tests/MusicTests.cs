@@ -44,18 +44,18 @@ public class MusicTests : GameTest
 	}
 
 	[Fact]
-	public void VolumeTestNotePlaysOnTheFourthChannelWhenItIsNext()
+	public void VolumeTestNotesTakeTheThirdAndFourthChannelsInTurn()
 	{
 		ToMainMenu();
 		Tap(gc.mainMenuGUI.transform.Find("Settings").gameObject);
 		StandIn.Run(1f);
 		int taps = 0;
-		do Tap(gc.settingsGUI.transform.Find("Language").gameObject);		// a click sound each, until the next effect takes the fourth channel
-		while (StandIn.OneShots.Last().Key != gc.audioSource3 && ++taps < 4);
+		do Tap(gc.settingsGUI.transform.Find("Language").gameObject);		// a click sound each, until the next effect takes the third channel
+		while (StandIn.OneShots.Last().Key != gc.audioSource2 && ++taps < 4);
 		StandIn.OneShots.Clear();
 		gc.settingsGUI.transform.Find("SoundEffectsSlider").GetComponent<SliderController>().SetPosition(0.3f);
-		Frames(2);
-		Assert.Equal("snake_shrink", StandIn.OneShots.Single().Value.name);
-		Assert.Equal(gc.audioSource4, StandIn.OneShots.Single().Key);
+		StandIn.Run(0.5f);		// a note at once, and one more 0.4 s after the last move
+		Assert.Equal(new[] { "snake_shrink", "snake_shrink" }, StandIn.OneShots.Select(s => s.Value.name));
+		Assert.Equal(new[] { gc.audioSource3, gc.audioSource4 }, StandIn.OneShots.Select(s => s.Key));
 	}
 }

@@ -60,6 +60,37 @@ public class PowerUpTests : LevelTest
 	}
 
 	[Fact]
+	public void ThePowerKeysUseThePowersInPlayAndLeaveThemInTheMenu()
+	{
+		PlayLevel("Stepping Stones");
+		Meet(PickUp("SlowDownPill"));
+		RunIntoWall();
+		Continue();
+		ToMainMenu();
+		StandIn.PressKey(KeyCode.K); Frames(1); StandIn.ReleaseKey(KeyCode.K);
+		PlayLevel("Stepping Stones");
+		Assert.Equal(1, Shown("SlowSnake"));
+
+		StandIn.PressKey(KeyCode.Alpha1); Frames(1); StandIn.ReleaseKey(KeyCode.Alpha1);
+		Assert.Equal(Level.slowDownSpeed, Speed(), 4);
+		Assert.Equal(0, Shown("SlowSnake"));
+	}
+
+	[Fact]
+	public void APickedUpJetPackShowsOnItsButtonAndATapJumpsTheSnakeOnce()
+	{
+		PlayLevel("Stepping Stones");
+		Meet(PickUp("JetPackPill"));
+		Frames(1);
+		Assert.Equal(1, Shown("JetPack"));
+		Tap(Button("JetPack"));
+		Assert.Equal(0, Shown("JetPack"));
+		Frames(60);
+		Tap(Button("JetPack"));
+		Assert.Single(StandIn.OneShots.Where(s => s.Value == Head.jumpClip));
+	}
+
+	[Fact]
 	public void ShortTailDropsAllButTwoPartsForAPointEach()
 	{
 		PlayLevel("Stepping Stones");

@@ -44,6 +44,27 @@ public class RemoteSettingsTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void ANewerVersionsMessageStaysOnTheMainMenu()
+	{
+		ServerSends("Version Update", "2.0", "Version 2.0 is out");
+		ToMainMenu();
+		Frames(60);
+		Assert.Equal("Version 2.0 is out", MenuMessage(gc.mainMenuGUI));
+	}
+
+	[Fact]
+	public void WithNoConnectionTheMainMenuSaysSoAndShowsTheServersMessageAgainWhenItComesBack()
+	{
+		Persist persist = GameObject.FindWithTag("Persistant").GetComponent<Persist>();
+		string check = persist.internetCheckURL;
+		persist.internetCheckURL = new Uri(settingsFile).AbsoluteUri;	// no such file: the check fails
+		ToMainMenu();
+		Assert.True(RunUntil(() => MenuMessage(gc.mainMenuGUI) == "No leaderboards/achievements - No internet connection", 5f));
+		persist.internetCheckURL = check;
+		Assert.True(RunUntil(() => MenuMessage(gc.mainMenuGUI) == "Welcome back", 15f));
+	}
+
+	[Fact]
 	public void SettingsKeysBanBannersOpenTheKickstarterPanelPromptAnUpdateAndKillThisVersion()
 	{
 		ServerSends("BanBanners", "1", "Adorder", "7", "Kicks", "https://kickstarter.example/snaky",

@@ -51,4 +51,23 @@ public class ScoreTests : LevelTest
 		Assert.Equal(3, (int)Scores.highScoreValues[0]);
 		Assert.Single(announced);
 	}
+
+	[Fact]
+	public void AGameQuitFromThePauseMenuRecordsItsScoreAsADeathDoes()
+	{
+		PlayLevel();
+		EatDots(2);
+		RunIntoWall();
+		Continue();
+		PlayLevel();
+		EatDots(1);
+		Frames(30);
+		Tap(Button("PauseButton"));
+		Frames(30);
+		Tap(gc.pausedGUI.transform.Find("QuitButton").gameObject);
+		Assert.True(RunUntil(() => gc.GetState() == GameController.GameState.finishedLevel, 3f));
+		Assert.Equal("1", gc.finishedLevelGUI.transform.Find("score").GetComponent<Text>().text);
+		Assert.Equal(1, (int)Scores.lastScoreValues[0]);
+		Assert.Equal(2, (int)Scores.highScoreValues[0]);
+	}
 }

@@ -28,6 +28,8 @@ public class SettingsTests : GameTest
 		Assert.True(StandIn.OneShots.Any(s => s.Value.name == "snake_shrink"));
 		Tap(Settings.Find("Language").gameObject);
 		Assert.Equal(1, gc.languageSelected);
+		Assert.Equal("简体中文", Settings.Find("Language/label").GetComponent<Text>().text);
+		Assert.Equal("音乐音量", Settings.Find("MusicSlider/label").GetComponent<Text>().text);
 		StandIn.Run(2.5f);		// the volumes are saved 2 s after the last change
 		Tap(Settings.Find("BackButton").gameObject);
 		Assert.Equal(State.mainMenu, gc.GetState());
@@ -49,6 +51,7 @@ public class SettingsTests : GameTest
 		Tap(Settings.Find("Language").gameObject);
 		Assert.Equal(0, gc.languageSelected);
 		Assert.Equal(0, PlayerPrefs.GetInt("language"));
+		Assert.Equal("Music Volume", Settings.Find("MusicSlider/label").GetComponent<Text>().text);
 	}
 
 	[Fact]
