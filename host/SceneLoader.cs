@@ -101,7 +101,7 @@ public static class SceneLoader
 			Ats(menu, Of(), "NextButton", "PreviousButton"); At(menu, "Shop/Image", Img);
 			Buttons(menu, "ScrollViewItems/ScrollViewBaseItem", "Leaderboards", "Achievements", "Shop", "Share", "Settings", "InfoButton", "Watch-Video-Ad");
 			ButtonSelectionInfo[] sel = menu.GetComponent<SelectedButtonHighlighter>().buttonsSelectionInfo; sel[0].down = sel[0].right; sel[0].right = null; sel[1].up = sel[0].buttonsGO;	// left/right on the level list scroll it; down goes to the buttons
-			At(menu, "InfoMessage/InfoMessageText", Txt); At(menu, "KickStarterPanel");
+			At(menu, "InfoMessage/InfoMessageText", Txt); At(menu, "KickStarterPanel/KickstarterButton"); At(menu, "KickStarterPanel").SetActive(false);	// shown by the settings file's Kicks line
 			GameObject paused = Scr(gc, portrait ? "Canvas-Paused-P" : "Canvas-Paused", typeof(SelectedButtonHighlighter), typeof(SetupPauseMenuButtons));
 			if (portrait) gc.pausedGUIP = paused; else gc.pausedGUI = paused;
 			Buttons(paused, "ResumeButton", "QuitButton", "Settings", "Shop", "Leaderboards", "Share", "InfoButton");
@@ -111,7 +111,8 @@ public static class SceneLoader
 		foreach (string s in new[] { "MusicSlider", "SoundEffectsSlider" }) { At(settings, s + "/SliderKnob"); At(settings, s + "/label", Txt); At(settings, s, MR, typeof(SliderController)); }
 		Ats(settings, Of(Txt), "Language/label", "Language/labelTitle");
 		Buttons(settings, "BackButton", "MusicSlider", "SoundEffectsSlider", "Language");
-		At(settings, "ControlsSlider", typeof(Slider), typeof(SetControlsSlider));	// the input controls mode
+		foreach (ButtonSelectionInfo b in settings.GetComponent<SelectedButtonHighlighter>().buttonsSelectionInfo) { b.up = b.left; b.down = b.right; b.left = b.right = null; }	// stacked: up and down move between them
+		At(settings, "ControlsSlider", typeof(Slider), typeof(SetControlsSlider)).GetComponent<Slider>().onValueChanged.AddListener(gc.InputControlsPosition);	// the input controls mode
 
 		gc.othersGUI = Scr(gc, "Canvas-Others", typeof(CanvasScaler));
 		GameObject confirm = gc.confirmActionGUI = Scr(gc, "Canvas-ConfirmAction", typeof(SelectedButtonHighlighter));
@@ -123,7 +124,8 @@ public static class SceneLoader
 		Ats(finished, Of(Txt), "Share/Text", "RateTheApp/Text", "Watch-Video-Ad/Text", "score", "title");
 		At(finished, "LevelPlayed/Image", Img);
 		Ats(finished, Of(), "Stars", "Watch-Video-Ad/Image", "Watch-Video-Ad/ImagePower4a", "Watch-Video-Ad/ImagePower4b", "Watch-Video-Ad/ImagePower4c",
-			"Watch-Video-Ad/ImagePower4d", "Watch-Video-Ad/ImagePower3a", "Watch-Video-Ad/ImagePower3b", "Watch-Video-Ad/ImagePower3c");
+			"Watch-Video-Ad/ImagePower4d", "Watch-Video-Ad/ImagePower3a", "Watch-Video-Ad/ImagePower3b", "Watch-Video-Ad/ImagePower3c", "Watch-Video-Ad/WatchMeSign");
+		At(finished, "Watch-Video-Ad", typeof(WatchAdvertAnimation));	// slides its "watch me" sign in and out
 		Buttons(finished, "Watch-Video-Ad", "Continue", "Share", "Share-Wide", "Facebook", "RateTheApp");
 
 		GameObject offer = gc.specialOfferGUI = Scr(gc, "Canvas-SpecialOffer", typeof(SpecialOfferScreenSetup), typeof(SelectedButtonHighlighter));
@@ -153,7 +155,9 @@ public static class SceneLoader
 		Scr(gc, "Canvas-Tutorial-tvOS-Remote");
 		GameObject tutorial = Scr(gc, "Canvas-Tutorial-iOS-Touch", typeof(SelectedButtonHighlighter));
 		Ats(tutorial, Of(Txt), "label-Message1", "label-Message2", "label-Message3", "label-Message4", "OKButton/label"); At(tutorial, "pb-Finger", MR, Img);
-		Ats(tutorial, Of(), "Arrow-down", "Arrow-up", "Arrow-left", "Arrow-right", "Arrow-topLeft", "Arrow-bottomRight", "Controller");
+		string[] arrows = { "Arrow-down", "Arrow-up", "Arrow-left", "Arrow-right", "Arrow-topLeft", "Arrow-bottomRight" }; int[] x = { 0, 0, -1, 1, -1, 1 }, y = { -1, 1, 0, 0, 1, -1 };
+		for (int i = 0; i < arrows.Length; i++) At(tutorial, arrows[i]).transform.localPosition = new Vector3(x[i], y[i], 0f) * 100f;	// round the middle: the finger slides between them
+		At(tutorial, "Controller");
 		Buttons(tutorial, "OKButton");
 		GameObject transition = Scr(gc, "Canvas-Transition", typeof(TransitionSquares));
 		transition.GetComponent<TransitionSquares>().tilePrefab = At(transition, "Tile", MR, typeof(TileCover));
@@ -168,6 +172,12 @@ public static class SceneLoader
 		At(levels, "01-TheSquare/ShopPill", typeof(ShopPill), Box).transform.localPosition = new Vector3(-5f, 0.45f, -5f);	// opens the in-game shop
 		GameObject tut = Level(levels, "Level_Tutorial_tvOS_iOS", 3);
 		At(tut, "Tutorial_tvOS"); At(tut, "Tutorial_iOS", typeof(TutorialiOS));
+		// The path that the snake is steered round, on the corners where the finger animation turns it: each waypoint, off until the path heads for it, shows a finger hint as the snake nears it.
+		GameObject path = At(tut, "Tutorial_iOS/SnakePath", typeof(TutorialAnimator)), finger = At(path, "Finger"); finger.SetActive(false);
+		path.GetComponent<TutorialAnimator>().snakeHeadingPositions = new[] { new Vector3(0f, 0.45f, 0f), new Vector3(0f, 0.45f, 4f), new Vector3(4f, 0.45f, 4f), new Vector3(4f, 0.45f, 0f) }.Select(p => {
+			TriggerAFingerMonitor hint = Obj(path.transform, "Waypoint", MR, typeof(TriggerAFingerMonitor)).GetComponent<TriggerAFingerMonitor>();
+			hint.fingerGO = finger; hint.fingerPositionText = At(hint.gameObject, "FingerPosition", Txt).GetComponent<Text>(); hint.transform.localPosition = p; hint.gameObject.SetActive(false);
+			return hint.gameObject; }).ToArray();
 
 		// Item templates, copied by the scripts (pools and instances).
 		GameObject items = Tag("ItemEdits", Obj(null, "ItemEdits"));
@@ -201,6 +211,8 @@ public static class SceneLoader
 		marker.transform.localPosition = new Vector3(10f, 0f, 0f); marker.transform.localScale = new Vector3(1f, 1f, 5f);
 		DoorsControl door = At(level, "Door", typeof(DoorsControl)).GetComponent<DoorsControl>();
 		door.transform.localPosition = new Vector3(7f, 0f, 0f);
+		Transform east = first.GetComponentsInChildren<Wall>().Single(w => w.transform.localPosition.x == 7f).transform;	// the east wall, in two with a gap where the door stands
+		east.localScale = new Vector3(1f, 1f, 7f); east.localPosition = new Vector3(7f, 0f, 4f); UnityEngine.Object.Instantiate(east, first.transform).localPosition = new Vector3(7f, 0f, -4f);
 		Ats(door.gameObject, Of(typeof(DoorHitter), Box), "Door-Left-TOP", "Door-Right-TOP");
 		Ats(door.gameObject, Of(MR), "DoorLock/pb-Digit1", "DoorLock/pb-Digit2"); At(door.gameObject, "DoorLock", typeof(NumberDisplay));
 		door.doorClosePadGO = new[] { At(door.gameObject, "ClosePad", typeof(ActivationArea), MR, Box) };

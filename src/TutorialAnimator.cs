@@ -24,6 +24,8 @@ public class TutorialAnimator : MonoBehaviour {
 	}
 
 	void Update () {
+		// The head is made by the game when it sets up its first level, so it is found then; the scene cannot point at it.
+		if (snakeHead == null) { GameObject player = GameObject.FindWithTag("Player"); if (player == null) return; snakeHead = player.GetComponent<SnakeHead>(); }
 
 		// State 0 runs once: it places the snake on the first waypoint, heads it toward the second
 		// and advances to state 1.
@@ -33,6 +35,7 @@ public class TutorialAnimator : MonoBehaviour {
 			snakeHead.SetTutorialSnakeDirection(CameraFollow.Directions.Z_INC);
 			snakeHead.SetSnakePosition(snakeHeadingPositions[0].transform.position);
             snakeHead.ResetLevelData();
+            snakeHead.SetTutorialMode(0);	// ResetLevelData leaves the head waiting for a start countdown, which the tutorial does not run
 
 			posFrom = 0;
 			posTo = 1;

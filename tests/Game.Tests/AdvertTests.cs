@@ -68,6 +68,18 @@ public class AdvertTests : GameTest
 	}
 
 	[Fact]
+	public void TheWatchMeSignOnTheAdvertButtonComesInAndLeavesAsQuicklyAsItCameIn()
+	{
+		PlaySquare(gc);
+		QuitToFinishedLevel(gc);
+		Transform sign = AdvertButton.transform.Find("WatchMeSign");
+		// First showing: in after 4 s, 1 s to come in, held until 8.5 s of its timer (7.5 s), 1 s to leave.
+		Assert.True(RunUntil(() => sign.localPosition.y == 0f, 5.1f));
+		Assert.True(RunUntil(() => sign.localScale != Vector3.one, 8.6f));
+		Assert.True(RunUntil(() => !sign.gameObject.activeSelf, 1.1f));
+	}
+
+	[Fact]
 	public void RewardLeavesOutPowersAtTheirLimitAndNoneIsOfferedWhenAllAreAtIt()
 	{
 		PlaySquare(gc, () => gc.scoreManager.extraWonSlowPower = 6);

@@ -80,16 +80,6 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
-	public void WatchAdvertSignLeavesAsQuicklyAsItCameIn()
-	{
-		GameObject sign = null;
-		Effect<WatchAdvertAnimation>("Watch-Video-Ad", go => sign = Child(go, "WatchMeSign"));
-		// First showing: in after 4 s, 1 s to come in, held until 8.5 s of its timer (7.5 s), 1 s to leave.
-		Assert.True(RunUntil(() => sign.transform.localScale != Vector3.one, 14f));
-		Assert.True(RunUntil(() => !sign.activeSelf, 1.1f));
-	}
-
-	[Fact]
 	public void TabsStartOffToTheLeftAndSlideIntoTheirPlacesEachInItsOwnTime()
 	{
 		GameObject bar = new GameObject("Tabs");

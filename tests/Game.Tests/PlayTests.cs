@@ -104,18 +104,22 @@ public abstract class LevelTest : GameTest
 	protected void Leave(Component other) { other.SendMessage("OnTriggerExit", Head.GetComponent<Collider>()); }
 	protected void EatDots(int n) { for (int i = 0; i < n; i++) { Meet(Dots.First()); Frames(1); } }
 
-	// Goes straight on until the head reaches a wall, and meets it.
-	protected void RunIntoWall()
+	// The wall that the head's collider touches, if any.
+	protected Wall WallAtHead()
 	{
-		Func<Wall, bool> touching = w =>
+		return Level.GetComponentsInChildren<Wall>().FirstOrDefault(w =>
 		{
 			Bounds b = w.GetComponent<Collider>().bounds;
 			Vector3 h = Head.transform.position;
 			return Mathf.Abs(h.x - b.center.x) < b.extents.x + 0.4f && Mathf.Abs(h.z - b.center.z) < b.extents.z + 0.4f;
-		};
-		Wall wall = null;
-		Assert.True(RunUntil(() => (wall = Level.GetComponentsInChildren<Wall>().FirstOrDefault(touching)) != null, 10f));
-		Meet(wall);
+		});
+	}
+
+	// Goes straight on until the head reaches a wall, and meets it.
+	protected void RunIntoWall()
+	{
+		Assert.True(RunUntil(() => WallAtHead() != null, 10f));
+		Meet(WallAtHead());
 	}
 
 	// From the finished-level screen: Continue (and past the special offer if it shows) to a new game.
@@ -377,6 +381,20 @@ public class PlayTests : LevelTest
 		Assert.Equal(new Vector3(10f, 0f, 2f), LevelObject("PlayArea2/Stone2").localPosition);
 		Assert.True(Dots.Any(d => d.transform.parent == LevelObject("PlayArea2")));
 		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void TheSnakeLeavesTheFirstAreaThroughTheOpenDoorWithoutMeetingAWall()
+	{
+		PlayLevel("Stepping Stones");
+		EatDots(3);
+		Press(KeyCode.RightArrow);	// turns east at z 1
+		Assert.True(RunUntil(() => Head.transform.position.x > 2f, 2f));
+		Press(KeyCode.DownArrow);	// south at x 3
+		Press(KeyCode.RightArrow);	// east again at z 0, toward the door
+		Assert.True(RunUntil(() => WallAtHead() != null || Head.transform.position.x > 9f, 5f));
+		Assert.Null(WallAtHead());
+		Assert.Equal(0f, Head.transform.position.z, 3);
 	}
 
 	[Fact]

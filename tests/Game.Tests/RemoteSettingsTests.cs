@@ -39,6 +39,7 @@ public class RemoteSettingsTests : GameTest, IDisposable
 		Assert.True(SettingsOnline.settingsReady);
 		Assert.Equal("Welcome back", MenuMessage(gc.mainMenuGUI));
 		Assert.Equal("Welcome back", MenuMessage(gc.mainMenuGUIP));
+		Assert.False(gc.mainMenuGUI.transform.Find("KickStarterPanel").gameObject.activeSelf);	// the file has no Kicks line
 		Assert.False(Application.quitRequested);
 		Assert.Empty(Errors());
 	}
@@ -60,5 +61,16 @@ public class RemoteSettingsTests : GameTest, IDisposable
 		Tap(gc.confirmActionGUI, "YES");
 		Assert.Equal("OpenURL: https://store.example/snaky", StandIn.Log.Single(l => l.StartsWith("OpenURL")));
 		Assert.Equal(State.mainMenu, gc.GetState());
+	}
+
+	[Fact]
+	public void TheKickstarterButtonOnThePanelThatTheKicksLineShowsOpensThePageOnceConfirmed()
+	{
+		ServerSends("Kicks", "https://kickstarter.example/snaky");
+		ToMainMenu();
+		Tap(gc.mainMenuGUI, "KickStarterPanel/KickstarterButton");
+		Assert.Equal(State.confirmAction, gc.GetState());
+		Tap(gc.confirmActionGUI, "YES");
+		Assert.Equal("OpenURL: https://kickstarter.example/snaky", StandIn.Log.Single(l => l.StartsWith("OpenURL")));
 	}
 }

@@ -41,6 +41,16 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void DownToTheMusicSliderThenRightRaisesTheMusicVolume()
+	{
+		OpenSettings();
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.RightArrow);
+		Press(KeyCode.RightArrow);
+		Assert.Equal(0.5f, gc.musicAudioSource.volume, 3);	// from 0.4, a step of 1/16 a press, snapped to twentieths
+	}
+
+	[Fact]
 	public void LanguageButtonWrapsFromTheLastLanguageToTheFirst()
 	{
 		OpenSettings();
@@ -80,7 +90,7 @@ public class SettingsTests : GameTest
 	{
 		OpenSettings();
 		Assert.Equal(1f, Settings.Find("ControlsSlider").GetComponent<Slider>().value);	// mode 1 until one is picked
-		gc.InputControlsPosition(2.6f);		// the slider's value-changed event, as the engine sends it
+		Settings.Find("ControlsSlider").GetComponent<Slider>().value = 2.6f;	// the player moves the slider
 		Assert.Equal(2, gc.inputControlsMode);
 		StandIn.Run(2.5f);		// saved 2 s after the change
 

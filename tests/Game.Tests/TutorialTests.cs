@@ -46,38 +46,9 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void AFingerHintAppearsOnceTheSnakeComesNearItsMarkerTurnedAsTheFingerIs()
-	{
-		StartTutorial();
-		GameObject finger = new GameObject("Finger");
-		finger.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
-		finger.SetActive(false);
-		GameObject marker = new GameObject("FingerMarker");
-		marker.SetActive(false);
-		marker.transform.SetParent(gc.levelTutorial.transform, false);
-		marker.AddComponent<MeshRenderer>();
-		TriggerAFingerMonitor monitor = marker.AddComponent<TriggerAFingerMonitor>();
-		monitor.fingerGO = finger;
-		monitor.fingerPositionText = new GameObject("FingerPosition").AddComponent<Text>();
-		marker.transform.position = new Vector3(100f, 0f, 100f);
-		marker.SetActive(true);
-		Frames(30);
-		Assert.Null(GameObject.Find("Finger(Clone)"));
-
-		marker.transform.position = gc.snakeHead.transform.position + new Vector3(2f, 0f, 0f);
-		Frames(1);
-		Assert.False(marker.activeSelf);
-		GameObject hint = GameObject.Find("Finger(Clone)");
-		Assert.True(hint.activeSelf);
-		Assert.Equal(45f, hint.transform.rotation.eulerAngles.z, 3);
-	}
-
-	[Fact]
 	public void TheTutorialHidesItsArrowsWhileItsFingerSlidesFromOneArrowsPlaceToTheNext()
 	{
 		Transform tutorial = gc.tutorialGUI.transform;
-		tutorial.Find("Arrow-up").localPosition = new Vector3(0f, 100f, 0f);
-		tutorial.Find("Arrow-right").localPosition = new Vector3(100f, 0f, 0f);
 		StartTutorial();
 		Assert.All(new[] { "Arrow-down", "Arrow-up", "Arrow-left", "Arrow-right", "Arrow-topLeft", "Arrow-bottomRight" },
 			arrow => Assert.False(tutorial.Find(arrow).gameObject.activeSelf));
@@ -88,40 +59,11 @@ public class TutorialTests : GameTest
 		Assert.True(RunUntil(() => finger.localPosition == new Vector3(140f, -10f, -1f), 1.1f));
 	}
 
-	// A waypoint of the tutorial animator: a marker with its finger hint, off until the animator heads for it.
-	static GameObject Waypoint(GameObject path, Vector3 at, GameObject finger)
-	{
-		GameObject point = new GameObject("Waypoint", typeof(MeshRenderer));
-		point.transform.SetParent(path.transform, false);
-		point.transform.localPosition = at;
-		TriggerAFingerMonitor hint = point.AddComponent<TriggerAFingerMonitor>();
-		hint.enabled = false;
-		hint.fingerGO = finger;
-		hint.fingerPositionText = new GameObject("FingerPosition").AddComponent<Text>();
-		return point;
-	}
-
 	[Fact]
-	public void TheTutorialAnimatorSteersTheSnakeRoundItsWaypointsAndBackToTheFirstWithAFingerHintForEach()
+	public void TheSnakeGoesRoundTheTutorialsPathWithAFingerHintAtEachCornerAheadAsItNearsIt()
 	{
 		StartTutorial();
-		gc.levelTutorial.GetComponentInChildren<TutorialiOS>().enabled = false;	// the animator steers instead of the finger animation
-		GameObject finger = new GameObject("Finger");
-		finger.SetActive(false);
-		GameObject path = new GameObject("TutorialPath");
-		path.SetActive(false);
-		path.transform.SetParent(gc.levelTutorial.transform, false);
-		Vector3[] corners = { new Vector3(0f, 0.45f, 0f), new Vector3(0f, 0.45f, 2f), new Vector3(2f, 0.45f, 2f), new Vector3(2f, 0.45f, 0f) };
-		TutorialAnimator animator = path.AddComponent<TutorialAnimator>();
-		animator.snakeHead = gc.snakeHead;
-		animator.snakeHeadingPositions = corners.Select(c => Waypoint(path, c, finger)).ToArray();
-		path.SetActive(true);
-		StandIn.Step();
-		Assert.Equal(corners[0], gc.snakeHead.transform.position);
-		// Its first step (ResetLevelData) leaves the snake waiting for a start countdown that the tutorial does not run
-		// (reported); the tutorial's own start is repeated.
-		gc.snakeHead.SetTutorialMode(0);
-
+		Vector3[] corners = gc.levelTutorial.transform.Find("Tutorial_iOS/SnakePath").Cast<Transform>().Where(t => t.name == "Waypoint").Select(t => t.position).ToArray();
 		var reached = new System.Collections.Generic.List<int>();
 		for (int frame = 0; frame < 60 * 6 && reached.Count < 6; frame++)
 		{
@@ -130,7 +72,7 @@ public class TutorialTests : GameTest
 			if (at >= 0 && (reached.Count == 0 || reached.Last() != at)) reached.Add(at);
 		}
 		Assert.Equal(new[] { 0, 1, 2, 3, 0, 1 }, reached);
-		Assert.Equal(6, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Finger(Clone)"));
+		Assert.Equal(new[] { corners[2], corners[3], corners[0], corners[1] }, Object.FindObjectsOfType<Transform>().Where(t => t.name == "Finger(Clone)").Select(t => t.position));
 		Assert.Empty(Errors());
 	}
 }

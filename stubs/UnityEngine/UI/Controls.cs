@@ -25,12 +25,17 @@ namespace UnityEngine.UI
 		public UnityEvent onClick { get { return clicked; } }
 	}
 
-	/// <summary>Holds the value it is given; the range is not applied.</summary>
+	/// <summary>Holds the value it is given; the range is not applied. A change of value is sent to onValueChanged.</summary>
 	public class Slider : Selectable
 	{
-		[SerializeField] float m_Value;
+		public class SliderEvent : UnityEvent<float> { }
 
-		public float value { get { return m_Value; } set { m_Value = value; } }
+		[SerializeField] float m_Value;
+		// Not serialized: a copy made by Instantiate starts with no listeners of its own.
+		readonly SliderEvent changed = new SliderEvent();
+
+		public SliderEvent onValueChanged { get { return changed; } }
+		public float value { get { return m_Value; } set { if (m_Value == value) return; m_Value = value; changed.Invoke(value); } }
 	}
 
 	/// <summary>Holds the scroll position, (0, 0) bottom left to (1, 1) top right; nothing moves.</summary>

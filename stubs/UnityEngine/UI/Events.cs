@@ -4,6 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	/// <summary>Calls its listeners in the order they were added; exceptions reach the caller.</summary>
 	public class UnityEvent
@@ -18,6 +19,19 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (UnityAction call in listeners.ToArray()) call();
+		}
+	}
+
+	/// <summary>The same with one argument, handed to each listener.</summary>
+	public abstract class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { if (call != null) listeners.Add(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
 		}
 	}
 }
