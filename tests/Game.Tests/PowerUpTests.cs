@@ -67,11 +67,11 @@ public class PowerUpTests : LevelTest
 		RunIntoWall();
 		Continue();
 		ToMainMenu();
-		StandIn.PressKey(KeyCode.K); Frames(1); StandIn.ReleaseKey(KeyCode.K);
+		GameTest.Press(KeyCode.K);
 		PlayLevel("Stepping Stones");
 		Assert.Equal(1, Shown("SlowSnake"));
 
-		StandIn.PressKey(KeyCode.Alpha1); Frames(1); StandIn.ReleaseKey(KeyCode.Alpha1);
+		GameTest.Press(KeyCode.Alpha1);
 		Assert.Equal(Level.slowDownSpeed, Speed(), 4);
 		Assert.Equal(0, Shown("SlowSnake"));
 	}
