@@ -76,7 +76,8 @@ public static class SceneLoader
 		DebugInfo debugInfo = gc.debugInfoGUI.AddComponent<DebugInfo>(); debugInfo.FPS = At(gc.debugInfoGUI, "FPS", Txt).GetComponent<Text>(); debugInfo.resolution = At(gc.debugInfoGUI, "Resolution", Txt).GetComponent<Text>();
 
 		GameObject info = gc.playerInfoMenuGUI = Scr(gc, "Canvas-PlayerInfo", typeof(MenusPlayerInfo));
-		At(info, "InfoDotsCollected", BA2); Ats(info, Of(Txt), "InfoDotsCollected/DotsText", "InfoDotsCollected/DotsTextFinishedLevelToAdd", "InfoPlayer/InfoMessageText-Player");
+		ButtonAnimator2 dotsPulse = At(info, "InfoDotsCollected", BA2).GetComponent<ButtonAnimator2>(); dotsPulse.scaleTime = 0f; dotsPulse.scaleStartVector = dotsPulse.scaleEndVector = Vector3.one;	// pulsed by each dot counted
+		Ats(info, Of(Txt), "InfoDotsCollected/DotsText", "InfoDotsCollected/DotsTextFinishedLevelToAdd", "InfoPlayer/InfoMessageText-Player");
 		At(info, "DotImage"); At(info, "InfoPlayer/UserImage", Img);
 		Ats(info, Of(Img, BA, BA2), "Extras/SlowSnakeExtra", "Extras/LoseTailExtra", "Extras/DotPullingExtra", "Extras/SpeedBoosterExtra");
 

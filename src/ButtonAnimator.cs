@@ -764,11 +764,9 @@ public class ButtonAnimator : MonoBehaviour
         }
         if (bSlideIn == true)
         {
-            origPosition = transform.position;
-            offScreenPosition = origPosition;
-            offScreenPosition.x -= 36;
-
-            bSlideIn = true;
+            // The slide ends once the button is back at its placed position.
+            if (currentPosition.x == origPosition.x)
+                bSlideIn = false;
         }
 
 
@@ -838,6 +836,7 @@ public class ButtonAnimator : MonoBehaviour
             if (fSpinDegrees <= 0)
             {
                 fSpinDegrees = 0.0f;
+                bSpinIn = false;
             }
 
             transform.localEulerAngles = new Vector3(fSpinDegrees, 0f, 0.0f);
@@ -954,8 +953,9 @@ public class ButtonAnimator : MonoBehaviour
         hideButton = true;
         hideButtonAction = true;
         // The scale at hide time becomes the base for the shrink and for a later Show, so Show
-        // grows back to this scale, not the scale from Awake.
-        originalScale = transform.localScale;
+        // grows back to this scale, not the scale from Awake; only a button at its full size sets it.
+        if (fSizeAnimIn == 1.0f)
+            originalScale = transform.localScale;
     }
 
     public void Show()

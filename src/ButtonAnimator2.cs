@@ -121,6 +121,7 @@ public class ButtonAnimator2 : MonoBehaviour
 		}
 		
 		renderer = GetComponent<MeshRenderer>();
+		canvasRend = GetComponent<CanvasRenderer>();
 		// Running one frame here applies the start scale and position before the first render.
 		Update();
         UpdateResizeScales();
@@ -372,8 +373,7 @@ public class ButtonAnimator2 : MonoBehaviour
 		{
 			if(totalTime > clipAtTimePlayTime)
 			{
-				// Uses the end-clip volume; clipAtTimeVolume is never read.
-				gc.PlayOneShot(playClipAtTime, clipAnimEndVolume);
+				gc.PlayOneShot(playClipAtTime, clipAtTimeVolume);
 				playedTimedClip = true;
 			}
 		}
@@ -390,15 +390,15 @@ public class ButtonAnimator2 : MonoBehaviour
 			}
 		}
 		
-		// Every frame that all three fractions reach 1 the end clip plays again, until the timed
-		// clip has played and the animation is marked finished.
+		// The end clip plays once, when all three fractions reach 1 and the timed clip has played,
+		// as the animation is marked finished.
 		if(playClipOnAnimEnd != null)
 		{
 			if(scaleFrac >= 1.0f && moveFrac >= 1.0f && rotateFrac >= 1.0f)
 			{
-				gc.PlayOneShot(playClipOnAnimEnd, clipAnimEndVolume);
 				if(playedTimedClip)
 				{
+					gc.PlayOneShot(playClipOnAnimEnd, clipAnimEndVolume);
 					bFinishedAnimateIn= true;
 				}
 			}
@@ -466,11 +466,13 @@ public class ButtonAnimator2 : MonoBehaviour
 	}
     
     /// <summary>
-    /// A new scale animation starts only when scaleTime is 0; otherwise just the duration changes.
-    /// Example: startScale 0.5 on an original (2,2,2) gives (1,1,1).
+    /// Plays the scale animation again from its start. Its vectors are set only when scaleTime is 0;
+    /// otherwise just the duration changes. Example: startScale 0.5 on an original (2,2,2) gives (1,1,1).
     /// </summary>
     public void StartScaleAnimation(float animTime, float startScale, float endScale = 1)
     {
+        totalTime = 0.0f;
+        bFinishedAnimateIn = false;
         if(scaleTime == 0)
         {
             scaleTime = animTime;

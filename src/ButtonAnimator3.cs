@@ -92,11 +92,16 @@ public class ButtonAnimator3 : MonoBehaviour
 	{
         gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
         currentOrientation = oris.landscape;
+        canvasRend = GetComponent<CanvasRenderer>();
+        scaleStartVectorOrig = scaleStartVector;
+        scaleEndVectorOrig = scaleEndVector;
+        scaleStartVectorPOrig = scaleStartVectorP;
+        scaleEndVectorPOrig = scaleEndVectorP;
 	}
 	
     /// <summary>
-    /// Adds pixel sizes to a world position for right and top, but a corner lock then overwrites
-    /// the result with the camera's world point.
+    /// Moves to the screen's right and top edges through the GUI camera; a corner lock then
+    /// overwrites the result with the camera's corner point.
     /// </summary>
     void UpdateResizeScales()
     {
@@ -124,12 +129,12 @@ public class ButtonAnimator3 : MonoBehaviour
         
         if(lockToRight)
         {
-            pointOnPlane.x += width;
+            pointOnPlane.x = cameraGUI.ScreenToWorldPoint(new Vector3(width, height, cameraGUI.nearClipPlane + 2)).x;
         }
         
         if(lockToTop)
         {
-            pointOnPlane.y += height;
+            pointOnPlane.y = cameraGUI.ScreenToWorldPoint(new Vector3(width, height, cameraGUI.nearClipPlane + 2)).y;
         }
         
         if(lockToTop && lockToLeft) //top left
@@ -217,8 +222,8 @@ public class ButtonAnimator3 : MonoBehaviour
 	}
     
     /// <summary>
-    /// Unlike ButtonAnimator2 this always restarts from the original vectors, which are never
-    /// copied from the inspector values and so stay zero.
+    /// Unlike ButtonAnimator2 this always restarts from the original vectors, the inspector values
+    /// copied in Awake.
     /// </summary>
     public void StartScaleAnimation(float animTime, float startScale, float endScale = 1)
     {

@@ -71,14 +71,14 @@ public class ButtonData
 	}
 	
 	/// <summary>
-	/// Sets the opposite state of bDown first so SetDown always leaves a transition, then applies
-	/// it at once.
+	/// Sets the opposite of the wanted state first so SetDown always leaves a transition, then
+	/// applies it at once.
 	/// </summary>
 	public void SetDownForced(bool down, Sprite buttonSprite = null)
 	{
         if(!go)
         return;
-        if(!bDown)
+        if(!down)
         {
             buttonState = ButtonStates.DOWN;
         }

@@ -149,6 +149,9 @@ public class SelectedButtonHighlighter : MonoBehaviour {
 		}
 
 		currentActiveState = onlyActiveIfJoystickOrKeysControls;
+		if (selection >= buttonSelInfoActive.Length) {
+			selection = buttonSelInfoActive.Length - 1;
+		}
 
 		// If the remembered selection is hidden, it tries moving down, up, left and then right
 		// until it lands on an active button. Scroll-list entries are skipped because they may be
@@ -413,12 +416,13 @@ public class SelectedButtonHighlighter : MonoBehaviour {
 
 
 	/// <summary>
-	/// Caches a slider when the newly selected button has a SliderKnob child. From then on, left
-	/// and right move the knob instead of the focus.
+	/// Caches a slider when the newly selected button has a SliderKnob child. While it is selected,
+	/// left and right move the knob instead of the focus.
 	/// </summary>
 	void SetupSelectedButton ( GameObject selectedGO ) {
 
 		selection = GetButtonNumberFromGameObject (selectedGO);
+		sliderKnob = null;
 
 		if (selectedGO.transform.FindChild ("SliderKnob") != null) {
 			sliderKnobGO = selectedGO.transform.FindChild ("SliderKnob").gameObject;
@@ -427,8 +431,7 @@ public class SelectedButtonHighlighter : MonoBehaviour {
 			}
 			if (sliderKnob != null) {
 
-				// sliderKnob is never cleared here. Once set, it keeps capturing left and right
-				// even after the focus moves elsewhere.
+				// It is cleared again when the focus moves up or down to a button without a knob.
 				Debug.Log ("Slider button selected, have sliderGrip");
 			}
 		}
@@ -707,9 +710,8 @@ public class SelectedButtonHighlighter : MonoBehaviour {
 		// which leaves the Image's own sprite unchanged.
 		Sprite sprite = Sprite.Create(spriteTexture, new Rect(0, 0, spriteTexture.width, spriteTexture.height), new Vector2(0.5f, 0.5f));
 
-		// The Image object is cached from the first button passed in. Later calls reuse it
-		// whatever button they are given.
-		if (imageGO == null) {
+		// The Image object is cached, and looked up again when another button is passed in.
+		if (imageGO == null || imageGO.transform.parent != button.transform) {
 			imageGO = button.transform.Find ("Image").gameObject;
 		}
 

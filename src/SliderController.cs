@@ -119,7 +119,7 @@ public class SliderController : MonoBehaviour {
 
 		mousePosDragStart = mousePos;
 
-		float barWidth = rend.bounds.size.x;
+		float barWidth = gc.cameraGUI.WorldToScreenPoint(rend.bounds.max).x - gc.cameraGUI.WorldToScreenPoint(rend.bounds.min).x;
 
 		float barLeft = screenPos.x - barWidth / 2.0f;
 

@@ -29,7 +29,10 @@ public class FinishedLevelTests : GameTest
 		Assert.Equal("1", Label(screen, "score"));
 		Assert.Equal("Map1-TheSquare-300-trans", screen.Find("LevelPlayed/Image").GetComponent<Image>().overrideSprite.name);
 		Assert.Equal("0 Dots", Label(gc.playerInfoMenuGUI.transform, "InfoDotsCollected/DotsText"));
+		Transform dots = gc.playerInfoMenuGUI.transform.Find("InfoDotsCollected");
+		Assert.True(RunUntil(() => dots.localScale.x > 1.2f, 5f));	// each dot counted pulses the count
 		Assert.True(RunUntil(() => Label(gc.playerInfoMenuGUI.transform, "InfoDotsCollected/DotsText") == "1 Dots", 5f));
+		Assert.True(RunUntil(() => dots.localScale == Vector3.one, 1f));
 
 		gc = Continue(gc);
 		Assert.Empty(Errors());

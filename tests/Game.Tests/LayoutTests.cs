@@ -138,4 +138,47 @@ public class LayoutTests : GameTest, IDisposable
 		Assert.All(buttons, b => Assert.Equal(-176.3f, b.localPosition.y));
 		Assert.Equal(new[] { -96.5f, -32.4f, 31.7f, 95.7f }, buttons.Select(b => b.localPosition.x));
 	}
+
+	[Fact]
+	public void ButtonsSlidingOrSpinningInArriveAndTakeTheirPressScale()
+	{
+		ButtonAnimator slide = Woken<ButtonAnimator>("Slide", b => { b.animTypeIn = ButtonAnims.SlideIn; b.transform.position = new Vector3(10f, 5f, 0f); });
+		ButtonAnimator spin = Woken<ButtonAnimator>("Spin", b => b.animTypeIn = ButtonAnims.Spin);
+		StandIn.Run(37f);	// a unit a second from 36 to the left
+		Assert.Equal(new Vector3(10f, 5f, 0f), slide.transform.position);
+		Assert.Equal(0f, spin.transform.localEulerAngles.x, 3);
+		foreach (ButtonAnimator b in new[] { slide, spin })
+		{
+			b.SetDownForTime(1f);
+			Assert.Equal(new Vector3(0.8f, 0.8f, 0.8f), b.transform.localScale);
+		}
+	}
+
+	[Fact]
+	public void ButtonAnimator2PlaysItsEndClipOnceWhenItsTimedClipComesLater()
+	{
+		ToMainMenu();
+		ButtonAnimator2 stamp = Woken<ButtonAnimator2>("Stamp", b => { b.Scale = true; b.scaleTime = 0.5f; b.clipAtTimePlayTime = 1f;
+			b.playClipOnAnimEnd = Resources.Load<AudioClip>("Audio/end"); b.playClipAtTime = Resources.Load<AudioClip>("Audio/atTime"); });
+		StandIn.OneShots.Clear();
+		StandIn.Run(2f);
+		Assert.Single(StandIn.OneShots, s => s.Value == stamp.playClipOnAnimEnd);
+		Assert.Single(StandIn.OneShots, s => s.Value == stamp.playClipAtTime);
+	}
+
+	[Fact]
+	public void AMenuTurnedToItsShorterPortraitButtonListKeepsItsSelectionInThatList()
+	{
+		ToMainMenu();
+		GameObject[] buttons = Enumerable.Range(0, 3).Select(i => new GameObject("Button" + i, typeof(ButtonAnimator))).ToArray();
+		SelectedButtonHighlighter menu = Woken<SelectedButtonHighlighter>("Menu", h => {
+			h.buttonsSelectionInfo = buttons.Select(b => new ButtonSelectionInfo { buttonsGO = b }).ToArray();
+			h.buttonsSelectionInfoP = new[] { new ButtonSelectionInfo { buttonsGO = buttons[0] } };
+		});
+		Frames(1);
+		menu.SelectButton(buttons[2]);
+		Rotate(720, 1280);
+		Assert.Same(buttons[0], menu.GetSelectedButton());
+		Assert.Empty(Errors());
+	}
 }

@@ -188,4 +188,27 @@ public class PowerUpTests : LevelTest
 			}
 		}
 	}
+
+	[Fact]
+	public void CountButtonsHiddenAtZeroComeBackWithTheirCount()
+	{
+		ButtonAnimator one = Woken<ButtonAnimator>("Count1", b => { b.animTypeIn = ButtonAnims.None; b.textScore.text = b.textScore.textShadow = b.GetComponent<UnityEngine.UI.Text>(); }, typeof(UnityEngine.UI.Text));
+		one.SetAmount(0);
+		Frames(60);
+		one.SetAmount(0);	// a count still at zero
+		one.SetAmount(2);
+		Frames(60);
+		Assert.Equal(Vector3.one, one.transform.localScale);
+
+		foreach (MonoBehaviour b in new MonoBehaviour[] {
+			Woken<ButtonAnimator2>("Count2", a => a.textScore.text = a.textScore.textShadow = a.GetComponent<UnityEngine.UI.Text>(), typeof(UnityEngine.UI.Text), typeof(CanvasRenderer)),
+			Woken<ButtonAnimator3>("Count3", a => a.textScore.text = a.textScore.textShadow = a.GetComponent<UnityEngine.UI.Text>(), typeof(UnityEngine.UI.Text), typeof(CanvasRenderer)) })
+		{
+			b.SendMessage("SetAmount", 0);
+			Assert.Equal(0.1f, b.GetComponent<CanvasRenderer>().GetColor().a, 3);
+			b.SendMessage("SetAmount", 3);
+			Assert.Equal(1f, b.GetComponent<CanvasRenderer>().GetColor().a, 3);
+			Assert.Equal("3", b.GetComponent<UnityEngine.UI.Text>().text);
+		}
+	}
 }

@@ -53,6 +53,17 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void UpFromTheMusicSliderToBackLeavesTheSliderAloneOnRight()
+	{
+		OpenSettings();
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.UpArrow);
+		float value = Slider("MusicSlider").value;
+		Press(KeyCode.RightArrow);
+		Assert.Equal(value, Slider("MusicSlider").value);
+	}
+
+	[Fact]
 	public void LanguageButtonWrapsFromTheLastLanguageToTheFirst()
 	{
 		OpenSettings();
