@@ -189,7 +189,7 @@ public class DORBENOInput : MonoBehaviour {
 				else
 				{
 					if (Input.touchCount > 0 && Input.GetTouch(0).pressure >= pressureFor180TouchTurn)
-					{	touch3DWaitRelease = true;
+					{	touch3DWaitRelease = doForceTouchRepeat = true;
 						touchTurnRepateCount = 0.2f; // dealay next move
 					}	
 				}
@@ -292,6 +292,14 @@ public class DORBENOInput : MonoBehaviour {
 			yAxis = (Input.GetKey(KeyCode.UpArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.DownArrow) ? 1f : 0f);
 			fireButton |= Input.GetKeyDown(KeyCode.JoystickButton0);
 		}
+		// Each connected controller's left stick and d-pad add to the axes (up positive); the dead zone
+		// drops small stick values.
+		for (index = 0; index < controCount; index++)
+		{	string joy = "Joystick " + (index + 1);
+			xAxis += Input.GetAxis(joy + " Horizontal Left Stick") + Input.GetAxis(joy + " DPad Right") - Input.GetAxis(joy + " DPad Left");
+			yAxis += Input.GetAxis(joy + " Vertical Left Stick") + Input.GetAxis(joy + " DPad Up") - Input.GetAxis(joy + " DPad Down");
+		}
+		DampenJoyValues(joystickThreshold);
 
 		// A new press only registers while its released flag is set; holding keeps it false until
 		// the axis returns to zero or the repeat timer rearms it.

@@ -54,12 +54,16 @@ public class EncryptedPlayerPref : MonoBehaviour
 		// Return the default 0 unless the stored value can be read and parsed
 		int iOut = 0;
 
-		// A missing key reads as an empty string and returns 0; text that cannot be parsed also
-		// leaves 0.
+		// A missing key reads as an empty string and returns 0; text that cannot be decoded,
+		// decrypted with this key or parsed also leaves 0.
 		if (PlayerPrefs.GetString(keyName) != String.Empty)
 		{
-			string sOut = Encoding.UTF7.GetString(provider.Decrypt(Convert.FromBase64String(PlayerPrefs.GetString(keyName)), true));
-			int.TryParse(sOut, out iOut);
+			try
+			{	string sOut = Encoding.UTF7.GetString(provider.Decrypt(Convert.FromBase64String(PlayerPrefs.GetString(keyName)), true));
+				int.TryParse(sOut, out iOut);
+			}
+			catch (FormatException) {}
+			catch (CryptographicException) {}
 		}
 
 		return iOut;

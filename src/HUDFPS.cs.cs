@@ -26,9 +26,10 @@ public class HUDFPS : MonoBehaviour
 	
 	void Update()
 	{
+		// A paused frame (timeScale 0 gives a deltaTime of 0) is ignored.
+		if (Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime;
-		// Adds instantaneous FPS scaled by timeScale, so slow motion lowers the reading and
-		// timeScale 0 adds nothing.
+		// Adds instantaneous FPS scaled by timeScale, so slow motion lowers the reading.
 		accum += Time.timeScale/Time.deltaTime;
 		++frames;
 		

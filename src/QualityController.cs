@@ -177,6 +177,7 @@ public class QualityController : MonoBehaviour {
 			}
 			return;
 		}
+		if (Time.deltaTime == 0) return;	// a paused frame (timeScale 0) is ignored
 		timeleft -= Time.deltaTime;
 		// Sums the instantaneous frame rates, scaled by timeScale; dividing by frames gives their
 		// mean. For example, 30 frames at 1/60 s each produce an average of 60.
@@ -391,9 +392,11 @@ public class QualityController : MonoBehaviour {
 	void TurnOffManager(bool turnOn = false) {
 		bool tookAction = false;
 		int maxPriorityCount = 0;
-		// Walks priority levels upward from the saved position until one level changes at least
-		// one object; when none does, the turn-offs are marked done.
+		// Turning off walks priority levels upward from the saved position, turning on walks back
+		// down, until one level changes at least one object; when no turn-off does, the turn-offs
+		// are marked done, and any turn-on opens them again.
 		do {
+			if (turnOn && iTurnItemAt > 0) iTurnItemAt--;
 			foreach (TurnOffController ch in turnOffObject) {
 				if (ch.priority > maxPriorityCount) maxPriorityCount = ch.priority;
 				if (ch.go != null) {
@@ -414,10 +417,10 @@ public class QualityController : MonoBehaviour {
 					}
 				}
 			}
-			iTurnItemAt++;
-		} while(!tookAction && iTurnItemAt < maxPriorityCount);
+			if (!turnOn) iTurnItemAt++;
+		} while(!tookAction && (turnOn ? iTurnItemAt > 0 : iTurnItemAt <= maxPriorityCount));
 		// reached maxpriority so turn of main
-		if (!tookAction) turnOffsDone = true;
+		turnOffsDone = !tookAction && !turnOn;
 	}
 
 	void ResChanger() {

@@ -201,11 +201,11 @@ public class QualityController2 : MonoBehaviour
 			fpsFrameTick = 0;
 			frames = 0;
 
-			// First nine samples only fill the history; the average and fpsTenReady come from the
-			// tenth sample on.
+			// First nine samples only fill the history (slots 1..9, which the shift below moves down);
+			// the average and fpsTenReady come from the tenth sample on.
 			if (fpsTenCount < 9)
 			{
-				fpsHistory[fpsTenCount] = fps;
+				fpsHistory[fpsTenCount + 1] = fps;
 				fpsTenCount++;
 			}else{
 				float sum = 0;

@@ -358,7 +358,7 @@ public class ScoreManager : MonoBehaviour {
 		for (int count = 0; count < numLevels; count++) {
 
 			string keyHS = "hs_" + GetLevelGOName(count);
-			keyHS += onlineServicesManager.playerID;
+			keyHS += onlineServicesManager != null ? onlineServicesManager.playerID : string.Empty;	// no manager: the signed-out keys
 			
 			highScoreValues[count] = (ObscuredInt)ObscuredPrefs.GetInt(keyHS);
 						
@@ -378,7 +378,7 @@ public class ScoreManager : MonoBehaviour {
             
             for (int count = 0; count < numLevels; count++) {
                 string keyLS = "ls_" + GetLevelGOName(count);
-                keyLS += onlineServicesManager.playerID;
+                keyLS += onlineServicesManager != null ? onlineServicesManager.playerID : string.Empty;
                 lastScoreValues[count] = (ObscuredInt)ObscuredPrefs.GetInt(keyLS);
             }
         } else {
@@ -427,7 +427,7 @@ public class ScoreManager : MonoBehaviour {
 				}
 			}
 	
-			if (gc != null && onlineServicesManager.CheckAchievements (gc.GetLevel(), true)) {			// Pop up if new achievements are unlocked
+			if (gc != null && onlineServicesManager != null && onlineServicesManager.CheckAchievements (gc.GetLevel(), true)) {			// Pop up if new achievements are unlocked
 				gc.AnnounceMessage(onlineServicesManager.GetAchievementsName(), true, false);
 			}
 		}
@@ -438,7 +438,7 @@ public class ScoreManager : MonoBehaviour {
     }
 
 	public void CheckAchievementPops () {
-		if (gc.GetLevel () >= 0) {
+		if (gc.GetLevel () >= 0 && onlineServicesManager != null) {
 			onlineServicesManager.CheckAchievements (gc.GetLevel (), false);
 		}
 	}

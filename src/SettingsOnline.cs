@@ -88,7 +88,7 @@ public class SettingsOnline : MonoBehaviour {
 					// newer than this build.
 					case "Version Update":
 						if (i < stringlist.Length) {
-							version = float.Parse(stringlist[i++]);
+							version = float.Parse(stringlist[i++], System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (i < stringlist.Length) {
@@ -104,7 +104,7 @@ public class SettingsOnline : MonoBehaviour {
 					// stores KilledVersion as 1, and exits.
 					case "Kill A Version":
 						if (i < stringlist.Length) {
-							version = float.Parse(stringlist[i++]);
+							version = float.Parse(stringlist[i++], System.Globalization.CultureInfo.InvariantCulture);
 
 							if (i < stringlist.Length) {
 								if (version == currentVersion ) {
@@ -122,7 +122,7 @@ public class SettingsOnline : MonoBehaviour {
 
 					case "Version Update Prompt":
 						if (i < stringlist.Length) {
-							version = float.Parse(stringlist[i++]);
+							version = float.Parse(stringlist[i++], System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (i < stringlist.Length) {
@@ -137,7 +137,7 @@ public class SettingsOnline : MonoBehaviour {
 
 					case "Version Update Prompt Lower":
 						if (i < stringlist.Length) {
-							version = float.Parse(stringlist[i++]);
+							version = float.Parse(stringlist[i++], System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (i < stringlist.Length) {

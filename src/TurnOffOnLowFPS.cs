@@ -67,9 +67,9 @@ public class TurnOffOnLowFPS : MonoBehaviour {
 		} else {
 			checkCount = CHECKS_TOMAKE;			
 		}
-		// Every evaluated frame ends with a half-second wait, replacing the two-second wait set on
-		// a switch.
-		delayNextCheck = 0.5f;
+		// Every evaluated frame ends with at least a half-second wait; a switch keeps its two-second
+		// wait.
+		if (delayNextCheck == 0.0f) delayNextCheck = 0.5f;
 	}
 
 	void SetChildrenActive(bool active) {

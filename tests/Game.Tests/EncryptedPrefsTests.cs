@@ -27,4 +27,13 @@ public class EncryptedPrefsTests : GameTest
 		Assert.Equal(1234, EncryptedPlayerPref.GetInt("bestStreak"));
 		Assert.Equal(0, EncryptedPlayerPref.GetInt("neverSaved"));
 	}
+
+	[Fact]
+	public void AStoredValueThatIsNotThisKeysCipherTextReadsAsZero()
+	{
+		PlayerPrefs.SetString("notBase64", "1234!");
+		PlayerPrefs.SetString("otherKey", System.Convert.ToBase64String(new byte[] { 1, 2, 3 }));
+		Assert.Equal(0, EncryptedPlayerPref.GetInt("notBase64"));
+		Assert.Equal(0, EncryptedPlayerPref.GetInt("otherKey"));
+	}
 }

@@ -329,6 +329,30 @@ public class PlayTests : LevelTest
 	}
 
 	[Fact]
+	public void AGamepadsDPadAndLeftStickSteerTheSnake()
+	{
+		StandIn.SetJoystickNames("Gamepad");
+		PlayLevel();
+		StandIn.SetAxis("Joystick 1 DPad Right", 1f);
+		Assert.True(RunUntil(() => Head.getDirection() == Dir.X_INC, 2f));
+		StandIn.SetAxis("Joystick 1 DPad Right", 0f);
+		StandIn.SetAxis("Joystick 1 Vertical Left Stick", -0.8f);
+		Assert.True(RunUntil(() => Head.getDirection() == Dir.Z_DEC, 2f));
+	}
+
+	[Fact]
+	public void AFirmPressOnAPressureScreenIsReadOnceAsAForceTouch()
+	{
+		DORBENOInput input = GameObject.FindWithTag("Persistant").GetComponent<DORBENOInput>();
+		input.touchDevicePressure3D = true;
+		StandIn.SetTouchPressureSupported(true);
+		StandIn.SetTouches(new Touch { pressure = 4f, maximumPossiblePressure = 6f });
+		Frames(1);
+		Assert.True(input.GetForceTouched());
+		Assert.False(input.GetForceTouched());
+	}
+
+	[Fact]
 	public void EachDotAddsATailPartAndThePartsFollowTheHeadsPathEightStepsApart()
 	{
 		PlayLevel();

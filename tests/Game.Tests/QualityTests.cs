@@ -98,6 +98,17 @@ public class QualityTests : GameTest
 	}
 
 	[Fact]
+	public void TheOlderQualityControllersLowFrameRateTurnOffsComeBackOnWhenTheRateIsHighAtTopQuality()
+	{
+		PlaySquare();
+		GameObject decoration = new GameObject("Decoration");
+		Woken<QualityController>("QualityController-Old", q => q.turnOffObject = new[] { new TurnOffController { go = decoration } });
+		Assert.True(RunAt(20, () => !decoration.activeSelf, 5f));
+		Assert.True(RunAt(60, () => decoration.activeSelf, 40f));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void FpsCountersShowTheMeanRateOfEachHalfSecondInItsColourAndTurnOffWithoutAText()
 	{
 		Text hud = new GameObject("HUDFPS", typeof(Text), typeof(HUDFPS)).GetComponent<Text>();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,22 @@ public class RemoteSettingsTests : GameTest, IDisposable
 		ToMainMenu();
 		Frames(60);
 		Assert.Equal("Version 2.0 is out", MenuMessage(gc.mainMenuGUI));
+	}
+
+	[Fact]
+	public void VersionLinesReadAlikeWhereTheDeviceWritesDecimalsWithAComma()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			ServerSends("Version Update", "0.9", "Version 0.9 is out", "Version Update Prompt", "1.0", "https://store.example/snaky");
+			ToMainMenu();
+			Frames(2);
+			Assert.Equal(State.confirmAction, gc.GetState());
+			Assert.NotEqual("Version 0.9 is out", MenuMessage(gc.mainMenuGUI));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
