@@ -274,6 +274,7 @@ public class DoorsControl : MonoBehaviour {
 						if (bOKClose == false && sleepPATimer == 0)
 						{
 							OpenDoor(false);
+							closeDoorWhenThrough = false;
 							if(playAreaToRemoveOnCloseShowHider != null && playAreaToRemoveOnCloseShowHider[0].isAwake())
 							{
 								// Two ticks of 1 second each give a 2 second wait before the areas

@@ -533,7 +533,7 @@ public class LevelController : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Destroys the dots but leaves them in activeGOs.
+    /// Destroys the dots and empties each area's list, so GenerateItems can refill it.
     /// </summary>
     public void RemoveAllPills()
     {
@@ -549,6 +549,7 @@ public class LevelController : MonoBehaviour {
                         Destroy(go);
                     }
                 }
+                pillArea.activeGOs.Clear();
             }
 
             

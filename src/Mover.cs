@@ -103,11 +103,8 @@ public class Mover : MonoBehaviour {
 		
 		door1StartRotation = target.transform.rotation;
 		door1EndRotation = target.transform.rotation;
-		// Adds raw values to quaternion components rather than Euler angles; the result is not
-		// normalised here.
-		door1EndRotation.x += rotate.x;
-		door1EndRotation.y += rotate.y;
-		door1EndRotation.z += rotate.z;
+		// Turns by rotate, in degrees about the target's own axes, from its starting rotation.
+		door1EndRotation *= Quaternion.Euler(rotate);
 
 		// Every mode except the signal mode starts moving at once.
 		if (Mode != MoverType.MoveSetDistanceOnSignal)

@@ -85,7 +85,7 @@ public class MoverAnimator : MonoBehaviour {
 				moveTimeTotal = 0;
 				if (playClip1OnMove1 && playClip2OnMove2) {
 					// With both clip flags set, even legs play clip1 and odd legs play clip2
-					// through the game controller; moveCount advances only in this branch.
+					// through the game controller; with one flag, the branch below plays its clip so.
 					if (((moveCount & 1) == 0)) {
 						gc.PlayOneShot (clip1, clip1Volume);
 					} else {
@@ -97,6 +97,11 @@ public class MoverAnimator : MonoBehaviour {
 						audioSource.volume = clip1Volume;
 						audioSource.PlayOneShot (clip1);
 					}
+					if (playClip2OnMove2 && ((moveCount & 1) == 1)) {
+						audioSource.volume = clip2Volume;
+						audioSource.PlayOneShot (clip2);
+					}
+					moveCount++;
 				}
 			}
 			if (moveState == 1) { // moving

@@ -150,7 +150,7 @@ public class PillGrow : MonoBehaviour
                 }
                 break;
             case (AnimState.ANIM_OUT):
-                if (animInScale != 0)
+                if (animInScale >= 0)
                 {
                     animInScale -= Time.deltaTime *5f;
                     if (animInScale <= 0)

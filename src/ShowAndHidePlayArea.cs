@@ -45,11 +45,11 @@ public class ShowAndHidePlayArea : MonoBehaviour
 		activeLocations = new List<Vector3>();
 		origSizes = new List<Vector3>();		
 		
-		InitAndRecordStartLocations();
-
 		gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
 		areaRisingClip = (AudioClip)Resources.Load("Audio/platformAppearWhoosh", typeof(AudioClip));
 		platformKlunkInPlace = (AudioClip)Resources.Load("Audio/platformDockedKlunk", typeof(AudioClip));
+
+		InitAndRecordStartLocations();
 	}
 
 	// Update is called once per frame

@@ -80,7 +80,7 @@ public class TriggerBoxPill : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject == gc.snakeHeadGO)
+		if(other.gameObject == gc.snakeHeadGO && pillCollected == 0)
 		{
 			Collect();
 			gc.PlayOneShot(triggerBoxClip, 1.0f);

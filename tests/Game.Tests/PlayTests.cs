@@ -420,6 +420,51 @@ public class PlayTests : LevelTest
 	}
 
 	[Fact]
+	public void ADoorWithNoAreaToDropClosesBehindTheSnakeThenOpensFromItsOpenPadWithOneSoundEach()
+	{
+		PlayLevel();
+		ActivationArea closePad = Woken<ActivationArea>("ClosePad", a => { }, typeof(MeshRenderer)), openPad = Woken<ActivationArea>("OpenPad", a => { }, typeof(MeshRenderer));
+		DoorsControl door = Woken<DoorsControl>("Door", d => {
+			foreach (string leaf in new[] { "Door-Left-TOP", "Door-Right-TOP" }) new GameObject(leaf).transform.SetParent(d.transform, false);
+			d.StartOpen = true; d.SlidingSpeed = d.RotatingSpeed = 1f; d.doorClosePadGO = new[] { closePad.gameObject }; d.doorOpenPadGO = new[] { openPad.gameObject }; });
+		Func<int> sounds = () => StandIn.OneShots.Count(s => s.Value == door.doorOpenAndCloseClip);
+		Frames(90);
+		Meet(closePad);
+		Frames(10);
+		Leave(closePad);
+		Frames(150);
+		Assert.Equal(Vector3.zero, door.transform.Find("Door-Left-TOP").localPosition);
+		Assert.Equal(1, sounds());
+
+		Meet(openPad);
+		Frames(90);
+		Assert.Equal(new Vector3(0f, 1f, 1.5f), door.transform.Find("Door-Left-TOP").localPosition);
+		Assert.Equal(2, sounds());
+	}
+
+	[Fact]
+	public void AnAreaSetToStartFullyRisenIsAwakeAtOnce()
+	{
+		PlayLevel();
+		ShowAndHidePlayArea area = Woken<ShowAndHidePlayArea>("RisenArea", a => { a.startAwake = true; a.awakeFromPosition = 1f; });
+		Assert.True(area.isAwake());
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void WhenAllTheDotsAreRemovedTheAreaIsFilledWithNewOnes()
+	{
+		PlayLevel();
+		PillArea dots = Level.pillAreas[0];
+		Level.RemoveAllPills();
+		Frames(1);
+		Level.GenerateItems();
+		Assert.Equal((int)dots.activeAtOnce, dots.activeGOs.Count);
+		Assert.All(dots.activeGOs, g => Assert.True(g));
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void ATeleportMovesTheHeadOntoTheStonesAndAJumpArrowLiftsIt()
 	{
 		PlayLevel("Stepping Stones");
