@@ -14,7 +14,7 @@ public class DotsAddAnimation : MonoBehaviour {
     /// <summary>
     /// The from and to arguments are overwritten here and not used.
     /// </summary>
-    public DotsAddAnimation(Vector3 from, Vector3 to, GameObject prefab, GameObject parent)
+    public void Init(Vector3 from, Vector3 to, GameObject prefab, GameObject parent)
     {
         from = new Vector3(0f, 0f, 0f);
         to = new Vector3(-Screen.width / 2, Screen.height / 2, 0f);

@@ -22,6 +22,8 @@ public class FadeZoomTextAnim : MonoBehaviour
 
 	Color textColor;
 	float transparentFadeCol=0f;
+	// The text's scale when it was handed over, which each Go starts from again.
+	Vector3 textScale;
 	
 	void Awake()
 	{
@@ -35,6 +37,7 @@ public class FadeZoomTextAnim : MonoBehaviour
 	/// </summary>
 	public void Init(float timeDisplayed, UnityEngine.UI.Text textToAnim, float byX=0.5f, float byY=0.5f, float inSpeed=1.3f, float outSpeed=0.9f)
 	{
+		if (timeText != textToAnim) textScale = textToAnim.transform.localScale;
 		timeText = textToAnim;
 		Go(timeDisplayed);
 
@@ -47,6 +50,7 @@ public class FadeZoomTextAnim : MonoBehaviour
 	
 	public void Init(string textString, UnityEngine.UI.Text textToAnim, float byX=0.5f, float byY=0.5f, float inSpeed=1.3f, float outSpeed=0.9f)
 	{
+		if (timeText != textToAnim) textScale = textToAnim.transform.localScale;
 		timeText = textToAnim;
 		Go(textString);
 		
@@ -110,6 +114,7 @@ public class FadeZoomTextAnim : MonoBehaviour
 		
 		textColor.a = transparentFadeCol;
 		timeText.color = textColor;
+		timeText.transform.localScale = textScale;
 		// The number is cut to an int, e.g. 2.7 shows as "2".
 		stringLast = string.Empty+(int)timeValue;
 		timeText.text = stringLast;
@@ -129,6 +134,7 @@ public class FadeZoomTextAnim : MonoBehaviour
 		
 		textColor.a = transparentFadeCol;
 		timeText.color = textColor;
+		timeText.transform.localScale = textScale;
        
 
 		// The text is only assigned when it differs from the last one shown on this component.

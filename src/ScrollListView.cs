@@ -143,6 +143,7 @@ public class ScrollListView : MonoBehaviour
         item.go.SetActive(true);
         item.buttonAnimator = item.go.GetComponent<ButtonAnimator>();
         item.keyName = keyName;
+        item.icon = icon;
 
         GameObject child = item.go.transform.FindChild("MapIcon").gameObject;
         Sprite iconSprite = (Sprite)Resources.Load(icon, typeof(Sprite));
@@ -218,6 +219,7 @@ public class ScrollListView : MonoBehaviour
         item.go.SetActive(true);
         item.buttonAnimator = item.go.GetComponent<ButtonAnimator>();
         item.keyName = keyName;
+        item.icon = icon;
 
         GameObject child = item.go.transform.FindChild("ItemIcon").gameObject;
         Sprite iconSprite = (Sprite)Resources.Load(icon, typeof(Sprite));

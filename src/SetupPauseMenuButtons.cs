@@ -36,12 +36,11 @@ public class SetupPauseMenuButtons : MonoBehaviour
 		float		startPos;
 		
 		
-		// With 5 buttons at 77 apart, (5/2)=2 gives -154, then the odd count shifts a further
-		// -38.5 to -192.5, and the last button ends at +115.5.
+		// With 5 buttons at 77 apart, (5/2)=2 gives -154, so the row runs from -154 to +154.
 		startPos = -((float)(numButtons/2))*buttonSpace;
-		// The half-step shift only applies to an odd button count; an even count keeps the
-		// whole-step start.
-		if ((numButtons & 1) == 1) startPos -= buttonSpace/2.0f;
+		// The half-step shift only applies to an even button count, whose middle falls between
+		// two buttons; an odd count keeps the whole-step start.
+		if ((numButtons & 1) == 0) startPos += buttonSpace/2.0f;
 		
 		float	y,z;
 		// Every button takes the Leaderboards button's y and z, so only x differs across the row.

@@ -166,11 +166,11 @@ public class ShopView : MonoBehaviour
 					go.transform.localPosition = leftItemPosOffscreen;
 					go.SetActive(true);
 				}
-				// Items three steps away are hidden so one that scrolled offscreen does not stay
-				// active.
-				if (selectedItem>=3)
+				// Items three or more steps away are hidden so one that scrolled offscreen, or one
+				// round an earlier selection several items away, does not stay active.
+				for (int i = selectedItem-3; i >= 0; i--)
 				{
-					go = shopItemsGO[selectedItem-3];		//disable to save memory when items off screen
+					go = shopItemsGO[i];		//disable to save memory when items off screen
 					go.SetActive(false);
 				}
 				nextButtonGO.SetActive(false);
@@ -187,9 +187,9 @@ public class ShopView : MonoBehaviour
 					go.transform.localPosition = rightItemPosOffscreen;
 					go.SetActive(true);
 				}
-				if (selectedItem < (shopItemsGO.Count-3))
+				for (int i = selectedItem+3; i < shopItemsGO.Count; i++)
 				{
-					go = shopItemsGO[selectedItem+3];		//disable to save memory when items off screen
+					go = shopItemsGO[i];		//disable to save memory when items off screen
 					go.SetActive(false);
 				}
 				break;

@@ -130,9 +130,9 @@ public class TextAnimator : MonoBehaviour
 	}
     public void SetCounterTime(float fCounterTime)
     {
-	    // The time is cut to an int, which is the first number shown. numberOfMessages isn't
-	    // changed, so it still decides how many steps run.
-	    timeCount = (int)fCounterTime;
+	    // The time is cut to an int, which is the first number shown and the number of steps
+	    // before "Go", so a countdown set again after one has finished ends again.
+	    numberOfMessages = timeCount = (int)fCounterTime;
 	    
 	    Init();
 
@@ -216,10 +216,10 @@ public class TextAnimator : MonoBehaviour
                     }
 
                     //Add SCript
-                    FadeZoomTextAnim fzText = gameObject.AddComponent<FadeZoomTextAnim>();
+                    FadeZoomTextAnim fzText = new GameObject().AddComponent<FadeZoomTextAnim>();
 
                     //Addobject
-                    GameObject fzObject = new GameObject();
+                    GameObject fzObject = fzText.gameObject;
                     fzObject.name = "fzText";
 
                     // Attach fzObject to our main Gameobject (this) as a child.

@@ -37,6 +37,18 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
+	public void ADotAddedToThePlayerInfoFliesToTheTopLeftCornerInHalfASecond()
+	{
+		Assert.True(RunUntil(() => gc.GetState() == GameController.GameState.mainMenu));
+		GameObject info = gc.playerInfoMenuGUI;
+		DotsAddAnimation dot = info.AddComponent<DotsAddAnimation>();
+		dot.Init(Vector3.zero, Vector3.zero, info.transform.Find("DotImage").gameObject, info);
+		Assert.True(dot.dotGO.activeSelf);
+		StandIn.Run(0.6f);
+		Assert.Equal(new Vector3(-Screen.width / 2, Screen.height / 2, 0f), dot.dotGO.transform.position);
+	}
+
+	[Fact]
 	public void PlusOneAndTouchMarkShrinkAwayAndStayGone()
 	{
 		PlaySquare();

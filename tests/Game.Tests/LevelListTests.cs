@@ -33,6 +33,7 @@ public class LevelListTests : GameTest
 		Press(KeyCode.RightArrow);
 		Assert.True(RunUntil(List.Ready));
 		Assert.Equal("Stepping Stones", List.GetKeyName(List.selectedItem));
+		Assert.Equal("Maps/Map3-Stepping-Stones-300-trans", gc.mainMenuGUI.GetComponent<SelectedButtonHighlighter>().GetSelectedScrollItemIconName());
 		Press(KeyCode.JoystickButton0);
 		Assert.Equal(State.inGame, gc.GetState());
 		Assert.Equal(1, gc.GetLevel());

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using State = GameController.GameState;
@@ -44,6 +45,14 @@ public class PauseTests : GameTest
 		Tap(gc.pausedGUI.transform.Find("QuitButton").gameObject);
 		Assert.True(RunUntil(() => gc.GetState() == State.finishedLevel, 2f));
 		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void ThePauseMenusRowOfFiveButtonsIsCentred()
+	{
+		PlaySquareWithKeys();
+		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
+		Assert.Equal(new[] { -154f, -77f, 0f, 77f, 154f }, new[] { "Leaderboards", "Shop", "Settings", "Share", "InfoButton" }.Select(b => gc.pausedGUI.transform.Find(b).localPosition.x));
 	}
 
 	[Fact]

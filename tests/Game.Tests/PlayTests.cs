@@ -312,6 +312,28 @@ public class PlayTests : LevelTest
 	}
 
 	[Fact]
+	public void EachCountdownNumberFadesOnAChildOfItsOwnAndGrowsFromTheTemplatesSizeEachTime_ACountdownSetAgainEndsAgain()
+	{
+		PlayLevel();
+		TextAnimator timer = gc.inGameGUIRoot.transform.Find("StartTimer").GetComponent<TextAnimator>();
+		Assert.Null(timer.GetComponent<FadeZoomTextAnim>());
+		FadeZoomTextAnim[] fades = timer.GetComponentsInChildren<FadeZoomTextAnim>();
+		Assert.Equal(new[] { "3", "2", "1" }, fades.Select(f => f.GetComponent<UnityEngine.UI.Text>().text));
+		Transform three = fades[0].transform, template = timer.transform.Find("TimerText");
+		StandIn.Run(2f);
+		Assert.NotEqual(template.localScale, three.localScale);
+		fades[0].Init("3", three.GetComponent<UnityEngine.UI.Text>());
+		Assert.Equal(template.localScale, three.localScale);
+
+		List<float> ticks = new List<float>();
+		timer.OnTextAnimatorTick += n => ticks.Add(n);
+		timer.SetCounterTime(3f);
+		Assert.True(RunUntil(() => ticks.Contains(0f), 5f));
+		Assert.Equal(new float[] { 3, 2, 1, 0 }, ticks);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void TheSnakeTurnsOnlyOnAGridLineAndNeverBackOnItself()
 	{
 		PlayLevel();

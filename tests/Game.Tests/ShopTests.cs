@@ -119,6 +119,24 @@ public class ShopTests : GameTest
 		foreach (UnityEngine.UI.Image i in images) Assert.Equal(1f, i.color.a);
 	}
 
+	[Fact]
+	public void AShopCarouselSentSeveralItemsOnShowsOnlyTheItemsRoundTheNewOne()
+	{
+		ShopView view = Woken<ShopView>("ShopView", v => { new GameObject("NextButton").transform.SetParent(v.transform); new GameObject("PreviousButton").transform.SetParent(v.transform); });
+		GameObject[] items = Enumerable.Range(0, 8).Select(i => new GameObject("Item" + i)).ToArray();
+		foreach (GameObject item in items)
+		{
+			new GameObject("Buy").transform.SetParent(item.transform);
+			new GameObject("Unavailable").transform.SetParent(item.transform);
+			new GameObject("button-label", typeof(UnityEngine.UI.Text)).transform.SetParent(item.transform.Find("Unavailable"));
+			view.AddShopItem(item);
+		}
+		view.Init();
+		view.SelectItem(5);
+		Assert.True(RunUntil(view.Ready, 3f));
+		Assert.Equal(new[] { 3, 4, 5, 6, 7 }, Enumerable.Range(0, 8).Where(i => items[i].activeSelf));
+	}
+
 	void TapShop() { Tap(gc, (gc.bPortrait ? gc.mainMenuGUIP : gc.mainMenuGUI).transform.Find("Shop").gameObject); }
 
 	// The question reads "a x b = ?" or "a - b = ?"; the number buttons are named 1 to 12.
