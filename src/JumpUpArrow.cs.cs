@@ -25,6 +25,7 @@ public class JumpUpArrow : MonoBehaviour {
 		// A random start angle keeps neighbouring arrows out of step.
 		transform.Rotate(new Vector3(0,Random.Range(0,360),0));
 
+		origScale = transform.localScale;
 		ResetVariables();
 		
 		arrowFlyClip = (AudioClip)Resources.Load("Audio/arrowFly", typeof(AudioClip));
@@ -39,16 +40,16 @@ public class JumpUpArrow : MonoBehaviour {
 		acceleration = 0.05f;
 		animTime = 0;
 		animInScale = 0.01f;
-		// Sets absolute scale, not relative to the original size.
-		transform.localScale = new Vector3(animInScale,animInScale,animInScale);
+		// Scale relative to the authored size.
+		transform.localScale = origScale * animInScale;
 
 	}
 
 	void Start () {
-		// Start runs after Awake shrank the arrow, so origScale holds the tiny scale, not the
-		// authored one.
+		// Start runs after Awake shrank the arrow; a scale set since then (a spawner placing the
+		// arrow on its marker) is the authored one, else the one Awake found stands.
 		origPosition = transform.localPosition;
-		origScale = transform.localScale;
+		if (transform.localScale != origScale * animInScale) origScale = transform.localScale;
 	}
 
 	void ControllerSetParameters(float rTime) {
@@ -69,7 +70,7 @@ public class JumpUpArrow : MonoBehaviour {
 				animInScale = 1f;
 			}
 
-			transform.localScale = new Vector3(animInScale,animInScale,animInScale);
+			transform.localScale = origScale * animInScale;
 		}
 
 		if(collectedAnimation) {
