@@ -243,9 +243,7 @@ public class CameraFollow : MonoBehaviour {
 			   if (setInitialPos==true)
 			   {
 					transform.position = modePositionLandscape[1];
-					// The landscape initial pose still takes modeRotation, the portrait rotation
-					// table, while playRotation and menusRotation below use the landscape table.
-					transform.rotation = Quaternion.Euler (modeRotation[1]);
+					transform.rotation = Quaternion.Euler (modeRotationLandscape[1]);
 			   }
 
  				playPosition = modePositionLandscape[0];
@@ -280,7 +278,7 @@ public class CameraFollow : MonoBehaviour {
 			   if (setInitialPos==true)
 			   {
 					transform.position = modePositionLandscape[1];
-					transform.rotation = Quaternion.Euler (modeRotation[1]);
+					transform.rotation = Quaternion.Euler (modeRotationLandscape[1]);
 			   }
 
  				playPosition = modePositionLandscape[0];
@@ -372,7 +370,8 @@ public class CameraFollow : MonoBehaviour {
 
 			if (fracJourney>=1.0f)
 			{
-				currentMode=nextMode;
+				// RESUME ends back in play, so the follow below runs again.
+				currentMode=(nextMode==modes.RESUME) ? modes.PLAY : nextMode;
 				nextMode=modes.NONE;
 
 				if (currentMode==modes.PLAY)
@@ -529,10 +528,13 @@ public class CameraFollow : MonoBehaviour {
 			// move to new position
 			if (newMode==modes.MENUS || newMode==modes.PAUSED_MENU)
 			{
-				// The pose saved here is where RESUME returns to; entering a menu twice in a row
-				// is skipped by the currentMode check, so it is not overwritten.
-				lastPlayPosition = transform.position;
-				lastPlayRotation = transform.rotation;
+				// The pose saved here is where RESUME returns to. It is saved only when leaving
+				// play, so a menu pose or one part-way through a blend never takes its place.
+				if (currentMode==modes.PLAY)
+				{
+					lastPlayPosition = transform.position;
+					lastPlayRotation = transform.rotation;
+				}
 
 				startPosition = transform.position;
 				endPosition = menusPosition;

@@ -1991,9 +1991,10 @@ public class GameController: MonoBehaviour
 	{
 		PlayerPrefs.Save();
 		qualityController2.resetting = true;
-		// This waits for the shader changer to finish before reloading, because it cannot hold
-		// references to a level that is being reloaded.
-		while (qualityController2.shaderChengerRunning){StartCoroutine(WaitForTime(0.05f));}
+		// The shader changer runs to its end within one call on this thread and stops at
+		// resetting, so it is never part-way here; a set flag is left from a walk cut short, and
+		// is cleared, as nothing could clear it while this waited.
+		qualityController2.shaderChengerRunning = false;
 		// stop shader changer - cannot have multiple references to level when reloaded
 
 		snakeHead.ResetLevelData();

@@ -1586,7 +1586,10 @@ public class SnakeHead : MonoBehaviour
 			return;
 		}
 		
-		SpeedUpBoost();
+		// At the top speed with no boost running there is nothing to boost, and nothing is used.
+		if (!SpeedUpBoost() && speedBoosterTime == 0) {
+			return;
+		}
 		// A boost used while another is running plays at half volume and resets the timer to 3
 		// seconds rather than adding to it.
 		if (speedBoosterTime == 0) {

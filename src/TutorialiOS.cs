@@ -76,7 +76,8 @@ public class TutorialiOS : MonoBehaviour
 
     /// <summary>
     /// Runs on start and whenever Screen.width changes. If a state is already set, it re-runs
-    /// SetState for it so the lookups and snake setup happen again.
+    /// SetState for it so the lookups happen again; the run is not counted again and the snake
+    /// does not grow.
     /// </summary>
     void UpdateResizeScales()
     {
@@ -94,7 +95,7 @@ public class TutorialiOS : MonoBehaviour
         //do the setting up again if a state was already set
         if (state != -1)
         {
-            SetState(state);
+            SetState(state, true);
         } 
     }
 
@@ -374,7 +375,7 @@ public class TutorialiOS : MonoBehaviour
     void ThumbDown(float mtime)
     {
         Material[] newMats = meshRender.sharedMaterials;
-        newMats[0] = new Material(thumbDownMaterial);
+        newMats[0] = thumbDownMaterial;
         meshRender.sharedMaterials = newMats;
         
         fingerGO.transform.localScale = Vector3.Lerp(fingerScaleBig, fingerScaleSmall, Mathf.SmoothStep(0, 1, mtime));
@@ -388,7 +389,7 @@ public class TutorialiOS : MonoBehaviour
     void ThumbUp(float mtime)
     {
         Material[] newMats = meshRender.sharedMaterials;
-        newMats[0] = new Material(thumbUpMaterial);
+        newMats[0] = thumbUpMaterial;
         meshRender.sharedMaterials = newMats;
         
         fingerGO.transform.localScale = Vector3.Lerp(fingerScaleSmall, fingerScaleBig, Mathf.SmoothStep(0, 1, 1 - mtime));
@@ -685,7 +686,7 @@ public class TutorialiOS : MonoBehaviour
     /// for the current state. Returns 1 for states 0 to 3 and 0 for any other, after hiding every
     /// label.
     /// </summary>
-    public int SetState(int stateSet)
+    public int SetState(int stateSet, bool resized = false)
     {
         Debug.Log("Tutorial touchscreen: state " + stateSet);
         
@@ -696,11 +697,14 @@ public class TutorialiOS : MonoBehaviour
         state = stateSet;
         
         snakeHead = GameObject.FindGameObjectWithTag("Player").GetComponent<SnakeHead>();
-        // Each call, including one from a resize, points the snake along Z_INC and adds two
-        // segments.
+        // Each call, including one from a resize, points the snake along Z_INC; each new state
+        // adds two segments.
         snakeHead.SetTutorialSnakeDirection(CameraFollow.Directions.Z_INC);
-        snakeHead.GrowSnakeSilently();
-        snakeHead.GrowSnakeSilently();
+        if (!resized)
+        {
+            snakeHead.GrowSnakeSilently();
+            snakeHead.GrowSnakeSilently();
+        }
         
         GameObject goP = GameObject.FindWithTag("Persistant").gameObject;
         gmtinput = goP.transform.GetComponent<DORBENOInput>();
@@ -710,7 +714,7 @@ public class TutorialiOS : MonoBehaviour
         
         Transform tutTrans = tutorialGUIGO.gameObject.transform;
         
-        if (stateSet == 0)
+        if (stateSet == 0 && !resized)
         {
             // Counted only when entering state 0. The first run reports 1 and stores 2.
             int plays = PlayerPrefs.GetInt("tutorialPlays", 1);

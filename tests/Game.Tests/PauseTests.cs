@@ -61,6 +61,21 @@ public class PauseTests : GameTest
 	}
 
 	[Fact]
+	public void ACameraSentBackToItsPlayViewAfterThePauseMenuFollowsTheSnakeAgain()
+	{
+		PlaySquareWithKeys();
+		Tap(gc.inGameGUI.transform.Find("PauseButton").gameObject);
+		StandIn.Run(3f);
+		Tap(gc.pausedGUI.transform.Find("ResumeButton").gameObject);
+		gc.mainCamera.MoveToPositionMode(CameraFollow.modes.RESUME);	// back to the view that the camera left for the menu
+		StandIn.Run(3f);
+		Transform cam = gc.mainCamera.transform;
+		Vector3 at = cam.position;
+		Assert.True(Moves());
+		Assert.True(RunUntil(() => cam.position != at, 1f));
+	}
+
+	[Fact]
 	public void TurningTheScreenWhilePausedShowsThePauseScreenOfTheNewOrientation()
 	{
 		PlaySquareWithKeys();

@@ -153,6 +153,17 @@ public class PowerUpTests : LevelTest
 			Meet(PickUp("SpeedUpBox"));
 			Meet(PickUp("SpeedUpBox"));
 			Assert.Equal(speed + Level.speedUpAmount, Speed(), 4);
+
+			// A box that sets the top speed: a boost there has nothing to add and leaves the speed at the top.
+			SpeedUpBox top = (SpeedUpBox)PickUp("SpeedUpBox");
+			Frames(150);
+			top.setSpeed = 0.4f;
+			Meet(top);
+			Assert.Equal(0.4f, Speed(), 4);
+			Frames(30);
+			Tap(Button("SpeedBooster"));
+			Frames(200);
+			Assert.Equal(0.4f, Speed(), 4);
 		}
 		finally { AndroidInAppPurchaseManager.MarkPurchasedForTest(BillingManager.SPEED_BOOSTER, false); }
 	}

@@ -57,6 +57,11 @@ public class TutorialTests : GameTest
 		StandIn.Step();
 		Assert.True(Vector3.Distance(finger.localPosition, new Vector3(40f, 90f, -1f)) < 0.5f);
 		Assert.True(RunUntil(() => finger.localPosition == new Vector3(140f, -10f, -1f), 1.1f));
+
+		// Pressed and lifted, the finger takes the thumb-down and thumb-up materials themselves, not a new copy each frame.
+		var shown = new System.Collections.Generic.HashSet<Material>();
+		for (int frame = 0; frame < 90; frame++) { StandIn.Step(); shown.Add(finger.GetComponent<MeshRenderer>().sharedMaterial); }
+		Assert.Equal(2, shown.Count);
 	}
 
 	[Fact]
