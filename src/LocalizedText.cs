@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI; // add this to modify UI text
+using UnityEngine.UI;
 
 public class LocalizedText : MonoBehaviour {
 	/// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI; // add this to modify UI text
+using UnityEngine.UI;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 
