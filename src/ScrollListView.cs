@@ -138,7 +138,7 @@ public class ScrollListView : MonoBehaviour
         // The template is rescaled before cloning so every new entry starts at the unselected
         // size.
         buttonPrefab.transform.localScale = buttonScaleNotSelected;
-        item.go = (GameObject)Instantiate(buttonPrefab, buttonPrefab.transform.position, buttonPrefab.transform.rotation);
+        item.go = Instantiate(buttonPrefab, buttonPrefab.transform.position, buttonPrefab.transform.rotation);
         item.go.transform.SetParent(scrollViewItemsGO.transform);
         item.go.SetActive(true);
         item.buttonAnimator = item.go.GetComponent<ButtonAnimator>();
@@ -214,7 +214,7 @@ public class ScrollListView : MonoBehaviour
         }
         buttonPrefab = scrollViewItemsGO.transform.FindChild("ScrollViewBaseItem").gameObject;
         buttonPrefab.transform.localScale = buttonScaleNotSelected;
-        item.go = (GameObject)Instantiate(buttonPrefab, buttonPrefab.transform.position, buttonPrefab.transform.rotation);
+        item.go = Instantiate(buttonPrefab, buttonPrefab.transform.position, buttonPrefab.transform.rotation);
         item.go.transform.SetParent(scrollViewItemsGO.transform);
         item.go.SetActive(true);
         item.buttonAnimator = item.go.GetComponent<ButtonAnimator>();

@@ -46,7 +46,7 @@ public class TransitionSquares : MonoBehaviour
         tiles = new GameObject[totalTiles];
         for (int i = 0; i < totalTiles; i++)
         {
-            tiles[i] = (GameObject)Instantiate(tilePrefab);
+            tiles[i] = Instantiate(tilePrefab);
         }
 
         // TransitionStart covers only tiles with x below tileAtX and y below tileAtY.
