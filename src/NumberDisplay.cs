@@ -82,9 +82,7 @@ public class NumberDisplay : MonoBehaviour {
 		// Counts significant digits; the do-while makes 0 count as one digit so it still shows.
 		do
 		{
-			int quot;
-			quot = displayNumber / 10;
-			displayNumber = quot;
+			displayNumber = displayNumber / 10;
 
 			if( digitCount < numberOfDigits)
 			{
