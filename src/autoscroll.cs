@@ -22,7 +22,7 @@ public class autoscroll : MonoBehaviour {
 
 			Rect rect = image.rectTransform.rect;
 
-			var gUIContent1 = new GUIContent ( textchild[0].text );
+			var textContent = new GUIContent ( textchild[0].text );
 			var textStyle = new GUIStyle();
 
 			// Define text setting as you do with UI Text.
@@ -35,7 +35,7 @@ public class autoscroll : MonoBehaviour {
 			float width = rect.width ;
 			float height = rect.height ;
 
-			textHeight = textStyle.CalcHeight(gUIContent1 , width);
+			textHeight = textStyle.CalcHeight(textContent , width);
 
 			textchild [0].rectTransform.sizeDelta = new Vector2 (0,textHeight);
 
