@@ -174,7 +174,7 @@ public class ButtonAnimator : MonoBehaviour
 
         SetOrientationLandscape();
 
-        meshRenderer = ((Component)transform).GetComponent<MeshRenderer>();
+        meshRenderer = transform.GetComponent<MeshRenderer>();
 
     }
 
@@ -235,14 +235,14 @@ public class ButtonAnimator : MonoBehaviour
     void SetNumberValue(int val)
     {
         if(meshRenderer==null)
-            meshRenderer = ((Component)transform).GetComponent<MeshRenderer>();
+            meshRenderer = transform.GetComponent<MeshRenderer>();
 
 
         // Values above maxRenderNumberImage all use the image for that maximum.
         if (val > maxRenderNumberImage)
             val = maxRenderNumberImage;
 
-        ((Component)transform).gameObject.SetActive(true);
+        transform.gameObject.SetActive(true);
 
         // The image name is the button sprite name followed by the number, for example a base name
         // with 3 gives that name plus "3".
