@@ -967,7 +967,7 @@ public class GameController: MonoBehaviour
 			// hide power buttons, etc
 			UpdatePowers();
 			
-			((SelectedButtonHighlighter)inGameGUI.transform.GetComponent<SelectedButtonHighlighter>()).init(false);
+			inGameGUI.transform.GetComponent<SelectedButtonHighlighter>().init(false);
 			break;
 
 		case GameState.info:

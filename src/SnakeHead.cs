@@ -200,7 +200,7 @@ public class SnakeHead : MonoBehaviour
 		transform.GetComponent<Rigidbody>().useGravity = false;
 		
 		GameObject persistant = GameObject.FindWithTag("Persistant").gameObject;
-		scoreManager = (ScoreManager)persistant.transform.GetComponent<ScoreManager>();
+		scoreManager = persistant.transform.GetComponent<ScoreManager>();
 		scoreManager.init(false);
 	   
 		gmtinput = persistant.transform.GetComponent<DORBENOInput>();
@@ -234,7 +234,7 @@ public class SnakeHead : MonoBehaviour
 	public void Init() {
 		if(gc == null)
 			gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		snakeSpeed = (float) gc.GetLevelController().startSpeed;
+		snakeSpeed = gc.GetLevelController().startSpeed;
 		
 	}
 
@@ -261,7 +261,7 @@ public class SnakeHead : MonoBehaviour
 
 		stopMoving = false;
 
-		snakeSpeed = (float) gc.GetLevelController().startSpeed;
+		snakeSpeed = gc.GetLevelController().startSpeed;
 
 
 		slowDownTheSnakeCount = 0;
@@ -1170,7 +1170,7 @@ public class SnakeHead : MonoBehaviour
 	public void SpeedUp (float speedSetting = 0)
 	{
 		if (speedSetting != 0) {
-			snakeSpeed = (float) speedSetting;
+			snakeSpeed = speedSetting;
 			if (infoMessageSpeedUp) {
 				infoMessageSpeedUp.SetMessages (new string[]{SmartLocalization.LanguageManager.Instance.GetTextValue ("inGame_SpeedUp")});
 			}
@@ -1211,7 +1211,7 @@ public class SnakeHead : MonoBehaviour
 	}
 	public void SlowDownBoost() {
 
-		snakeSpeed = (float) afterSpeedBoostSpeed;
+		snakeSpeed = afterSpeedBoostSpeed;
 	}
 	
 	public bool SlowDown() {
