@@ -18,7 +18,7 @@ public class titlesControler : MonoBehaviour {
     private ButtonAnimator unityLogo;
 
 
-    private bool FinishedLevelArea;
+    private bool titlesHidden;
 
     float waitTime = 2.5f;
 
@@ -47,7 +47,7 @@ public class titlesControler : MonoBehaviour {
         {
             waitTime -= Time.deltaTime;
         }
-        else if (this.FinishedLevelArea == false)
+        else if (this.titlesHidden == false)
         {
             b1.Hide();
             b2.Hide();
@@ -58,7 +58,7 @@ public class titlesControler : MonoBehaviour {
             unityLogo.Hide();
             // Set after the hides so later frames skip both branches and each element is hidden
             // only once.
-            this.FinishedLevelArea = true;
+            this.titlesHidden = true;
         }
     }
 }
