@@ -2292,13 +2292,13 @@ public class GameController: MonoBehaviour
 					{
 						if (spawnPoint == null)
 						{
-							snakeHeadGO = (GameObject)Instantiate(SnakeHeadPrefab, // our prefab - empty though
+							snakeHeadGO = Instantiate(SnakeHeadPrefab, // our prefab - empty though
 															Vector3.zero,
 															new Quaternion(0,0,0,0));	
 						}
 						else
 						{
-							snakeHeadGO = (GameObject)Instantiate(SnakeHeadPrefab, // our prefab - empty though
+							snakeHeadGO = Instantiate(SnakeHeadPrefab, // our prefab - empty though
 															spawnPoint.transform.position,
 															spawnPoint.transform.rotation);	
 						}

@@ -42,7 +42,7 @@ public class TriggerAFingerMonitor : MonoBehaviour
         // then disables this object so the hint spawns only once.
         if (dist <= 3.3f)
         {
-            GameObject finger = (GameObject)Instantiate(fingerGO, fingerPositionText.transform.position, fingerRotation);
+            GameObject finger = Instantiate(fingerGO, fingerPositionText.transform.position, fingerRotation);
             finger.SetActive(true);
             this.gameObject.SetActive(false);
             this.enabled = false;
