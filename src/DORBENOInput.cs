@@ -306,10 +306,10 @@ public class DORBENOInput : MonoBehaviour {
 		if (xAxis < 0f)
 		{
 			if (bNewLeftReleased)
-			{	bool b = false;
+			{
 				// Exactly one last-direction flag stays true, so the most recent press wins over
 				// earlier ones.
-				bRightLast = bDownLast = bUpLast = bLeftLast = b;
+				bRightLast = bDownLast = bUpLast = bLeftLast = false;
 				bLeftLast = bNewLeft = true; bNewLeftReleased = false;
 				LeftButton.SetDown(true, arrowButtonSpriteDown);
 				repeatTime = repeatAfter;
@@ -322,8 +322,7 @@ public class DORBENOInput : MonoBehaviour {
 		if (xAxis > 0f)
 		{
 			if (bNewRightReleased)
-			{	bool b = false;
-				bLeftLast = bDownLast = bUpLast =bRightLast = b;
+			{	bLeftLast = bDownLast = bUpLast =bRightLast = false;
 				bRightLast = bNewRight = true; bNewRightReleased = false;
 				RightButton.SetDown(true, arrowButtonSpriteDown);
 				repeatTime = repeatAfter;
@@ -336,8 +335,7 @@ public class DORBENOInput : MonoBehaviour {
 		if (yAxis > 0f)
 		{
 			if (bNewUpReleased)
-			{	bool b = false;
-				bLeftLast = bRightLast = bDownLast = bUpLast = b;
+			{	bLeftLast = bRightLast = bDownLast = bUpLast = false;
 				bUpLast = bNewUp = true; bNewUpReleased = false;
 				UpButton.SetDown(true, arrowButtonSpriteDown);
 				repeatTime = repeatAfter;
@@ -351,8 +349,7 @@ public class DORBENOInput : MonoBehaviour {
 		if (yAxis < 0f)
 		{
 			if (bNewDownReleased)
-			{	bool b = false;
-				bLeftLast = bRightLast = bUpLast = bDownLast = b;
+			{	bLeftLast = bRightLast = bUpLast = bDownLast = false;
 				bDownLast = bNewDown = true; bNewDownReleased = false;
 				DownButton.SetDown(true, arrowButtonSpriteDown);
 				repeatTime = repeatAfter;
@@ -466,29 +463,25 @@ public class DORBENOInput : MonoBehaviour {
 	/// selections.
 	/// </summary>
 	public void setDirectionLeft()
-	{	bool b = false;
-		bRightLast = bDownLast = bUpLast = b;
+	{	bRightLast = bDownLast = bUpLast = false;
 		bLeftLast = true;
 		externalSetDirection = DORBENOInput.Directions.LEFT;
 		LeftButton.SetDown(true, arrowButtonSpriteDown);
 	}
 	public void setDirectionRight()
-	{	bool b = false;
-		bLeftLast = bDownLast = bUpLast = b;
+	{	bLeftLast = bDownLast = bUpLast = false;
 		bRightLast = true;
 		externalSetDirection = DORBENOInput.Directions.RIGHT;
 		RightButton.SetDown(true, arrowButtonSpriteDown);
 	}
 	public void setDirectionUp()
-	{	bool b = false;
-		bRightLast = bDownLast = bLeftLast = b;
+	{	bRightLast = bDownLast = bLeftLast = false;
 		bUpLast = true;
 		externalSetDirection = DORBENOInput.Directions.UP;
 		UpButton.SetDown(true, arrowButtonSpriteDown);
 	}
 	public void setDirectionDown()
-	{	bool b = false;
-		bRightLast = bUpLast = bLeftLast = b;
+	{	bRightLast = bUpLast = bLeftLast = false;
 		bDownLast = true;
 		externalSetDirection = DORBENOInput.Directions.DOWN;
 		DownButton.SetDown(true, arrowButtonSpriteDown);
@@ -645,8 +638,7 @@ public class DORBENOInput : MonoBehaviour {
 	/// </summary>
 	public void SetLastRecordedDirection()
 	{
-		bool b = false;
-		bRightLast = bLeftLast = bDownLast = bUpLast = b;
+		bRightLast = bLeftLast = bDownLast = bUpLast = false;
 		if (recordedLastKeypress == 1)
 		{	bUpLast = true;
 		}
