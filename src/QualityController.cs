@@ -156,7 +156,7 @@ public class QualityController : MonoBehaviour {
 			PlayerPrefs.SetInt("fpsInfoAt", fpsInfoAt);
 		}
 
-		iQualityMode = (int)PlayerPrefs.GetInt ("QualityController-Mode",1);
+		iQualityMode = PlayerPrefs.GetInt ("QualityController-Mode",1);
 		lastDisableNormalsDone = PlayerPrefs.GetInt ("QualityController-Norm") > 0;
 		lastShaderChangerDone = PlayerPrefs.GetInt ("QualityController-ShaderChanger") > 0;
 		if (iQualityMode < minimumQuality) iQualityMode = minimumQuality;
@@ -347,7 +347,7 @@ public class QualityController : MonoBehaviour {
 					Renderer rend = child.gameObject.GetComponent<Renderer> ();
 					// Reading rend.materials creates per-renderer material copies, so the bump map
 					// is cleared only on this object's copies.
-					if((bool)rend) {
+					if(rend) {
 						for (int i = 0; i < rend.materials.Length; i++) {
 							Material mat = rend.materials [i];
 							if (mat.name == ch.materialToFind.name || mat.name == instMatName) {
