@@ -134,11 +134,11 @@ public class QualityController2 : MonoBehaviour
 
 		// Loads the saved level (default 2) and applies it before any measurement, so a level
 		// lowered in a previous run stays lowered.
-		qualityLevel = PlayerPrefs.GetInt("QualityController-Mode4", 2);
+		qualityLevel = PlayerPrefs.GetInt(QualityControllerModeStr, 2);
 		QualitySettings.SetQualityLevel(qualityLevel);
 		if (qualityLevel == -1)
 		{
-			qualityLevel = PlayerPrefs.GetInt("QualityController-Mode4", 2);
+			qualityLevel = PlayerPrefs.GetInt(QualityControllerModeStr, 2);
 			QualitySettings.SetQualityLevel(qualityLevel);
 		}
   
@@ -328,7 +328,7 @@ public class QualityController2 : MonoBehaviour
 						{
 							qualityLevel--;
 							QualitySettings.SetQualityLevel(qualityLevel);
-							PlayerPrefs.SetInt("QualityController-Mode4", qualityLevel);
+							PlayerPrefs.SetInt(QualityControllerModeStr, qualityLevel);
 						}
 						fpsTenReset();
 					fpsCheckState = 0;
@@ -357,7 +357,7 @@ public class QualityController2 : MonoBehaviour
 					{
 						qualityLevel++;
 						QualitySettings.SetQualityLevel(qualityLevel);
-						PlayerPrefs.SetInt("QualityController-Mode4", qualityLevel);
+						PlayerPrefs.SetInt(QualityControllerModeStr, qualityLevel);
 						fpsTenReset();
 					}
 					fpsCheckState = 0;
@@ -372,7 +372,7 @@ public class QualityController2 : MonoBehaviour
 		if (sentAnalyticsOne < 1)
 		{
 			sentAnalyticsOne++;
-			PlayerPrefs.SetInt("snetAnalytics_QC2_4",sentAnalyticsOne);
+			PlayerPrefs.SetInt(AnalyticSendStr,sentAnalyticsOne);
 
 			string catArea = "GamePerformance";
 
@@ -388,15 +388,13 @@ public class QualityController2 : MonoBehaviour
 
 		public void SendAnalytics(string category, string action, string label, long value)
 		{
-			string eventString = "MyPerformanceInfo_QC2_Release4";
-
 			var eventData = new Dictionary<string, object>();
 			eventData.Add("Cat", category);
 			eventData.Add("action", action);
 			eventData.Add("label", label);
 			eventData.Add("value", (value.ToString()));
 
-			Analytics.CustomEvent(eventString, eventData);
+			Analytics.CustomEvent(analyticsString, eventData);
 		}
 
 
