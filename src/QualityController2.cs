@@ -38,7 +38,7 @@ public class QualityController2 : MonoBehaviour
 	bool startRecordingFPS = false;
 	float recordFor = 0f;
 	/// <summary>
-	/// Reset by FPSTestNow but never accumulated or read in the shown code.
+	/// Reset by FPSTestNow but never accumulated or read here.
 	/// </summary>
 	float accum = 0;          // FPS accumulated over the interval
 	float frames = 0;         // Frames drawn over the interval
