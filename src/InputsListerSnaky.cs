@@ -118,7 +118,7 @@ public class InputsListerSnaky : MonoBehaviour
 
             // e.g. tempConString "2" gives "Joystick 2", the prefix for that controller's named
             // axes.
-            string tempStr = "Joystick " + tempConString.ToString();
+            string tempStr = "Joystick " + tempConString;
             // Only the first two controllers have D-pad labels; later ones are read but not shown.
             if (tempJoy == 1)
             {
@@ -156,8 +156,7 @@ public class InputsListerSnaky : MonoBehaviour
                 JoystickAxisXLeftStick.text = string.Empty + Input.GetAxis(tempName).ToString("F2") + "  Raw:" + Input.GetAxisRaw(tempName).ToString("F2");
 
                 tempName = "Joystick " + tempConString + " Vertical Left Stick";
-                string tempText = string.Empty + Input.GetAxis(tempName).ToString("F2") + "  Raw:" + Input.GetAxisRaw(tempName).ToString("F2");
-                JoystickAxisYLeftStick.text = tempText;
+                JoystickAxisYLeftStick.text = string.Empty + Input.GetAxis(tempName).ToString("F2") + "  Raw:" + Input.GetAxisRaw(tempName).ToString("F2");
 
                 tempName = "Joystick " + tempConString + " Horizontal Right Stick";
                 JoystickAxisXRightStick.text = string.Empty + Input.GetAxis(tempName).ToString("F2") + "  Raw:" + Input.GetAxisRaw(tempName).ToString("F2");
