@@ -1,6 +1,6 @@
 using UnityEngine;
-using System.Collections;   // required unless already present
-using System.IO;            // required unless already present
+using System.Collections;
+using System.IO;
 
 /// <summary>
 /// The component also runs in the editor without entering play mode.
