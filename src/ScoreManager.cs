@@ -553,7 +553,5 @@ public class ScoreManager : MonoBehaviour {
 			}
 			
 		}
-		
-		string up;
 	}
 }
